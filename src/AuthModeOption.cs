@@ -1,0 +1,8 @@
+public enum AuthModeOption
+{
+    Auth,
+
+    AuthOnce,
+
+    AuthOnceWss
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class DontDestroy : MonoBehaviour {
+    
+	private void Start()
+    {
+        DontDestroyOnLoad(gameObject);
+    }
+}

@@ -1,0 +1,55 @@
+using UnityEngine;
+
+public class GameObjectCheck : MonoBehaviour {
+    [SerializeField]
+    private GameCamera gameCamera;
+    private bool isShow = true;
+    private Transform player;
+
+    private void Start() {
+        if (gameCamera == null) {
+            gameCamera = GameObject.FindWithTag("GameCamera").GetComponent<GameCamera>();
+        }
+        Invoke("CheckDistance", Random.Range(1f, 2.1f));
+    }
+
+    public void CheckDistance() {
+        float preDelay = 1f;
+        float nextDalay = 2.1f;
+        int temp = 1;
+
+        float magnitude = 0f;
+        if (gameCamera.player != null) {
+            magnitude = (gameCamera.player.position - transform.position).magnitude;
+        } else {
+            magnitude = (gameCamera.transform.position - transform.position).magnitude;
+        }
+
+        if (magnitude < 300) {
+            if (!isShow) {
+                Show();
+            }
+        } else {
+            if (isShow) {
+                Hide();
+            }
+        }
+
+        temp = Mathf.CeilToInt(magnitude / 300);
+        nextDalay = ((temp - 1) * 1.5f) + 1.01f;
+        preDelay = nextDalay - 1.5f;
+        preDelay = preDelay < 1 ? 1 : preDelay;
+
+        Invoke("CheckDistance", Random.Range(preDelay, nextDalay));
+    }
+
+    public void Show() {
+        isShow = true;
+        gameObject.SetActive(true);
+    }
+
+    public void Hide() {
+        isShow = false;
+        gameObject.SetActive(false);
+    }
+}

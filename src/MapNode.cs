@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty component, usable only as a marker on a GameObject.
+/// </summary>
+public class MapNode : MonoBehaviour {
+
+
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Test3 : MonoBehaviour {
+	
+	private void Start ()
+    {
+	    
+	}
+}
