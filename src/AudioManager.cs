@@ -3,7 +3,7 @@ using UnityEngine;
 public class AudioManager : MonoBehaviour {
 
 	//在指定位置播放单一的声音，播放后会被摧毁
-	public static AudioSource PlayAudioClip_OneShot(AudioClip clip, Vector3 position, float minDistance, float maxDistance, float volume, float pitch = 1) {
+	public static AudioSource PlayAudioClip_OneShot(AudioClip clip, Vector3 position, float minDistance = 1, float maxDistance = 500, float volume = 1, float pitch = 1) {
 		GameObject go = new GameObject("One shot audio");
 		go.transform.position = position;
 		AudioSource source = go.AddComponent<AudioSource>();

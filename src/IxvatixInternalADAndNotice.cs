@@ -178,7 +178,7 @@ public class IxvatixInternalADAndNotice : MonoBehaviour {
 
     bool CheckGameState()
     {
-        if (GameManager.gameState == GameManager.GameState.RoomIN)
+        if (GameManager.gameState == GameState.OnMenu)
         {
             return true;
         }

@@ -1,0 +1,11 @@
+public enum FlagType
+{
+    SafePoint,
+    Heart,
+    Shotgun,
+    MachineGun,
+    RPG,
+    Grenade,
+    AK47,
+    UnknownPoint,
+}

@@ -1,0 +1,8 @@
+[System.Serializable]
+public class GameBackpackItemInfo
+{
+    public GameItemName gameItemName;
+    public int itemCountOrAmmo;
+    public bool isInfinite;
+    public Weapon weapon;
+}

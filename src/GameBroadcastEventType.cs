@@ -1,0 +1,11 @@
+public enum GameBroadcastEventType
+{
+    SurvivorBeKilledWithGunDown,
+    SurvivorBeKilledWithExplosion,
+    SurvivorDrowningBeKilledWithPoison,
+    SurvivorDrowned,
+    ACertainAreaIsFierceFighting,
+    SuppliesHaveBeenPutToTheSafetyPoint,
+    SupplyPlaneCrashedInACertainAreaALargeNumberOfScatteredSupplies,
+    PoisonGasStartMoving,
+}

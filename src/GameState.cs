@@ -1,0 +1,8 @@
+public enum GameState
+{
+    OnMenu,
+    OnWaittingRoom,
+    OnBigWorld,
+    Pause,
+    End,
+}

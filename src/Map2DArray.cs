@@ -1,0 +1,5 @@
+[System.Serializable]
+public class Map2DArray
+{
+    public Map[] maps;
+}

@@ -1,0 +1,6 @@
+public enum SkillType
+{
+    None = 0,
+    Poison,
+    Ice,
+}

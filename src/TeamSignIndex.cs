@@ -1,0 +1,6 @@
+[System.Serializable]
+public class TeamSignIndex
+{
+    public int teamSignNum;
+    public int teamID;
+}
