@@ -134,8 +134,7 @@ namespace UnityEngine
     public static class Resources
     {
         static readonly Dictionary<string, Object> prefabs = new Dictionary<string, Object>();
-        /// <summary>host/ registers the prefabs: templates that never run themselves.</summary>
-        public static void Register(string path, Object prefab) { prefabs[path] = prefab; }
+        internal static void Register(string path, Object prefab) { prefabs[path] = prefab; }
         public static Object Load(string path) { return prefabs.TryGetValue(path, out Object o) ? o : null; }
         public static T Load<T>(string path) where T : Object { return Load(path) as T; }
     }

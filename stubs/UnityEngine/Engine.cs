@@ -26,6 +26,35 @@ namespace UnityEngine
         /// <summary>Runs at the start of each frame (input, network events).</summary>
         public static event Action FrameStart;
 
+        // While a scene or prefab is built, new objects wait: a scene's wake together when it is complete, a prefab's never.
+        static List<GameObject> building;
+        internal static void Created(GameObject go)
+        {
+            if (building != null) building.Add(go); else Register(go);
+        }
+        static List<GameObject> Build(Action build)
+        {
+            var outer = building;
+            building = new List<GameObject>();
+            try { build(); return building; }
+            finally { building = outer; }
+        }
+        /// <summary>host/: builds a prefab, a template that never runs itself, and registers it for Resources.Load.</summary>
+        public static GameObject Prefab(string path, Action<GameObject> build)
+        {
+            GameObject root = null;
+            Build(() => { root = new GameObject(path); build(root); });
+            Resources.Register(path, root);
+            return root;
+        }
+        /// <summary>Builds objects as a scene does: they get Awake and OnEnable once all are there.</summary>
+        public static void BuildScene(Action build)
+        {
+            List<GameObject> created = Build(build);
+            foreach (GameObject g in created) Register(g);
+            foreach (GameObject g in created.Where(g => g.transform.parent == null)) g.ActivateTree();
+        }
+
         internal static void Register(GameObject go)
         {
             go.live = true;
@@ -53,7 +82,7 @@ namespace UnityEngine
         internal static void AddScene(string name)
         {
             loadedScene = name;
-            scenes[name]();
+            BuildScene(scenes[name]);
         }
 
         // Messages by name, private ones too; with an argument the one-parameter form is preferred, else the parameterless one.
@@ -79,6 +108,11 @@ namespace UnityEngine
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
         {
+            if (!owner.gameObject.activeInHierarchy)
+            {
+                Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
+                return null;
+            }
             var c = new Coroutine(owner, routine, methodName);
             owner.coroutines.Add(c);
             Track(owner);
@@ -154,7 +188,7 @@ namespace UnityEngine
             RunInvokes();
             Resume(y => y == null || (y is WaitForSeconds w && Time.time >= w.until) || (y is WWW www && www.isDone) || (y is Coroutine c && c.done));
             Send("LateUpdate");
-            Resume(y => y is WaitForEndOfFrame);
+            Resume(y => y is WaitForEndOfFrame, true);
 
             foreach (var d in laterDestroy.Where(d => Time.time >= d.Key).ToList()) { laterDestroy.Remove(d); pendingDestroy.Add(d.Value); }
             while (pendingDestroy.Count > 0)
@@ -180,11 +214,12 @@ namespace UnityEngine
                 }
         }
 
-        static void Resume(Func<object, bool> ready)
+        // A routine resumes at a later frame than the one it yielded in, but for the end of that frame.
+        static void Resume(Func<object, bool> ready, bool sameFrame = false)
         {
             foreach (MonoBehaviour b in tracked.ToList())
                 foreach (Coroutine c in b.coroutines.ToList())
-                    if (!c.done && !b.destroyed && ready(c.waitingFor)) c.Advance();
+                    if (!c.done && !b.destroyed && (sameFrame || c.frame < Time.frameCount) && ready(c.waitingFor)) c.Advance();
         }
     }
 
@@ -214,9 +249,11 @@ namespace UnityEngine
         internal void Stop() { done = true; owner.coroutines.Remove(this); }
 
         // Runs the routine up to its next yield; a yielded IEnumerator runs nested.
+        internal int frame;
         internal void Advance()
         {
             waitingFor = null;
+            frame = Time.frameCount;
             while (!done)
             {
                 IEnumerator top = stack.Peek();

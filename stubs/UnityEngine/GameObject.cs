@@ -14,7 +14,7 @@ namespace UnityEngine
         public int layer;
 
         public GameObject() : this("New Game Object") { }
-        public GameObject(string name) : this(name, true) { Engine.Register(this); }
+        public GameObject(string name) : this(name, true) { Engine.Created(this); }
         internal GameObject(string name, bool unused)
         {
             this.name = name;

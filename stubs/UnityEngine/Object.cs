@@ -74,7 +74,7 @@ namespace UnityEngine
             copy.transform.SetParent(parent, false);
             if (place) copy.transform.SetPositionAndRotation(position, rotation);
             Cloner.CopyFields(map);
-            Engine.Register(copy);
+            Engine.Created(copy);
             copy.ActivateTree();
             return map[original];
         }
