@@ -21,8 +21,6 @@ namespace UnityEngine
         static string sceneToLoad;
         static float fixedBacklog;
 
-        /// <summary>Runs after each FixedUpdate step (physics).</summary>
-        public static event Action FixedStep;
         /// <summary>Runs at the start of each frame (input, network events).</summary>
         public static event Action FrameStart;
 
@@ -178,7 +176,7 @@ namespace UnityEngine
                 Time.fixedTime += Time.fixedDeltaTime;
                 Time.deltaTime = Time.fixedDeltaTime;
                 Send("FixedUpdate");
-                FixedStep?.Invoke();
+                Physics.Simulate();
                 Resume(y => y is WaitForFixedUpdate);
             }
 

@@ -44,6 +44,21 @@ namespace UnityEngine
         public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
         internal virtual Vector3 LocalCenter { get { return Vector3.zero; } }
         internal virtual Vector3 LocalSize { get { return Vector3.one; } }
+        // Spheres are round, capsules and character controllers upright cylinders, the rest boxes.
+        internal virtual float Radius { get { return 0; } }
+        internal bool Overlaps(Bounds mine, bool swept, Collider other, Bounds theirs)
+        {
+            if (!mine.Intersects(theirs)) return false;
+            if (Radius > 0 && !swept) return ReachesBox(mine.center, Radius * MaxScale(), this is SphereCollider, theirs);
+            if (other.Radius > 0) return ReachesBox(theirs.center, other.Radius * other.MaxScale(), other is SphereCollider, mine);
+            return true;
+        }
+        float MaxScale() { Vector3 s = transform.lossyScale; return Math.Max(Math.Abs(s.x), Math.Abs(s.z)); }
+        static bool ReachesBox(Vector3 c, float r, bool sphere, Bounds b)
+        {
+            Vector3 d = new Vector3(Mathf.Clamp(c.x, b.min.x, b.max.x), sphere ? Mathf.Clamp(c.y, b.min.y, b.max.y) : c.y, Mathf.Clamp(c.z, b.min.z, b.max.z)) - c;
+            return d.sqrMagnitude <= r * r;
+        }
         public Bounds bounds
         {
             get
@@ -74,6 +89,7 @@ namespace UnityEngine
         public float radius = 0.5f;
         internal override Vector3 LocalCenter { get { return center; } }
         internal override Vector3 LocalSize { get { return Vector3.one * radius * 2; } }
+        internal override float Radius { get { return radius; } }
     }
 
     public class CapsuleCollider : Collider
@@ -82,6 +98,7 @@ namespace UnityEngine
         public float radius = 0.5f, height = 2;
         internal override Vector3 LocalCenter { get { return center; } }
         internal override Vector3 LocalSize { get { return new Vector3(radius * 2, Math.Max(height, radius * 2), radius * 2); } }
+        internal override float Radius { get { return radius; } }
     }
 
     public class CharacterController : Collider
@@ -91,7 +108,13 @@ namespace UnityEngine
         public bool isGrounded { get; internal set; }
         internal override Vector3 LocalCenter { get { return center; } }
         internal override Vector3 LocalSize { get { return new Vector3(radius * 2, Math.Max(height, radius * 2), radius * 2); } }
-        public void Move(Vector3 motion) { transform.position += motion; }
+        internal override float Radius { get { return radius; } }
+        // Moves, then stands on the solid ground under it.
+        public void Move(Vector3 motion)
+        {
+            transform.position += motion;
+            isGrounded = Physics.Rest(transform.root, this, bounds) >= 0;
+        }
     }
 
     public struct WheelHit
@@ -108,12 +131,27 @@ namespace UnityEngine
         internal override Vector3 LocalCenter { get { return center; } }
         internal override Vector3 LocalSize { get { return Vector3.one * radius * 2; } }
         public bool isGrounded { get { WheelHit h; return GetGroundHit(out h); } }
+        // Grip along the car: motor torque pushes, brake torque holds, a steered wheel turns the car as it rolls.
+        internal void Drive(Rigidbody body, float dt)
+        {
+            int wheels = body.GetComponentsInChildren<WheelCollider>().Length;
+            Vector3 forward = body.transform.forward;
+            float speed = Vector3.Dot(body.velocity, forward);
+            float accel = motorTorque / Math.Max(radius, 0.05f) / Math.Max(body.mass, 0.01f);
+            float brake = brakeTorque / Math.Max(radius, 0.05f) / Math.Max(body.mass, 0.01f) * dt;
+            speed += accel * dt;
+            speed = Math.Abs(speed) <= brake ? 0 : speed - Math.Sign(speed) * brake;
+            Vector3 side = body.transform.right;
+            body.velocity += forward * (speed - Vector3.Dot(body.velocity, forward)) - side * Vector3.Dot(body.velocity, side) / wheels;
+            if (steerAngle != 0)
+                body.transform.rotation = Quaternion.AngleAxis(speed * dt * Mathf.Tan(steerAngle * Mathf.Deg2Rad) / 2.5f * Mathf.Rad2Deg / wheels, Vector3.up) * body.transform.rotation;
+        }
         public bool GetGroundHit(out WheelHit hit)
         {
             hit = default(WheelHit);
             RaycastHit r;
             Vector3 origin = transform.TransformPoint(center);
-            if (!Physics.Raycast(origin, -transform.up, out r, radius + suspensionDistance, ~0, GetComponentInParent<Rigidbody>())) return false;
+            if (!Physics.Raycast(origin, -transform.up, out r, radius + suspensionDistance + 0.05f, ~0, transform.root)) return false;
             hit = new WheelHit { point = r.point, normal = r.normal, collider = r.collider };
             return true;
         }
@@ -121,6 +159,33 @@ namespace UnityEngine
 
     public class Rigidbody : Component
     {
+        internal Vector3 lastMove;
+        internal void Simulate(float dt)
+        {
+            lastMove = Vector3.zero;
+            if (isKinematic) return;
+            if (useGravity) velocity += Physics.gravity * dt;
+            bool grounded = false, rolling = false;
+            foreach (WheelCollider w in GetComponentsInChildren<WheelCollider>())
+                if (w.enabled && w.isGrounded) { rolling = true; w.Drive(this, dt); }
+            velocity *= Math.Max(0, 1 - drag * dt);
+            lastMove = velocity * dt;
+            transform.position += lastMove;
+            if (angularVelocity.sqrMagnitude > 1e-8f)
+                transform.rotation = Quaternion.AngleAxis(angularVelocity.magnitude * dt * Mathf.Rad2Deg, angularVelocity) * transform.rotation;
+            angularVelocity *= Math.Max(0, 1 - angularDrag * dt);
+            foreach (Collider c in GetComponentsInChildren<Collider>())
+                if (c.enabled && !c.isTrigger && Physics.Rest(transform, c, c.bounds) >= 0) grounded = true;
+            if (grounded || rolling)
+            {
+                if (velocity.y < 0) velocity.y = 0;
+                if (rolling) return;
+                float friction = Math.Max(0, 1 - 2 * dt);
+                velocity = new Vector3(velocity.x * friction, velocity.y, velocity.z * friction);
+                angularVelocity *= friction;
+            }
+        }
+
         public Vector3 velocity, angularVelocity, centerOfMass;
         public bool isKinematic, useGravity = true;
         public float mass = 1, drag, angularDrag = 0.05f;
@@ -155,6 +220,72 @@ namespace UnityEngine
     public static class Physics
     {
         public const int DefaultRaycastLayers = ~4;
+        public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+        static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+
+        // Lifts what stands in a solid collider below it onto its top; the height lifted, or -1 when nothing is under it.
+        internal static float Rest(Transform self, Collider c, Bounds b)
+        {
+            float top = float.MinValue;
+            foreach (Collider g in Colliders(~0))
+            {
+                if (g.isTrigger || g is WheelCollider || g.transform.IsChildOf(self)) continue;
+                Bounds gb = g.bounds;
+                if (gb.max.y > b.center.y || gb.max.y < b.min.y - 0.05f) continue;
+                if (gb.min.x > b.max.x || gb.max.x < b.min.x || gb.min.z > b.max.z || gb.max.z < b.min.z) continue;
+                top = Math.Max(top, gb.max.y);
+            }
+            if (top == float.MinValue) return -1;
+            float lift = Math.Max(0, top - b.min.y);
+            self.position += Vector3.up * lift;
+            return lift;
+        }
+
+        static bool Moves(Collider c) { return c.attachedRigidbody != null || c is CharacterController; }
+
+        // One fixed step: bodies move, then trigger and collision messages for overlaps that begin or end.
+        internal static void Simulate()
+        {
+            foreach (Rigidbody rb in Object.FindObjectsOfType<Rigidbody>()) rb.Simulate(Time.fixedDeltaTime);
+            var all = Colliders(~0).Where(c => !(c is WheelCollider)).ToList();
+            var boxes = all.ToDictionary(c => c, c => c.bounds);
+            var now = new HashSet<(Collider, Collider)>();
+            foreach (Collider a in all.Where(Moves))
+            {
+                Bounds ab = boxes[a];
+                Rigidbody ar = a.attachedRigidbody;
+                if (ar != null) { ab.min = Vector3.Min(ab.min, ab.min - ar.lastMove); ab.max = Vector3.Max(ab.max, ab.max - ar.lastMove); }
+                foreach (Collider b in all)
+                {
+                    if (b == a || (ar != null && b.attachedRigidbody == ar)) continue;
+                    if (!a.Overlaps(ab, ar != null && ar.lastMove != Vector3.zero, b, boxes[b])) continue;
+                    var pair = a.GetInstanceID() < b.GetInstanceID() ? (a, b) : (b, a);
+                    if (!now.Add(pair) || touching.Contains(pair)) continue;
+                    if (a.isTrigger || b.isTrigger) { Notify(a, "OnTriggerEnter", b); Notify(b, "OnTriggerEnter", a); }
+                    else
+                    {
+                        Vector3 rel = (ar != null ? ar.velocity : Vector3.zero) - (b.attachedRigidbody != null ? b.attachedRigidbody.velocity : Vector3.zero);
+                        Notify(a, "OnCollisionEnter", new Collision { collider = b, relativeVelocity = rel });
+                        Notify(b, "OnCollisionEnter", new Collision { collider = a, relativeVelocity = -rel });
+                    }
+                }
+            }
+            foreach (var pair in touching)
+                if (!now.Contains(pair) && pair.Item1 && pair.Item2 && (pair.Item1.isTrigger || pair.Item2.isTrigger)
+                    && pair.Item1.enabled && pair.Item2.enabled && pair.Item1.gameObject.activeInHierarchy && pair.Item2.gameObject.activeInHierarchy)
+                { Notify(pair.Item1, "OnTriggerExit", pair.Item2); Notify(pair.Item2, "OnTriggerExit", pair.Item1); }
+            touching.Clear();
+            touching.UnionWith(now);
+        }
+
+        // To the collider's object, and to its rigidbody's object when that is another.
+        static void Notify(Collider c, string message, object arg)
+        {
+            if (!c) return;
+            c.gameObject.SendMessage(message, arg);
+            Rigidbody rb = c.attachedRigidbody;
+            if (rb != null && rb.gameObject != c.gameObject) rb.gameObject.SendMessage(message, arg);
+        }
 
         static IEnumerable<Collider> Colliders(int layerMask)
         {
@@ -180,13 +311,13 @@ namespace UnityEngine
             return tmin;
         }
 
-        static IEnumerable<RaycastHit> Cast(Vector3 origin, Vector3 direction, float radius, float maxDistance, int layerMask, Rigidbody ignore = null)
+        static IEnumerable<RaycastHit> Cast(Vector3 origin, Vector3 direction, float radius, float maxDistance, int layerMask, Transform ignore = null)
         {
             Vector3 d = direction.normalized;
             var hits = new List<RaycastHit>();
             foreach (Collider c in Colliders(layerMask))
             {
-                if (ignore != null && c.attachedRigidbody == ignore) continue;
+                if (c is WheelCollider || (ignore != null && (c.isTrigger || c.transform.IsChildOf(ignore)))) continue;
                 Bounds b = c.bounds;
                 b.min -= Vector3.one * radius; b.max += Vector3.one * radius;
                 Vector3 n;
@@ -200,7 +331,7 @@ namespace UnityEngine
         {
             return Raycast(origin, direction, out hitInfo, maxDistance, layerMask, null);
         }
-        internal static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask, Rigidbody ignore)
+        internal static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask, Transform ignore)
         {
             hitInfo = Cast(origin, direction, 0, maxDistance, layerMask, ignore).FirstOrDefault();
             return hitInfo.collider != null;
