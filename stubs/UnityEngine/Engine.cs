@@ -60,6 +60,8 @@ namespace UnityEngine
             if (!objects.Contains(go)) objects.Add(go);
         }
         internal static IEnumerable<GameObject> AllGameObjects() { return objects.Where(g => !g.destroyed).ToList(); }
+        /// <summary>host/: every live object, inactive ones too.</summary>
+        public static IEnumerable<GameObject> Objects { get { return AllGameObjects(); } }
         internal static void Track(MonoBehaviour b) { tracked.Add(b); }
 
         // Scenes: host/ registers a builder per name; its index is the order of registration.

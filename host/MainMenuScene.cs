@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public static class MainMenuScene
+{
+    public static void Build() { }
+}

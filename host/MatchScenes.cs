@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public static class MatchScenes
+{
+    public static void BuildWaittingRoom() { }
+    public static void BuildBigWorld() { }
+}
