@@ -128,7 +128,7 @@ public class CarsStoreMenu : MonoBehaviour
     {
         // ownCars is indexed per car, and the character '1' means owned. The index must match the
         // order of carInfos.
-        if(int.Parse(PlayerInformation.ownCars[oldCarIndex].ToString())==1)
+        if(int.Parse(PlayerInformation.OwnCars[oldCarIndex].ToString())==1)
         {
             buyCarButton.SetActive(false);
             chooseCarButton.SetActive(true);

@@ -16,6 +16,7 @@ public class FreeGiftTimer : MonoBehaviour
     bool startTimeBackwards;                 //是否開始倒數時間
     public bool canGetGift;                         //可否領取禮物
     public int leftSecond;                          //領取禮物剩餘秒數
+    int passedSecond;                               //取得網路時間後經過的秒數
     float time;                                     //Timer計時器
 
     //=====================
@@ -95,6 +96,7 @@ public class FreeGiftTimer : MonoBehaviour
         leftSecond = leftSecond < 0 ? 0 : leftSecond;
 
         //開始倒數
+        passedSecond = 0;
         startTimeBackwards = true;
     }
 
@@ -111,6 +113,7 @@ public class FreeGiftTimer : MonoBehaviour
 
                 //左時間減一
                 leftSecond--;
+                passedSecond++;
 
 
                 //剩餘時間 <  0 可領取禮物
@@ -155,7 +158,7 @@ public class FreeGiftTimer : MonoBehaviour
     public void CalculateTheLastGotFreeGiftDateTime()
     {
         //修改成現在的玩家領取時間
-        PlayerInformation.SetFreeGiftTime(lastGotDateTime.AddSeconds(Mathf.Abs(leftSecond)).ToString());
+        PlayerInformation.SetFreeGiftTime(lastGotDateTime.AddSeconds(passedSecond).ToString());
 
         //重置倒數時間
         leftSecond = 10800;

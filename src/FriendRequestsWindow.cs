@@ -28,6 +28,7 @@ public class FriendRequestsWindow : MonoBehaviour
     public void Accept()
     {
         friendRequestsWindowsManager.Accept(newFriendID, newFriendName);
+        friendRequestsWindowsManager.RemoveFriendRequestsWindow(this);
 
         // Each request window is one-shot: the manager is called first, and then the window
         // destroys itself.
@@ -37,6 +38,7 @@ public class FriendRequestsWindow : MonoBehaviour
     public void Decline()
     {
         friendRequestsWindowsManager.Decline(newFriendID, newFriendName);
+        friendRequestsWindowsManager.RemoveFriendRequestsWindow(this);
 
         Destroy(gameObject);
     }

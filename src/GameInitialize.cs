@@ -9,10 +9,11 @@ public class GameInitialize : MonoBehaviour
     private void Awake()
     {
         // A new network id is requested only when none is stored. GetNewID is started on the
-        // GameNetwork object so it runs there.
+        // GameNetwork object so it runs there, and the id it gets is stored.
         if (PlayerInformation.GetPlayerNetworkID() == string.Empty)
         {
-            GameObject.FindWithTag("GameNetwork").GetComponent<GameNetwork>().StartCoroutine("GetNewID");
+            GameNetwork gameNetwork = GameObject.FindWithTag("GameNetwork").GetComponent<GameNetwork>();
+            gameNetwork.StartCoroutine(gameNetwork.GetNewID(gameNetwork.StoreNewID));
         }
 
         PlayerInformation.LoadGameDatas();

@@ -38,10 +38,16 @@ public class GameNetwork : MonoBehaviour {
         }
     }
 
+    //记录新玩家ID
+    public void StoreNewID(string id) {
+        PlayerInformation.SetPlayerNetworkID(id);
+        PlayerInformation.MyName = id;
+    }
+
     //更新杀得敌人个数
     public IEnumerator UpdateKilledEnemyRank(Leaderboard leaderboard) {
         if (PlayerInformation.GetPlayerNetworkID() == string.Empty) {
-            yield return StartCoroutine("GetNewID");
+            yield return StartCoroutine(GetNewID(StoreNewID));
             leaderboard.GetPlayerInfoFromNetworkFailed();
         } else {
             WWWForm form = new WWWForm();
@@ -63,7 +69,7 @@ public class GameNetwork : MonoBehaviour {
     //更新总生存场次排名
     public IEnumerator UpdateSurvivedTimesRank(Leaderboard leaderboard) {
         if (PlayerInformation.GetPlayerNetworkID() == string.Empty) {
-            yield return StartCoroutine("GetNewID");
+            yield return StartCoroutine(GetNewID(StoreNewID));
             leaderboard.GetPlayerInfoFromNetworkFailed();
 
         } else {
@@ -89,7 +95,7 @@ public class GameNetwork : MonoBehaviour {
             PlayerInformation.SetLastMondayDateTime(freeGiftTimer.lastGotDateTime);
 
             if (PlayerInformation.GetPlayerNetworkID() == string.Empty) {
-                yield return StartCoroutine("GetNewID");
+                yield return StartCoroutine(GetNewID(StoreNewID));
                 leaderboard.GetPlayerInfoFromNetworkFailed();
 
             } else {

@@ -127,11 +127,7 @@ public class PlayerInformation : MonoBehaviour
 
     public static void BuyCar(int carIndex)
     {
-        // This writes the string without the encryption used by the OwnCars property, under the
-        // same key.
-        ownCars = FormatConvetor.ReplaceIndex(ownCars, carIndex, "1");
-        PlayerPrefs.SetString("OwnCars", ownCars);
-        PlayerPrefs.Save();
+        OwnCars = FormatConvetor.ReplaceIndex(OwnCars, carIndex, "1");
     }
 
     public static void SetFreeGiftTime(string newStringDateTime)
@@ -143,11 +139,18 @@ public class PlayerInformation : MonoBehaviour
 
     public static void LoadGameDatas()
     {
-        // Only the tutorial flag is loaded, and only on the first call.
+        // What was saved is loaded, only on the first call.
         if(!wasLoadedDatas)
         {
             wasLoadedDatas = true;
             wasTutorialFinished = PlayerPrefs.GetInt("TutorialFinished", 0) == 0 ? false : true;
+            usingCarIndex = PlayerPrefs.GetInt("UsingCarIndex", 0);
+            usingCarColor = (CarColor)PlayerPrefs.GetInt("UsingCarColor", 0);
+            surviveQuantity = PlayerPrefs.GetInt("SurviveQuantity", 0);
+            weekSurviveQuantity = PlayerPrefs.GetInt("WeekSurviveQuantity", 0);
+            totalKillsQuantity = PlayerPrefs.GetInt("TotalKillsQuantity", 0);
+            theBestSurviveScore = PlayerPrefs.GetInt("TheBestSurviveScore", 0);
+            theLastGotFreeGiftDateTime = PlayerPrefs.GetString("TheLastGotFreeGiftDateTime", string.Empty);
         }
     }
 
