@@ -8,8 +8,15 @@ using UnityEngine;
 // The start: does the engine's part (scenes, prefabs, the player loop at a real-time pace) and reads typed commands as the player's input.
 public static class Program
 {
+    // dotnet run --project host [-- --fast] [-- --server-version V]: the game with its stand-in servers, which stop when it quits.
+    // --fast runs the loop as fast as it can (1/30 s of game time a frame), for tests.
     public static int Main(string[] args)
     {
+        bool fast = Array.IndexOf(args, "--fast") >= 0;
+        int v = Array.IndexOf(args, "--server-version");
+        var servers = new StandInServers();
+        servers.Start(0, v >= 0 ? args[v + 1] : "1");
+        Environment.SetEnvironmentVariable("http_proxy", servers.ProxyUrl);
         if (Environment.GetEnvironmentVariable("UNITY_PLAYERPREFS") == null)
             Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", Path.Combine(Environment.CurrentDirectory, "playerprefs.txt"));
         Scenes.Register();
@@ -22,14 +29,15 @@ public static class Program
         double last = 0, waitUntil = 0;
         while (!commands.quit)
         {
-            double now = clock.Elapsed.TotalSeconds;
+            double now = fast ? last + 1 / 30.0 : clock.Elapsed.TotalSeconds;
             Engine.Step((float)Math.Min(now - last, 0.1));
             last = now;
             if (now >= waitUntil && lines.TryTake(out string line))
                 waitUntil = now + commands.Run(line);
             else if (now >= waitUntil && lines.IsCompleted) break;
-            Thread.Sleep(Math.Max(0, (int)(1000 / 30.0 - (clock.Elapsed.TotalSeconds - now) * 1000)));
+            Thread.Sleep(fast ? 1 : Math.Max(0, (int)(1000 / 30.0 - (clock.Elapsed.TotalSeconds - now) * 1000)));
         }
+        servers.Stop();
         return 0;
     }
 }
