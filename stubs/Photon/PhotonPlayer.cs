@@ -2,6 +2,7 @@
 public class PhotonPlayer
 {
     internal readonly bool isLocal;
+    internal int lastViewNumber;
 
     public int ID { get; internal set; }
 

@@ -1,11 +1,14 @@
-// Stand-in for Photon PUN's Room (the library is not available here): only the members the game calls.
+// Stand-in for Photon PUN's Room (the library is not available here): only the members the game calls, plus what the in-process server keeps per room.
 using System.Collections.Generic;
 
 public class Room
 {
     internal readonly List<PhotonPlayer> players = new List<PhotonPlayer>();
-    internal int masterClientId;
+    internal readonly List<PhotonServer.NetEvent> buffer = new List<PhotonServer.NetEvent>();
     internal readonly byte maxPlayers;
+    internal readonly string gameVersion;
+    internal int masterClientId;
+    internal int nextActorId = 1;
 
     public string Name { get; private set; }
 
@@ -18,10 +21,15 @@ public class Room
 
     public bool IsVisible { get; set; } = true;
 
-    internal Room(string name, RoomOptions options)
+    internal Room(string name, byte maxPlayers, string gameVersion)
     {
         Name = name;
-        if (options != null)
-            maxPlayers = options.maxPlayers;
+        this.maxPlayers = maxPlayers;
+        this.gameVersion = gameVersion;
+    }
+
+    internal bool IsFull
+    {
+        get { return maxPlayers > 0 && players.Count >= maxPlayers; }
     }
 }

@@ -1,110 +1,147 @@
-// Stand-in for Photon Chat's ChatClient (the library is not available here): only the members the game calls.
+// Stand-in for Photon Chat's ChatClient (the library is not available here): only the members the game calls, as a client of the in-process ChatServer.
 using System;
 using System.Collections.Generic;
 
 namespace ExitGames.Client.Photon.Chat
 {
+    // Requests take effect at once; their callbacks wait for Service() on the calling thread.
     public class ChatClient
     {
-        // State the in-process chat server (later work) drives; callbacks it posts run in Service().
-        internal readonly IChatClientListener listener;
-        internal readonly Queue<Action<IChatClientListener>> pendingCallbacks = new Queue<Action<IChatClientListener>>();
-        internal bool connected;
-        internal string appId;
-        internal string appVersion;
+        readonly IChatClientListener listener;
+        readonly Queue<Action<IChatClientListener>> pending = new Queue<Action<IChatClientListener>>();
         internal string userId;
         internal readonly HashSet<string> channels = new HashSet<string>();
         internal readonly HashSet<string> friends = new HashSet<string>();
         internal int status;
         internal object statusMessage;
 
-        public ChatDisconnectCause DisconnectedCause { get; internal set; }
+        public ChatState State { get; private set; }
+
+        public ChatDisconnectCause DisconnectedCause { get; private set; }
 
         public ChatClient(IChatClientListener listener)
         {
             this.listener = listener;
         }
 
-        public bool Connect(string appId, string appVersion, AuthenticationValues authValues)
+        internal bool Connected
         {
-            this.appId = appId;
-            this.appVersion = appVersion;
-            userId = authValues != null ? authValues.userId : null;
-            return true;
+            get { return State == ChatState.ConnectedToFrontEnd; }
         }
 
+        // Delivers the callbacks that were pending when it was called.
         public void Service()
         {
-            while (pendingCallbacks.Count > 0)
-                pendingCallbacks.Dequeue()(listener);
+            for (int n = pending.Count; n > 0; n--)
+                pending.Dequeue()(listener);
         }
 
         internal void Post(Action<IChatClientListener> callback)
         {
-            pendingCallbacks.Enqueue(callback);
+            pending.Enqueue(callback);
+        }
+
+        public bool Connect(string appId, string appVersion, AuthenticationValues authValues)
+        {
+            if (Connected)
+                return false;
+            userId = authValues != null ? authValues.userId : null;
+            State = ChatState.ConnectedToFrontEnd;
+            DisconnectedCause = ChatDisconnectCause.None;
+            Post(l => l.OnChatStateChange(ChatState.ConnectedToFrontEnd));
+            Post(l => l.OnConnected());
+            ChatServer.Connect(this);
+            return true;
         }
 
         public void Disconnect()
         {
-            connected = false;
+            if (!Connected)
+                return;
+            State = ChatState.Disconnected;
             channels.Clear();
+            friends.Clear();
+            ChatServer.Disconnect(this);
+            Post(l => l.OnChatStateChange(ChatState.Disconnected));
+            Post(l => l.OnDisconnected());
         }
 
         public bool Subscribe(string[] channels)
         {
-            if (!connected || channels == null)
+            if (!Connected || channels == null)
                 return false;
             foreach (string channel in channels)
                 this.channels.Add(channel);
+            var results = new bool[channels.Length];
+            for (int i = 0; i < results.Length; i++)
+                results[i] = true;
+            Post(l => l.OnSubscribed(channels, results));
             return true;
         }
 
         public bool Unsubscribe(string[] channels)
         {
-            if (!connected || channels == null)
+            if (!Connected || channels == null)
                 return false;
             foreach (string channel in channels)
                 this.channels.Remove(channel);
+            Post(l => l.OnUnsubscribed(channels));
             return true;
         }
 
-        // Delivery is the chat server's part (later work): nothing is sent yet.
+        // Reaches every subscriber of the channel, the sender too.
         public bool PublishMessage(string channelName, object message, bool forwardAsWebhook = false)
         {
-            return connected && channels.Contains(channelName);
+            if (!Connected || !channels.Contains(channelName))
+                return false;
+            ChatServer.Publish(this, channelName, message);
+            return true;
         }
 
+        // Reaches the target (if connected) and the sender.
         public bool SendPrivateMessage(string target, object message, bool forwardAsWebhook = false)
         {
-            return connected && !string.IsNullOrEmpty(target);
+            if (!Connected || string.IsNullOrEmpty(target))
+                return false;
+            ChatServer.SendPrivate(this, target, message);
+            return true;
         }
 
         public bool SetOnlineStatus(int status)
         {
-            return SetOnlineStatus(status, null);
+            if (!Connected)
+                return false;
+            this.status = status;
+            ChatServer.StatusChanged(this, false);
+            return true;
         }
 
         public bool SetOnlineStatus(int status, object message)
         {
-            if (!connected)
+            if (!Connected)
                 return false;
             this.status = status;
             statusMessage = message;
+            ChatServer.StatusChanged(this, true);
             return true;
         }
 
+        // A friend who is online reports their status.
         public bool AddFriends(string[] friends)
         {
-            if (!connected || friends == null)
+            if (!Connected || friends == null)
                 return false;
             foreach (string friend in friends)
+            {
                 this.friends.Add(friend);
+                ChatServer.ReportStatus(this, friend);
+            }
             return true;
         }
 
         public bool RemoveFriends(string[] friends)
         {
-            if (!connected || friends == null)
+            if (!Connected || friends == null)
                 return false;
             foreach (string friend in friends)
                 this.friends.Remove(friend);
