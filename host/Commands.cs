@@ -1,12 +1,17 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using ExitGames.Client.Photon.Chat;
 using UnityEngine;
 
 // The player's typed input and what the screen shows, in words.
 public class Commands
 {
     readonly TextWriter output;
+    readonly Dictionary<string, SimulatedPlayer> peers = new Dictionary<string, SimulatedPlayer>();
+    readonly Dictionary<string, SimulatedChatUser> chatUsers = new Dictionary<string, SimulatedChatUser>();
     public bool quit;
     public Commands(TextWriter output) { this.output = output; }
 
@@ -21,21 +26,87 @@ public class Commands
             {
                 case "ls": List(w.Length > 1 ? Find(w[1]).transform : null); break;
                 case "show": Show(); break;
-                case "call":
-                    GameObject target = Find(w[1]);
-                    target.SendMessage(w[2], w.Length > 3 ? Arg(string.Join(" ", w.Skip(3))) : null);
-                    break;
+                case "call": Call(Find(w[1]), w[2], w.Length > 3 ? string.Join(" ", w.Skip(3)) : null); break;
                 case "wait": return float.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture);
                 case "key": Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true), w[2] == "down"); break;
                 case "touch":
                     Input.SetTouch(0, new Vector2(float.Parse(w[1]), float.Parse(w[2])), (TouchPhase)Enum.Parse(typeof(TouchPhase), w[3], true));
                     break;
+                case "peer": Peer(w); break;
+                case "chat": Chat(w, line); break;
                 case "quit": quit = true; break;
                 default: output.WriteLine("Unknown command: " + w[0]); break;
             }
         }
         catch (Exception e) { output.WriteLine("Error: " + e.Message); }
         return 0;
+    }
+
+    // peer open|join <name> [room] · peer spawn <name> <prefab> <x> <y> <z> · peer rpc <name> <viewID> <method> <target> [args] ·
+    // peer state <name> <viewID> [values] · peer leave <name> · peer sent (what the player sent to the others)
+    void Peer(string[] w)
+    {
+        switch (w[1])
+        {
+            case "open": peers[w[2]] = SimulatedPlayer.OpenRoom(w[2], w.Length > 3 ? w[3] : w[2] + "Room"); break;
+            case "join": peers[w[2]] = SimulatedPlayer.Join(w[2], w.Length > 3 ? w[3] : null); break;
+            case "spawn":
+                output.WriteLine(w[2] + " spawned " + w[3] + " view " + peers[w[2]].Spawn(w[3], new Vector3(F(w[4]), F(w[5]), F(w[6]))));
+                break;
+            case "rpc":
+                int view = int.Parse(w[3]);
+                MethodInfo m = PhotonView.Find(view).GetComponents<MonoBehaviour>()
+                    .Select(c => Engine.Methods(c.GetType(), w[4]).FirstOrDefault(x => x.IsDefined(typeof(PunRPC)) && Params(x).Length == w.Length - 6))
+                    .First(x => x != null);
+                object[] args = Params(m).Select((p, i) => Convert(w[6 + i], p.ParameterType)).ToArray();
+                peers[w[2]].Rpc(view, w[4], (PhotonTargets)Enum.Parse(typeof(PhotonTargets), w[5]), args);
+                break;
+            case "state": peers[w[2]].SendState(int.Parse(w[3]), w.Skip(4).Select(Arg).ToArray()); break;
+            case "leave": peers[w[2]].Leave(); peers.Remove(w[2]); break;
+            case "sent": foreach (string l in PhotonServer.Sent) output.WriteLine("sent " + l); PhotonServer.Sent.Clear(); break;
+        }
+    }
+
+    static ParameterInfo[] Params(MethodInfo m) { return m.GetParameters().Where(p => p.ParameterType != typeof(PhotonMessageInfo)).ToArray(); }
+    static float F(string s) { return float.Parse(s, System.Globalization.CultureInfo.InvariantCulture); }
+    static object Convert(string s, Type t)
+    {
+        if (t == typeof(Vector3)) { string[] v = s.Split(','); return new Vector3(F(v[0]), F(v[1]), F(v[2])); }
+        if (t.IsEnum) return Enum.Parse(t, s);
+        return System.Convert.ChangeType(s, t, System.Globalization.CultureInfo.InvariantCulture);
+    }
+
+    // chat <user> connect · chat <user> sub <channel> · chat <user> say <channel> <text> · chat <user> tell <user> <text> ·
+    // chat <user> status <n> · chat <user> friend <user> · chat <user> log (what they received)
+    void Chat(string[] w, string line)
+    {
+        if (w[2] == "connect") { chatUsers[w[1]] = new SimulatedChatUser(w[1]); return; }
+        SimulatedChatUser u = chatUsers[w[1]];
+        string text = string.Join(" ", w.Skip(4));
+        switch (w[2])
+        {
+            case "sub": u.Client.Subscribe(new[] { w[3] }); break;
+            case "say": u.Client.PublishMessage(w[3], text); break;
+            case "tell": u.Client.SendPrivateMessage(w[3], text); break;
+            case "status": u.Client.SetOnlineStatus(int.Parse(w[3])); break;
+            case "friend": u.Client.AddFriends(new[] { w[3] }); break;
+            case "log": foreach (string l in u.Received) output.WriteLine(w[1] + " got " + l); u.Received.Clear(); break;
+        }
+    }
+
+    // As an NGUI button's message: the named method on each behaviour of the object, its argument read as the parameter's type.
+    void Call(GameObject target, string method, string arg)
+    {
+        bool found = false;
+        foreach (MonoBehaviour b in target.transform.GetComponents<MonoBehaviour>())
+        {
+            MethodInfo m = Engine.Methods(b.GetType(), method).FirstOrDefault(x => x.GetParameters().Length == (arg == null ? 0 : 1));
+            if (m == null) continue;
+            found = true;
+            try { m.Invoke(b, arg == null ? null : new[] { Convert(arg, m.GetParameters()[0].ParameterType) }); }
+            catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+        }
+        if (!found) output.WriteLine("No method " + method + " on " + target.name);
     }
 
     static object Arg(string s)
@@ -69,7 +140,7 @@ public class Commands
     {
         foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
         {
-            if (t.GetComponents<MonoBehaviour>().Any(m => m.GetType().Name.EndsWith("Menu") || m.GetType().Name.EndsWith("Window")))
+            if (t.GetComponents<MonoBehaviour>().Any(m => m.GetType().Name.EndsWith("Menu") || m.GetType().Name.Contains("Window")))
                 output.WriteLine("[" + Path(t) + "]");
             UILabel label = t.GetComponent<UILabel>();
             if (label != null && label.text != "") output.WriteLine("  " + Path(t) + ": " + label.text);

@@ -37,6 +37,7 @@ public static class Program
             else if (now >= waitUntil && lines.IsCompleted) break;
             Thread.Sleep(fast ? 1 : Math.Max(0, (int)(1000 / 30.0 - (clock.Elapsed.TotalSeconds - now) * 1000)));
         }
+        Engine.Quit();
         servers.Stop();
         return 0;
     }

@@ -197,6 +197,7 @@ public class CarsStoreMenu : MonoBehaviour
     public void ChooseCar()
     {
         PlayerInformation.ChooseCar(oldCarIndex,carInfos[oldCarIndex].GetComponent<CarChangeColor>().usingColor);
+        PlayerInformation.UsingCarNum = carInfos[oldCarIndex].carNum;
     }
     void LateUpdate()
     {

@@ -87,7 +87,7 @@ namespace UnityEngine
 
         // Messages by name, private ones too; with an argument the one-parameter form is preferred, else the parameterless one.
         static readonly Dictionary<(Type, string), MethodInfo[]> methodCache = new Dictionary<(Type, string), MethodInfo[]>();
-        internal static MethodInfo[] Methods(Type type, string name)
+        public static MethodInfo[] Methods(Type type, string name)
         {
             if (methodCache.TryGetValue((type, name), out var found)) return found;
             var list = new List<MethodInfo>();
@@ -160,6 +160,13 @@ namespace UnityEngine
         {
             foreach (MonoBehaviour b in Running())
                 if (!b.destroyed && b.isActiveAndEnabled && b.started) Call(b, message, null);
+        }
+
+        /// <summary>The player quits: OnApplicationQuit to every behaviour, and PlayerPrefs are saved.</summary>
+        public static void Quit()
+        {
+            foreach (MonoBehaviour b in Running()) Call(b, "OnApplicationQuit", null);
+            PlayerPrefs.Save();
         }
 
         /// <summary>One frame of the player loop; deltaTime is the unscaled time it covers.</summary>
