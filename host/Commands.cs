@@ -26,7 +26,7 @@ public class Commands
             {
                 case "ls": List(w.Length > 1 ? Find(w[1]).transform : null); break;
                 case "show": Show(); break;
-                case "call": Call(Find(w[1]), w[2], w.Length > 3 ? string.Join(" ", w.Skip(3)) : null); break;
+                case "call": Call(Find(w[1]), w[2], w.Length > 3 ? string.Join(" ", w.Skip(3)).Replace("\"\"", "") : null); break;
                 case "wait": return float.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture);
                 case "key": Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true), w[2] == "down"); break;
                 case "touch":
@@ -82,6 +82,7 @@ public class Commands
     {
         if (w[2] == "connect") { chatUsers[w[1]] = new SimulatedChatUser(w[1]); return; }
         SimulatedChatUser u = chatUsers[w[1]];
+        if (w.Length > 3 && w[3] == "me") w[3] = PlayerInformation.GetPlayerNetworkID();
         string text = string.Join(" ", w.Skip(4));
         switch (w[2])
         {
@@ -144,6 +145,13 @@ public class Commands
                 output.WriteLine("[" + Path(t) + "]");
             UILabel label = t.GetComponent<UILabel>();
             if (label != null && label.text != "") output.WriteLine("  " + Path(t) + ": " + label.text);
+            UISprite sprite = t.GetComponent<UISprite>();
+            if (sprite != null && (t.GetComponent<UIButton>() != null || t.GetComponent<UIButtonEffect>() != null))
+                output.WriteLine("  " + Path(t) + " <" + sprite.spriteName + ">");
+            UITexture texture = t.GetComponent<UITexture>();
+            if (texture != null && texture.mainTexture is Texture2D image) output.WriteLine("  " + Path(t) + " [image of " + image.bytes.Length + " bytes]");
+            AudioSource audio = t.GetComponent<AudioSource>();
+            if (audio != null && audio.isPlaying && audio.loop) output.WriteLine("  " + Path(t) + " plays " + audio.clip?.name);
         }
     }
 }

@@ -256,11 +256,18 @@ public static class MainMenuScene
     static readonly object[][] Cars =
     {
         new object[] { "Car_Jeep", 2, "Jeep", 3, 4, 70, "No stunt", 0, 0f, new[] { CarColor.Green, CarColor.Yellow, CarColor.Black } },
-        new object[] { "Car_Buggy", 3, "Buggy", 2, 2, 85, "Jump", 1500, 0.99f, new[] { CarColor.Red, CarColor.Yellow, CarColor.Blue } },
+        new object[] { "Car_Buggy", 3, "Buggy", 2, 2, 85, "Jump", 100, 0.99f, new[] { CarColor.Red, CarColor.Yellow, CarColor.Blue } },
         new object[] { "Car_Pickup", 4, "Pickup", 4, 4, 75, "Ram", 3000, 1.99f, new[] { CarColor.White, CarColor.Black, CarColor.Red } },
         new object[] { "Car_SUV", 5, "SUV", 5, 4, 80, "Turbo boost", 5000, 2.99f, new[] { CarColor.Black, CarColor.White, CarColor.Blue, CarColor.Red } },
         new object[] { "Car_Truck", 6, "Truck", 6, 4, 65, "Ram", 8000, 3.99f, new[] { CarColor.Yellow, CarColor.Green, CarColor.White } },
         new object[] { "Car_ArmoredCar", 7, "Armored car", 8, 4, 90, "Armor plating", 12000, 4.99f, new[] { CarColor.Green, CarColor.Black, CarColor.White } },
+        new object[] { "Car_Van", 8, "Van", 5, 4, 70, "Ram", 6000, 2.99f, new[] { CarColor.White, CarColor.Blue, CarColor.Red } },
+        new object[] { "Car_Hunter", 9, "Hunter", 4, 4, 85, "Coin bonus", 15000, 5.99f, new[] { CarColor.Black, CarColor.Red, CarColor.Yellow } },
+        new object[] { "Car_Racer", 10, "Racer", 3, 2, 90, "Turbo boost", 9000, 3.99f, new[] { CarColor.Red, CarColor.Blue, CarColor.Yellow } },
+        new object[] { "Car_Bus", 11, "Bus", 7, 4, 60, "Ram", 10000, 3.99f, new[] { CarColor.Yellow, CarColor.White, CarColor.Green } },
+        new object[] { "Car_Monster", 12, "Monster truck", 7, 4, 75, "Jump", 14000, 4.99f, new[] { CarColor.Green, CarColor.Black, CarColor.Red } },
+        new object[] { "Car_GoldRacer", 13, "Gold racer", 5, 2, 95, "Coin bonus", 20000, 6.99f, new[] { CarColor.Yellow, CarColor.Black, CarColor.White } },
+        new object[] { "Car_GoldTank", 14, "Gold tank", 9, 4, 90, "Coin bonus", 25000, 7.99f, new[] { CarColor.Yellow, CarColor.Green, CarColor.Black } },
     };
 
     static Material CarMaterial(CarColor color)

@@ -9,7 +9,7 @@ using UnityEngine;
 public static class Program
 {
     // dotnet run --project host [-- --fast] [-- --server-version V]: the game with its stand-in servers, which stop when it quits.
-    // --fast runs the loop as fast as it can (1/30 s of game time a frame), for tests.
+    // --fast runs the loop about three times faster than real time (1/30 s of game time every 10 ms), for tests.
     public static int Main(string[] args)
     {
         bool fast = Array.IndexOf(args, "--fast") >= 0;
@@ -35,7 +35,7 @@ public static class Program
             if (now >= waitUntil && lines.TryTake(out string line))
                 waitUntil = now + commands.Run(line);
             else if (now >= waitUntil && lines.IsCompleted) break;
-            Thread.Sleep(fast ? 1 : Math.Max(0, (int)(1000 / 30.0 - (clock.Elapsed.TotalSeconds - now) * 1000)));
+            Thread.Sleep(fast ? 10 : Math.Max(0, (int)(1000 / 30.0 - (clock.Elapsed.TotalSeconds - now) * 1000)));
         }
         Engine.Quit();
         servers.Stop();

@@ -48,6 +48,7 @@ public class LeaderboardTests
         PlayerInformation.SetPlayerNetworkID("me");
         PlayerInformation.totalKillsQuantity = 2;
         var (menu, board, rows, mine) = Menu();
+        Engine.Step(0.02f);
 
         board.GetPlayerInfoFromNetworkSucceed("a,9;b,7;c,6;me,4;d,1");
         Assert.Equal("4", Text(rows[3], "num_UILabel"));
