@@ -78,10 +78,10 @@ public class GameTeamMatchSystem : MonoBehaviour {
 
 	//玩家退出队伍
 	public void LeaveParty(string playerID, string teamID){
-		// Removal only happens in the waiting room and only for the local player's own team.
+		// Removal only happens in the waiting room, only for the local player's own team, and by its leader.
 		if(GameManager.gameState == GameState.OnWaittingRoom){
 			if(teamID != string.Empty && teamID == PlayerInformation.MyTeamID){
-				if(TeamInfosManager.IsLeader() && TeamInfosManager.IsSecond()){
+				if(TeamInfosManager.IsLeader()){
 					TeamInfosManager.MyTeamInfo_RemovePlayer(playerID);
 				}
 			}

@@ -572,7 +572,7 @@ public class Human : Photon.PunBehaviour {
             photonView.RPC("Die", PhotonTargets.All, new object[] { "-1" });
         }
 
-        if (gameTeamMatchSystem) {
+        if (gameTeamMatchSystem && photonView.ownerId == otherPlayer.ID) {
             gameTeamMatchSystem.LeaveParty(id, teamID);
         }
     }
