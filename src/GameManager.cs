@@ -306,7 +306,8 @@ public class GameManager : Photon.PunBehaviour
 
 	void CalculateScoreAndTime ()
 	{
-		gameScore = humanList.Count;
+		// A player who died is no longer in humanList but still counts in their own rank.
+		gameScore = humanList.Count + (playerIsGameOver ? 1 : 0);
 		gamePassTime = FormatConvetor.TimeFormatTo_mm_ss (Time.time - gameStartTime);
 
 		SetTheBestSurviveScore ();
@@ -481,8 +482,8 @@ public class GameManager : Photon.PunBehaviour
 
 	private void SetTheBestSurviveScore ()
 	{
-		// Lower is better: the score is the number of survivors left when the match ends.
-		if (gameScore < PlayerInformation.theBestSurviveScore) {
+		// Lower is better: the score is the number of survivors left when the match ends; 0 means none yet.
+		if (PlayerInformation.theBestSurviveScore == 0 || gameScore < PlayerInformation.theBestSurviveScore) {
 			PlayerInformation.SetTheBestSurviveScore (gameScore);
 			gameOverMenu.NewScore ();
 		}

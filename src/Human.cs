@@ -555,6 +555,9 @@ public class Human : Photon.PunBehaviour {
         humanUIs.RecycleHpUI();
 
         gameManager.SurvivorDie(isMine, this);
+        if (!isMine && attackerID == PlayerInformation.GetPlayerNetworkID()) {
+            gameManager.PlayerKill();
+        }
 
         backpack.UnloadAll();
 

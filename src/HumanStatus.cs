@@ -62,7 +62,7 @@ public class HumanStatus : Photon.PunBehaviour
             }
 
             // 减速
-            if (isSlowDown && PhotonNetwork.time - lastPoisonTime >= 1)
+            if (isSlowDown && PhotonNetwork.time - lastSlowDownTime >= 1)
             {
                 lastSlowDownTime = (float)PhotonNetwork.time;
                 if (PhotonNetwork.time - startSlowDownTime >= 5)
