@@ -1,5 +1,5 @@
 // Stand-in for NGUI's UIButton (the library is not available here): only the members the game calls.
-// The button's states (hover, pressed, disabled) are not drawn yet; these hold the values set.
+// Hover, pressed and disabled states are not drawn; the normal sprite is shown on the button's UISprite.
 using UnityEngine;
 
 public class UIButton : MonoBehaviour
@@ -11,7 +11,12 @@ public class UIButton : MonoBehaviour
 	public string normalSprite
 	{
 		get { return mNormalSprite; }
-		set { mNormalSprite = value; }
+		set
+		{
+			mNormalSprite = value;
+			UISprite sprite = GetComponent<UISprite>();
+			if (sprite != null) sprite.spriteName = value;
+		}
 	}
 
 	public string disabledSprite

@@ -154,9 +154,9 @@ namespace UnityEngine
                 return nl;
             }
             Type vt = value.GetType();
-            if (vt.IsClass && vt != typeof(string))
+            if ((vt.IsClass && vt != typeof(string)) || (vt.IsValueType && !vt.IsPrimitive && !vt.IsEnum && vt.Namespace != "UnityEngine"))
             {
-                object n = Activator.CreateInstance(vt, true);
+                object n = vt.IsValueType ? value : Activator.CreateInstance(vt, true);
                 foreach (FieldInfo f in vt.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                     if (!f.IsNotSerialized) f.SetValue(n, CopyValue(f.GetValue(value), f.FieldType, map));
                 return n;

@@ -222,6 +222,11 @@ namespace UnityEngine
         public const int DefaultRaycastLayers = ~4;
         public static Vector3 gravity = new Vector3(0, -9.81f, 0);
         static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+        static readonly bool[,] ignoredLayers = new bool[32, 32];
+
+        // The layer collision matrix of the project's settings; host/ sets it.
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) { ignoredLayers[layer1, layer2] = ignoredLayers[layer2, layer1] = ignore; }
+        static bool Meet(Collider a, Collider b) { return !ignoredLayers[a.gameObject.layer, b.gameObject.layer]; }
 
         // Lifts what stands in a solid collider below it onto its top; the height lifted, or -1 when nothing is under it.
         internal static float Rest(Transform self, Collider c, Bounds b)
@@ -229,7 +234,7 @@ namespace UnityEngine
             float top = float.MinValue;
             foreach (Collider g in Colliders(~0))
             {
-                if (g.isTrigger || g is WheelCollider || g.transform.IsChildOf(self)) continue;
+                if (g.isTrigger || g is WheelCollider || g.transform.IsChildOf(self) || !Meet(c, g)) continue;
                 Bounds gb = g.bounds;
                 if (gb.max.y > b.center.y || gb.max.y < b.min.y - 0.05f) continue;
                 if (gb.min.x > b.max.x || gb.max.x < b.min.x || gb.min.z > b.max.z || gb.max.z < b.min.z) continue;
@@ -257,7 +262,7 @@ namespace UnityEngine
                 if (ar != null) { ab.min = Vector3.Min(ab.min, ab.min - ar.lastMove); ab.max = Vector3.Max(ab.max, ab.max - ar.lastMove); }
                 foreach (Collider b in all)
                 {
-                    if (b == a || (ar != null && b.attachedRigidbody == ar)) continue;
+                    if (b == a || (ar != null && b.attachedRigidbody == ar) || !Meet(a, b)) continue;
                     if (!a.Overlaps(ab, ar != null && ar.lastMove != Vector3.zero, b, boxes[b])) continue;
                     var pair = a.GetInstanceID() < b.GetInstanceID() ? (a, b) : (b, a);
                     if (!now.Add(pair) || touching.Contains(pair)) continue;
