@@ -77,12 +77,14 @@ public class Commands
     }
 
     // chat <user> connect · chat <user> sub <channel> · chat <user> say <channel> <text> · chat <user> tell <user> <text> ·
+    // (`me` names the player, `room` the room's channel) ·
     // chat <user> status <n> · chat <user> friend <user> · chat <user> log (what they received)
     void Chat(string[] w, string line)
     {
         if (w[2] == "connect") { chatUsers[w[1]] = new SimulatedChatUser(w[1]); return; }
         SimulatedChatUser u = chatUsers[w[1]];
         if (w.Length > 3 && w[3] == "me") w[3] = PlayerInformation.GetPlayerNetworkID();
+        if (w.Length > 3 && w[3] == "room") w[3] = PhotonNetwork.room.Name;
         string text = string.Join(" ", w.Skip(4));
         switch (w[2])
         {
@@ -134,7 +136,8 @@ public class Commands
     {
         var items = parent == null ? Engine.Objects.Select(g => g.transform).Where(t => t.parent == null) : parent.Cast<Transform>();
         foreach (Transform t in items)
-            output.WriteLine((t.gameObject.activeSelf ? "  " : "- ") + Path(t) + " [" + string.Join(", ", t.GetComponents<Component>().Skip(1).Select(c => c.GetType().Name)) + "]" + (t.childCount > 0 ? " +" + t.childCount : ""));
+            output.WriteLine((t.gameObject.activeSelf ? "  " : "- ") + Path(t) + " [" + string.Join(", ", t.GetComponents<Component>().Skip(1).Select(c => c.GetType().Name)) + "]"
+                + (t.childCount > 0 ? " +" + t.childCount : "") + " at " + t.position);
     }
 
     void Show()

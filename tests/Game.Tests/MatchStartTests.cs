@@ -1,0 +1,107 @@
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+
+// J8–J10 from the start command, with a simulated second player; then the rules they rest on.
+public class MatchStartTests
+{
+    const string Play = "wait 3; call GameMainMenu Connect; wait 3; ";
+
+    [Fact]
+    public void J8_J9_TheWaitingRoomFormsATeamCountsDownAndTheMatchStartsOnATileCentre()
+    {
+        string save = Player.NewSave();
+        string played = Player.Play(save, Play + "show; peer join bob; chat bob connect; chat bob sub room; wait 12; chat bob log; "
+            + "chat bob tell me #JoinParty_Request/bob; wait 1; chat bob log; wait 32; show; ls");
+        string room = played.Substring(0, played.IndexOf("房间关闭"));
+        Assert.Contains("生成玩家", room);
+        Assert.Contains("Tutorial_cn_1/Text", room);
+        Assert.Contains("创建新队伍", room);
+        Assert.Matches("bob got OnGetMessages \\[\\d+Room/\\d+\\] \\d+: #Party_NeedPlayer/", room);
+        Assert.Contains("允许玩家bob加入队伍", room);
+        Assert.Matches("bob got OnPrivateMessage \\d+: #JoinParty_Reply/\\d+Team/", room);
+
+        string world = played.Substring(played.IndexOf("房间关闭"));
+        Match centre = Regex.Match(world, "找出可玩家可生成点\\s+\\((\\d+)\\.0, 0\\.0, (\\d+)\\.0\\)");
+        Assert.Equal(500, int.Parse(centre.Groups[1].Value) % 1000);
+        Assert.Equal(500, int.Parse(centre.Groups[2].Value) % 1000);
+        Assert.Contains("生成玩家", world);
+        Assert.Contains("SurvivorCount", world);
+        Assert.Matches("GameItem", world);
+        Assert.Matches("Car_\\w+\\(Clone\\)", world);
+    }
+
+    [Fact]
+    public void J10_TheJoystickMovesTheAvatarAndTheMinimapFollows()
+    {
+        string moved = Player.Play(Player.NewSave(), Play + "wait 1; show; touch 200 300 began; wait 0.1; touch 300 300 moved; wait 2; show; touch 300 300 ended");
+        MatchCollection x = Regex.Matches(moved, "MiniMap/X: (\\d+)");
+        Assert.True(int.Parse(x[x.Count - 1].Groups[1].Value) > int.Parse(x[0].Groups[1].Value) + 5);
+    }
+
+    [Fact]
+    public void AnotherLeadersTeamIsJoinedWhenItReplies()
+    {
+        string played = Player.Play(Player.NewSave(), Play + "peer join bob; chat bob connect; chat bob sub room; wait 1; chat bob say room #Party_NeedPlayer/bob; wait 1; chat bob log; "
+            + "chat bob tell me #JoinParty_Reply/bobTeam/bobTeam; wait 1");
+        Assert.Contains("bob got OnPrivateMessage", played);
+        Assert.Contains("#JoinParty_Request/", played);
+        Assert.Contains("已加入到队伍:bobTeam", played);
+        Assert.DoesNotContain("创建新队伍", played);
+    }
+
+    [Fact]
+    public void ATeammateWhoLeavesIsTakenOutOfTheTeam()
+    {
+        string save = Player.NewSave();
+        System.IO.File.WriteAllText(save, "NetworkID\t10001\n");
+        string played = Player.Play(save, Play + "peer join bob; chat bob connect; chat bob sub room; wait 12; chat bob tell me #JoinParty_Request/bob; wait 1; "
+            + "peer spawn bob Human 2000 0 2000; peer rpc bob 200001 SetIDAndName OthersBuffered bob 10001Team Bob; wait 6; peer leave bob; wait 6");
+        int joined = played.IndexOf("允许玩家bob加入队伍"), left = played.IndexOf("发送到所有客户端，玩家已死亡");
+        Assert.True(joined > 0 && left > joined);
+        Assert.DoesNotContain("发送队伍需要玩家信息", played.Substring(joined, left - joined));
+        Assert.Contains("发送队伍需要玩家信息", played.Substring(left));
+    }
+
+    [Fact]
+    public void TheTutorialShowsUntilItIsFinished()
+    {
+        string save = Player.NewSave();
+        Assert.Contains("Tutorial_cn_1/Text", Player.Play(save, Play + "show; call Tutorial_cn_1 CloseTutorial; call Tutorial_cn_2 CloseTutorial"));
+        Assert.DoesNotContain("Tutorial_cn", Player.Play(save, Play + "show"));
+    }
+
+    [Fact]
+    public void TheCountdownWaitsForEnoughPlayersUnlessTheMasterForcesIt()
+    {
+        string alone = Player.Play(Player.NewSave(), Play + "wait 35; show");
+        Assert.Contains("人数不足", alone);
+        Assert.DoesNotContain("房间关闭", alone);
+        Assert.Contains("房间关闭", Player.Play(Player.NewSave(), Play + "call GameStartCountdown ForceStart; wait 35"));
+    }
+}
+
+public class SpawnPointTests
+{
+    [Fact]
+    public void APlayerSpawnsOnlyOnLawnDesertOrRoad()
+    {
+        Vector3? found = null;
+        Engine.BuildScene(() =>
+        {
+            var lawn = new GameObject("Lawn") { tag = "Lawn", layer = 11 };
+            lawn.AddComponent<BoxCollider>().size = new Vector3(2, 1, 20);
+            lawn.transform.position = new Vector3(-7, -0.5f, 0);
+            var lake = new GameObject("Lake") { tag = "Water", layer = 11 };
+            lake.AddComponent<BoxCollider>().size = new Vector3(16, 1, 20);
+            lake.transform.position = new Vector3(2, -0.4f, 0);
+            var creater = new GameObject("PlayerCreater").AddComponent<PlayerCreater>();
+            SceneKit.Set(creater, "layer", (LayerMask)(1 << 11));
+        });
+        Object.FindObjectOfType<PlayerCreater>().FindInstantiatePoint(Vector3.zero, 8, p => found = p);
+        for (int i = 0; i < 200 && found == null; i++) Engine.Step(0.02f);
+        Assert.NotNull(found);
+        Assert.InRange(found.Value.x, -8, -6);
+        Assert.Equal(0, found.Value.y, 3);
+    }
+}
