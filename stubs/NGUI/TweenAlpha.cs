@@ -1,6 +1,6 @@
 // Stand-in for NGUI's TweenAlpha (the library is not available here): only the members the game
 // calls, plus from and to, which a scene sets. It fades the label or sprite on its object from
-// `from` to `to`.
+// `from` to `to`, and the widgets below it.
 using UnityEngine;
 
 public class TweenAlpha : UITweener
@@ -11,15 +11,13 @@ public class TweenAlpha : UITweener
 	protected override void OnUpdate (float factor)
 	{
 		float alpha = Mathf.Lerp(from, to, factor);
-		UILabel label = GetComponent<UILabel>();
-		if (label != null)
+		foreach (UILabel label in GetComponentsInChildren<UILabel>(true))
 		{
 			Color c = label.color;
 			c.a = alpha;
 			label.color = c;
 		}
-		UISprite sprite = GetComponent<UISprite>();
-		if (sprite != null)
+		foreach (UISprite sprite in GetComponentsInChildren<UISprite>(true))
 		{
 			Color c = sprite.color;
 			c.a = alpha;

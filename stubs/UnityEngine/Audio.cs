@@ -16,7 +16,6 @@ namespace UnityEngine
         public void Play() { playingUntil = Time.time + (clip != null ? clip.length : 0); }
         public void Pause() { playingUntil = -1; }
         public void Stop() { playingUntil = -1; }
-        public void PlayOneShot(AudioClip clip) { }
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume = 1) { }
     }
 }

@@ -36,7 +36,6 @@ namespace UnityEngine
             if (t > 0) Engine.DestroyLater(obj, t);
             else Engine.pendingDestroy.Add(obj);
         }
-        public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;

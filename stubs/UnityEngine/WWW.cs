@@ -13,7 +13,7 @@ namespace UnityEngine
         public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
     }
 
-    public class WWW : IDisposable
+    public class WWW
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
         readonly Task task;
@@ -42,6 +42,5 @@ namespace UnityEngine
         public byte[] bytes { get { return isDone ? data : new byte[0]; } }
         public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
         public Texture2D texture { get { return new Texture2D { bytes = bytes }; } }
-        public void Dispose() { }
     }
 }
