@@ -622,6 +622,7 @@ public class Backpack : Photon.PunBehaviour
         if (index < 0 || index >= gameBackpackItemInfos_Weapon.Length)
             return;
         gameBackpackItemInfos_Weapon[index].weapon.gameObject.AddComponent<ThrowDownItemEffect>().ThrowDown(gameBackpackItemInfos_Weapon[index].weapon.myMeshRenderers);
+        gameBackpackItemInfos_Weapon[index].weapon = null;
         if (photonView.isMine)
         {
             photonView.RPC("ThrowDownItemEffect", PhotonTargets.Others, index);

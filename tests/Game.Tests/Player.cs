@@ -5,7 +5,7 @@ using System.IO;
 // Plays the game as the README starts it (host/, fast pace), typing commands; returns what it printed.
 static class Player
 {
-    static readonly string Host = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../../host/bin",
+    public static readonly string Host = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../../host/bin",
         new DirectoryInfo(AppContext.BaseDirectory).Parent.Name, "net10.0/Host.dll"));
 
     public static string NewSave() { string f = Path.GetTempFileName(); File.Delete(f); return f; }
