@@ -50,19 +50,19 @@ public static class Bits
 // The prefabs a build would hold, registered for Resources.Load and PhotonNetwork.Instantiate.
 public static partial class Prefabs
 {
-    // The 26 loot items in WeaponsAndItemsDepot order (GetRandomVirtualItems draws 0-2, 3-6 and 9-25):
+    // The 26 loot items in WeaponsAndItemsDepot order (GetRandomVirtualItems draws heals 0-2, guns 3-6 and wearables 9-25):
     // name, count or ammo, flag; wearables: hp, atk%, reload%, accuracy%, crit%, critDamage%, defence%, move%, view%, skill, skill value.
     static readonly object[][] items =
     {
-        new object[] { GameItemName.Pistol, 36, FlagType.UnknownPoint },
+        new object[] { GameItemName.Medkit, 1, FlagType.Heart },
+        new object[] { GameItemName.Bandage, 2, FlagType.Heart },
+        new object[] { GameItemName.EnergyDrink, 1, FlagType.Heart },
         new object[] { GameItemName.Shotgun, 20, FlagType.Shotgun },
         new object[] { GameItemName.AK47, 60, FlagType.AK47 },
         new object[] { GameItemName.GatlingGun, 200, FlagType.MachineGun },
         new object[] { GameItemName.RPG, 4, FlagType.RPG },
+        new object[] { GameItemName.Pistol, 36, FlagType.UnknownPoint },
         new object[] { GameItemName.Grenade, 3, FlagType.Grenade },
-        new object[] { GameItemName.Medkit, 1, FlagType.Heart },
-        new object[] { GameItemName.Bandage, 2, FlagType.Heart },
-        new object[] { GameItemName.EnergyDrink, 1, FlagType.Heart },
         new object[] { GameItemName.Lv1_Cap, 1, FlagType.UnknownPoint, 0, 0, 0, 0, 0, 0, 5, 0, 0, SkillType.None, 0 },
         new object[] { GameItemName.Lv2_Cap, 1, FlagType.UnknownPoint, 0, 0, 0, 0, 0, 0, 10, 0, 0, SkillType.None, 0 },
         new object[] { GameItemName.Lv3_Cap, 1, FlagType.UnknownPoint, 0, 0, 0, 0, 0, 0, 15, 0, 0, SkillType.None, 0 },

@@ -21,7 +21,7 @@ public class BackpackJobsTests
         using (var game = new Playing())
         {
             // A room another player opened: its seed lays the loot out; they leave before the player looks around.
-            game.Do("peer open bob bobRoom/7; wait 3; call GameMainMenu Connect; wait 4; peer leave bob");
+            game.Do("peer open bob bobRoom/12; wait 3; call GameMainMenu Connect; wait 4; peer leave bob");
             string near = game.WalkTo("Medkit");
             Assert.Contains("PickItemButton: Pick up", near);
             Assert.Contains("ItemDescriptionUI(Clone)/Label: [b]医药包", near);
