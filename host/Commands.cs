@@ -137,7 +137,7 @@ public class Commands
         var items = parent == null ? Engine.Objects.Select(g => g.transform).Where(t => t.parent == null) : parent.Cast<Transform>();
         foreach (Transform t in items)
             output.WriteLine((t.gameObject.activeSelf ? "  " : "- ") + Path(t) + " [" + string.Join(", ", t.GetComponents<Component>().Skip(1).Select(c => c.GetType().Name)) + "]"
-                + (t.childCount > 0 ? " +" + t.childCount : "") + " at " + t.position);
+                + (t.childCount > 0 ? " +" + t.childCount : "") + " at " + t.position + (t.localScale != Vector3.one ? " scale " + t.localScale : ""));
     }
 
     void Show()
@@ -150,9 +150,11 @@ public class Commands
             if (label != null && label.text != "") output.WriteLine("  " + Path(t) + ": " + label.text);
             UISprite sprite = t.GetComponent<UISprite>();
             if (sprite != null && (t.GetComponent<UIButton>() != null || t.GetComponent<UIButtonEffect>() != null))
-                output.WriteLine("  " + Path(t) + " <" + sprite.spriteName + ">");
+                output.WriteLine("  " + Path(t) + " <" + sprite.spriteName + ">" + (sprite.color.a < 1 ? " dimmed" : ""));
             UITexture texture = t.GetComponent<UITexture>();
             if (texture != null && texture.mainTexture is Texture2D image) output.WriteLine("  " + Path(t) + " [image of " + image.bytes.Length + " bytes]");
+            TMPro.TextMeshPro text = t.GetComponent<TMPro.TextMeshPro>();
+            if (text != null && text.text != "") output.WriteLine("  " + Path(t) + ": " + text.text);
             AudioSource audio = t.GetComponent<AudioSource>();
             if (audio != null && audio.isPlaying && audio.loop) output.WriteLine("  " + Path(t) + " plays " + audio.clip?.name);
         }

@@ -554,10 +554,10 @@ public class Human : Photon.PunBehaviour {
 
         humanUIs.RecycleHpUI();
 
-        gameManager.SurvivorDie(isMine, this);
         if (!isMine && attackerID == PlayerInformation.GetPlayerNetworkID()) {
             gameManager.PlayerKill();
         }
+        gameManager.SurvivorDie(isMine, this);
 
         backpack.UnloadAll();
 

@@ -290,7 +290,6 @@ public class Weapon : Photon.PunBehaviour
     private void ReadyThrowGrenade()
     {
         Vector3 direction = firePoint.eulerAngles;
-        direction.y = 0;
         ThrowGrenade(firePoint.position, direction, (int)(damage * human.humanProperty.weaponAtkPercent * 0.01f), human.humanProperty.critPercent
         , human.humanProperty.critDamagePercent, human.humanProperty.GetSkillTypeValue(SkillType.Poison), human.humanProperty.GetSkillTypeValue(SkillType.Ice));
     }

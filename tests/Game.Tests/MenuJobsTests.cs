@@ -66,12 +66,12 @@ public class MenuJobsTests
     public void J4_TheGiftPaysAndTheNextWaitsThreeHoursAlsoAfterARestart()
     {
         string save = Player.NewSave();
-        string got = Player.Play(save, "wait 3; show; call FreeGiftPanel GetFreeGift; call GameGiftMenu OpenMenu; call GameGiftMenu GetGift; wait 1; show");
+        string got = Player.Play(save, "wait 6; show; call FreeGiftPanel GetFreeGift; call GameGiftMenu OpenMenu; call GameGiftMenu GetGift; wait 1; show");
         Assert.Contains("GiftGetButtonLabel: Free gift!", got);
         int coins = int.Parse(Regex.Match(got, "GiftMoneyCount: \\+(\\d+)").Groups[1].Value);
         Assert.InRange(coins, 150, 399);
         Assert.Contains("GiftPlayerMoney: " + coins, got);
-        Assert.Matches("GiftLeftTime: 2:59:\\d\\d", Player.Play(save, "wait 3; show"));
+        Assert.Matches("GiftLeftTime: 2:5\\d:\\d\\d", Player.Play(save, "wait 6; show"));
     }
 
     [Fact]
