@@ -297,7 +297,7 @@ public static class MatchScenes
             GameObject b = Go("ItemButton" + i, humanButtons, buttonX[i], buttonY[i], layer: UI, active: i < 4);
             GameObject reload = Go("Reloading", b, active: false);
             buttons[i] = b.Add<GameItemButton>("item_UIButton", b.Add<UIButton>("mNormalSprite", sprites[i]), "item_UISprite", b.Add<UISprite>("mSpriteName", sprites[i]),
-                "itemCount_UILabel", Lbl("Count", b, "0", 30, -30, i >= 4), "boxCollider", Box(b, V(100, 100, 1), Vector3.zero),
+                "itemCount_UILabel", Lbl("Count", b, i == 0 ? "∞" : "0", 30, -30, i >= 4), "boxCollider", Box(b, V(100, 100, 1), Vector3.zero),
                 "reloadingUI", reload.Add<ReloadingUI>("uiSprite", reload.Add<UISprite>("mSpriteName", "Reloading")),
                 "joystick", Stick("Joystick", b, m.ngui, 0, 0, false), "itemButtonIndex", i, "isNothingCloseButton", i >= 4);
         }
@@ -334,8 +334,8 @@ public static class MatchScenes
             "mobileControllerUIs_Type3_PauseMenu", Go("Type3_PauseMenu", uis, active: false), "nguiCamera", m.ngui, "joystick", Stick("MoveJoystick", uis, m.ngui, -450, -200, true));
 
         GameObject voice = Go("PhotonVoiceManager", ui, -560, 200, 0, tag: "PhotonVoiceManager");
-        voice.Add<PhotonVoiceManager>("microphone_Transmit_UIButton", Go("TransmitButton", voice).Add<UIButton>("mNormalSprite", "Microphone"),
-            "microphone_Mute_UIButton", Go("MuteButton", voice, 0, -70, 0).Add<UIButton>("mNormalSprite", "Speaker"));
+        voice.Add<PhotonVoiceManager>("microphone_Transmit_UIButton", Go("TransmitButton", voice).Add<UISprite>("mSpriteName", "Microphone").gameObject.Add<UIButton>("mNormalSprite", "Microphone"),
+            "microphone_Mute_UIButton", Go("MuteButton", voice, 0, -70, 0).Add<UISprite>("mSpriteName", "Speaker").gameObject.Add<UIButton>("mNormalSprite", "Speaker"));
 
         GameObject broadcast = Go("BroadcastSystem", ui, 0, 150, 0, tag: "BroadcastSystem");
         h.broadcast = broadcast.Add<BroadcastSystem>("broadcastMessage_Prefab", Pre<UILabel>("BroadcastMessage"));
@@ -360,26 +360,31 @@ public static class MatchScenes
         GameObject giftTime = Lbl("NextFreeGiftLeftTime", waitGift, "", 0, 0).gameObject;
         giftTime.Add<UILocalize>();
         GameObject watch = Go("WatchVideo", overObj, 0, -200, 0, active: false);
-        h.over = overObj.Add<GameOverMenu>("survivor_UILabel", Counted("Survivor", 150), "kill_UILabel", Counted("Kill", 100), "getMoney_UILabel", Counted("GetMoney", 50),
+        // The rank row (title and count) is what a win hides.
+        GameObject rank = Lbl("SurvivorTitle", overObj, "Rank", -100, 150).gameObject;
+        UILabel survivorCount = Counted("Survivor", 150);
+        survivorCount.transform.SetParent(rank.transform, false);
+        survivorCount.transform.localPosition = V(200, 0, 0);
+        h.over = overObj.Add<GameOverMenu>("survivor_UILabel", survivorCount, "kill_UILabel", Counted("Kill", 100), "getMoney_UILabel", Counted("GetMoney", 50),
             "best_UILabel", Lbl("Best", overObj, "", 100, 0), "time_UILabel", Lbl("Time", overObj, "", 100, -50), "playerMoney_UILabel", Counted("PlayerMoney", -100),
             "waterVideo", watch, "watchVideo_UIButtonEffect", watch.Add<UIButtonEffect>(), "watchVideoMoney_UILabel", Lbl("WatchVideoMoney", watch, "+100", 0, 0),
             "gameName_cn", Go("GameName_cn", overObj, active: false), "gameName_en", Go("GameName_en", overObj),
             "di_AudioClip", Kit.Clip("di"), "newBest_AudioClip", Kit.Clip("newBest"), "newScore", newScore,
             "freeGiftTimer", Go("FreeGiftTimer", overObj).Add<FreeGiftTimer>(), "getNextFreeGiftLeftTime_UILabel", giftTime.GetComponent<UILabel>(),
             "getNextFreeGiftLeftTime_WaitForTime", waitGift, "getNextFreeGiftLeftTime_GetGift", Lbl("GetGiftButton", overObj, "Free gift", 0, -300, false).gameObject,
-            "survivor", Lbl("SurvivorTitle", overObj, "Rank", -100, 150).gameObject, "win", Lbl("WinTitle", overObj, "Winner", -100, 150, false).gameObject);
+            "survivor", rank, "win", Lbl("WinTitle", overObj, "Winner", -100, 150, false).gameObject);
         Lbl("BackToMenuButton", overObj, "Back", 0, -340);
 
         GameObject winObj = Go("GameWinMenu", ui, active: false);
         GameObject winTitle = Go("Win", winObj, 0, 100, 0, active: false);
         winTitle.Add<TweenAlpha>("from", 0f, "to", 1f); winTitle.Add<TweenScale>("from", Vector3.one * 3);
         winTitle.Add<WinLabel>("win_UILabel", Lbl("WinLabel", winTitle, "", 0, 0), "sound", Kit.Clip("winLetter"));
-        UILabel Money(string name, float y) { UILabel l = Lbl(name, winObj, "", 0, y, false); l.gameObject.Add<TweenScale>("from", Vector3.one * 1.5f, "duration", 0.3f); return l; }
+        UILabel Money(string name, float y, string text = "") { UILabel l = Lbl(name, winObj, text, 0, y, false); l.gameObject.Add<TweenScale>("from", Vector3.one * 1.5f, "duration", 0.3f); return l; }
         GameObject winButtons = Go("Buttons", winObj, 0, -250, 0, active: false);
         Lbl("ContinueButton", winButtons, "Continue", 0, 0);
         h.win = winObj.Add<GameWinMenu>("buttons", winButtons, "particleCamera", Go("ParticleCamera", winObj, active: false), "win", winTitle,
             "win_cn_UILabel", Lbl("Win_cn", winTitle, "幸存成功", 0, -60, false).gameObject, "win_en_UILabel", Lbl("Win_en", winTitle, "Winner winner!", 0, -60, false).gameObject,
-            "audioClip", Kit.Clip("win"), "playerMoney_UILabel", Money("PlayerMoney", -100), "add_playerMoney_UILabel", Money("AddPlayerMoney", -60));
+            "audioClip", Kit.Clip("win"), "playerMoney_UILabel", Money("PlayerMoney", -100), "add_playerMoney_UILabel", Money("AddPlayerMoney", -60, "+300"));
         h.rate = Go("RateWindow", ui, active: false).Add<RateWindow>();
         Lbl("RateText", h.rate.gameObject, "Enjoying the game? Rate it!", 0, 0);
 
