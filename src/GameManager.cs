@@ -102,6 +102,7 @@ public class GameManager : Photon.PunBehaviour
 	{
 
 		playerIsGameOver = false;
+		gameStartTime = Time.time;
 
 		Invoke ("RandomBornPoint", 1f);
 	}

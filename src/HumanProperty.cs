@@ -93,9 +93,8 @@ public class HumanProperty : MonoBehaviour {
 			}
 		}
 
-		// A new entry is added and then stacked onto itself, so its stored value becomes twice the
-		// incoming one.
-		skillPropreties.Add(_skillProprety);
+		// A new entry of the type starts empty and takes the incoming value.
+		skillPropreties.Add(new SkillProprety() { skillType = _skillProprety.skillType });
 		SuperpositionSkillProperty(skillPropreties.Count - 1, _skillProprety, true);
 	}
 
