@@ -6,9 +6,9 @@ public static partial class Prefabs
     // prefab, store name key, carNum, store hearts, seats, hit rate, stunt key, price (coins), price (cash), HP, mass, motor torque, max speed
     static readonly object[][] cars =
     {
-        new object[] { "Car_Jeep", "Car_Jeep", 1, 3, 4, 60, "Stunt_None", 0, 0f, 500, 1200f, 2200f, 40f },
-        new object[] { "Car_Buggy", "Car_Buggy", 2, 2, 2, 70, "Stunt_Speed", 0, 0f, 350, 800f, 1600f, 50f },
-        new object[] { "Car_Truck", "Car_Truck", 3, 5, 4, 50, "Stunt_Armour", 800, 2.99f, 900, 2000f, 3600f, 32f },
+        new object[] { "Car_Jeep", "Car_Jeep", 1, 3, 4, 60, "Stunt_None", 0, 0f, 500, 1200f, 2200f, 65f },
+        new object[] { "Car_Buggy", "Car_Buggy", 2, 2, 2, 70, "Stunt_Speed", 0, 0f, 350, 800f, 1600f, 75f },
+        new object[] { "Car_Truck", "Car_Truck", 3, 5, 4, 50, "Stunt_Armour", 800, 2.99f, 900, 2000f, 3600f, 60f },
     };
     public static string[] CarNames { get { var a = new string[cars.Length]; for (int i = 0; i < a.Length; i++) a[i] = (string)cars[i][0]; return a; } }
 

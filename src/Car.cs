@@ -75,6 +75,7 @@ public class Car : Photon.PunBehaviour
     {
         carAudio = GetComponent<CarAudio>();
         gameCamera = GameObject.FindWithTag("GameCamera").GetComponent<GameCamera>().transform;
+        personSpeak = GameObject.FindWithTag("PersonSpeak").GetComponent<PersonSpeak>();
         simpleCarController = GetComponent<SimpleCarController>();
         easySuspension = GetComponent<EasySuspension>();
 
@@ -402,6 +403,7 @@ public class Car : Photon.PunBehaviour
     {
         carPlayerControl = gameObject.AddComponent<CarPlayerControl>();
         carPlayerControl.Initialized(isMine);
+        if (isMine) ActivePlayerControl();
     }
 
     public void DriverOffLine()

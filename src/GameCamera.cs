@@ -67,6 +67,7 @@ public class GameCamera : MonoBehaviour
         }
         else
         {
+            oldPosition = player.position;
             // viewPercent is a percentage, for example 150 gives 27, then clamped to the range 18
             // to 36.
             float tmpSize = minSize * (humanProperty.viewPercent * 0.01f);

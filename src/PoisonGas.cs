@@ -253,6 +253,7 @@ public class PoisonGas : Photon.PunBehaviour
 			active = true;
 			//安全區顯示.
 			poisonGas_SafeTexture.gameObject.SetActive (true);
+			safePoint.Active ();
 			// The safe texture is moved to this object's parent so it stops following the gas
 			// transform.
 			poisonGas_SafeTexture.parent = transform.parent;

@@ -1,5 +1,5 @@
 // Stand-in for NGUI's UIButton (the library is not available here): only the members the game calls.
-// Hover, pressed and disabled states are not drawn; the normal sprite is shown on the button's UISprite.
+// Hover, pressed and disabled states are not drawn; the normal sprite and the default colour are shown on the button's UISprite.
 using UnityEngine;
 
 public class UIButton : MonoBehaviour
@@ -28,6 +28,11 @@ public class UIButton : MonoBehaviour
 	public Color defaultColor
 	{
 		get { return mDefaultColor; }
-		set { mDefaultColor = value; }
+		set
+		{
+			mDefaultColor = value;
+			UISprite sprite = GetComponent<UISprite>();
+			if (sprite != null) sprite.color = value;
+		}
 	}
 }

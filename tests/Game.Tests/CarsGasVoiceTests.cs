@@ -1,0 +1,142 @@
+using System;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading.Tasks;
+using Xunit;
+
+// J14 (cars), J15 (poison gas) and J18 (voice switches) from the start command; then the rules they rest on.
+public class CarsGasVoiceTests
+{
+    const string Play = "wait 3; call GameMainMenu Connect; wait 3; ";
+    static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
+
+    // Plays into the waiting room, looks where the avatar appeared, walks it with the stick to the car
+    // parked at (1970, 1975) facing +x (view 1001), then types the rest.
+    static string PlayAtCar(string then)
+    {
+        var psi = new ProcessStartInfo("dotnet", "\"" + Player.Host + "\" --fast") { RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false };
+        psi.Environment["UNITY_PLAYERPREFS"] = Player.NewSave();
+        using (Process p = Process.Start(psi))
+        {
+            Task.Delay(120000).ContinueWith(_ => { try { p.Kill(); } catch (Exception) { } });
+            p.StandardInput.Write(Play.Replace("; ", "\n")); p.StandardInput.Flush();
+            var seen = new StringBuilder(); Match at = Match.Empty; string line;
+            do seen.AppendLine(line = p.StandardOutput.ReadLine());
+            while (line != null && !(at = Regex.Match(line, "生成玩家\\s+\\(([-\\d.]+), [-\\d.]+, ([-\\d.]+)\\)")).Success);
+            double dx = 1970 - double.Parse(at.Groups[1].Value, Inv), dz = 1975 - double.Parse(at.Groups[2].Value, Inv), d = Math.Max(0.1, Math.Sqrt(dx * dx + dz * dz));
+            // The stick rests at (190, 160) on screen; its axes are the ground's turned by 45 degrees; the avatar walks 8 m/s.
+            string walk = string.Format(Inv, "touch 190 160 began; wait 0.1; touch {0:F0} {1:F0} moved; wait {2:F2}; touch 190 160 ended; wait 0.5; ",
+                190 + 70.7 * (dx - dz) / d, 160 + 70.7 * (dx + dz) / d, d / 8);
+            p.StandardInput.Write((walk + then).Replace("; ", "\n") + "\nquit\n");
+            p.StandardInput.Close();
+            return seen + p.StandardOutput.ReadToEnd();
+        }
+    }
+
+    static float[] X(string played, string pattern)
+    {
+        return Regex.Matches(played, pattern + " \\+\\d+ at \\(([-\\d.]+),").Select(m => float.Parse(m.Groups[1].Value, Inv)).ToArray();
+    }
+
+    [Fact]
+    public void J14_TheDriverDrivesTurbosAndGetsOffBesideTheCar()
+    {
+        string played = PlayAtCar("call GameButtonCenter GetOnCar; wait 1; show; ls Human(Clone); ls; key W down; wait 2; key W up; ls; wait 4; ls; "
+            + "call TurboButton StartTurbo; key W down; wait 2; key W up; ls; show; call GameButtonCenter GetOffCar; wait 1; show; ls");
+        Assert.Contains("Car_Buggy(Clone)/Seat0/Human(Clone)", played);
+        Assert.Contains("One shot audio plays engine", played);
+        Assert.Contains("TurboEffect/One shot audio plays turboLoop", played);
+        float[] car = X(played, "CarPlayerControl\\]");
+        Assert.True(car[1] - car[0] > 5, "the motor moves the car");
+        Assert.True(car[3] - car[2] > 2 * (car[1] - car[0]), "turbo boosts");
+
+        int on = played.IndexOf("允许上车"), off = played.LastIndexOf("GetOffCarButton: Get off");
+        Assert.True(on > 0 && off > on);
+        Assert.DoesNotContain("ItemButton0 <Pistol>", played.Substring(on, off - on));
+        Assert.Contains("ItemButton0 <Pistol>", played.Substring(off));
+        Assert.InRange(X(played, "Human\\(Clone\\) \\[[^\\]]*\\]").Last() - car[3], -5, 5);
+    }
+
+    [Fact]
+    public void ThePassengerTakesTheNextSeatAFullCarRefusesAndTheFreedDriversSeatMakesTheDriver()
+    {
+        string played = PlayAtCar("peer join bob; peer spawn bob Human 1970 0 1975; wait 0.5; peer rpc bob 1001 GetOnCar_RequestToMasterClient MasterClient 200001; wait 0.5; "
+            + "call GameButtonCenter GetOnCar; wait 1; show; ls Human(Clone); "
+            + "peer join carol; peer spawn carol Human 1970 0 1975; wait 0.5; peer rpc carol 1001 GetOnCar_RequestToMasterClient MasterClient 300001; wait 0.5; "
+            + "peer rpc bob 1001 GetOffCar_RequestToMasterClient MasterClient 0 200001; wait 0.5; call GameButtonCenter GetOffCar; wait 0.5; call GameButtonCenter GetOnCar; wait 1; show; ls Human(Clone); peer sent");
+        Assert.Contains("GetOnCar(0, 1001) on view 200001", played);
+        Assert.Contains("GetOnCar(1, 1001) on view 100001", played);
+        Assert.DoesNotContain("on view 300001", played);
+        Assert.Contains("GetOffCar(0, 1001) on view 200001", played);
+        Assert.Contains("GetOnCar(0, 1001) on view 100001", played);
+        Assert.Contains("TransferOwnership of view 1001", played);
+
+        int passenger = played.IndexOf("/Seat1/Human(Clone)"), driver = played.IndexOf("/Seat0/Human(Clone)", passenger);
+        Assert.True(passenger > 0 && driver > passenger);
+        Assert.Contains("ItemButton0 <Pistol>", played.Substring(0, passenger));
+        Assert.Contains("GetOffCarButton: Get off", played.Substring(0, passenger));
+        Assert.DoesNotContain("ItemButton0 <Pistol>", played.Substring(passenger, driver - passenger));
+    }
+
+    // bob, a second player in the room, sends the gas clock's start as the master would: long ago, then the real start.
+    const string Gas = "peer join bob; wait 36; ";
+    const string LongAgo = "peer rpc bob 3 RPCInitializedPoisonGas All -600; ";
+
+    [Fact]
+    public void J15_OutsideTheShrunkenGasTheWarningShowsAndTheSafePointGetsItsFlag()
+    {
+        string played = Player.Play(Player.NewSave(), Play + Gas + "show; ls; " + LongAgo + "wait 3.5; show; ls; ls FlagUIManager");
+        int left = played.IndexOf("进入毒雾");
+        Assert.True(left > 0);
+        string inside = played.Substring(0, left), outside = played.Substring(left);
+        Assert.Contains("离开毒雾", inside);
+        Assert.DoesNotContain("Leave the poison gas!", inside);
+        Assert.Contains("SafePoint [SafePoint] at", inside);
+        Assert.Contains("Warning_LeaveThePoisonGas: Leave the poison gas!", outside);
+        Assert.Contains("BroadcastMessage(Clone): 毒雾开始转移", outside);
+        Assert.Contains("  PoisonGas_SafeTexture [] +1 at", outside);
+        Assert.Contains("SafePoint [SafePoint, Flag] at", outside);
+        Assert.Contains("UI Root/FlagUIManager/FlagUI(Clone) [TweenScale, FlagUI]", outside);
+    }
+
+    [Fact]
+    public void TheGasTakesHpOnlyOutsideTheZone()
+    {
+        string played = Player.Play(Player.NewSave(), Play + Gas + "wait 1; peer sent; " + LongAgo + "wait 3.5; peer sent; "
+            + "peer rpc bob 3 RPCInitializedPoisonGas All 40; wait 0.5; peer sent; show; wait 2.5; peer sent");
+        const string tick = "RPCPoisonGas() on view 100002";
+        int left = played.IndexOf("进入毒雾"), back = played.LastIndexOf("离开毒雾"), last = played.LastIndexOf("MiniMap/X:");
+        Assert.True(left > 0 && back > left && last > back);
+        Assert.DoesNotContain(tick, played.Substring(0, left));
+        Assert.InRange(Regex.Matches(played.Substring(left, back - left), Regex.Escape(tick)).Count, 2, 4);
+        Assert.DoesNotContain("Leave the poison gas!", played.Substring(back));
+        Assert.DoesNotContain(tick, played.Substring(last));
+    }
+
+    // The two voice buttons as shown, in order: a dimmed button is switched off.
+    static string[] Voice(string played)
+    {
+        return Regex.Matches(played, "(TransmitButton|MuteButton) <\\w+>( dimmed)?").Select(m => m.Value).ToArray();
+    }
+
+    [Fact]
+    public void J18_TheVoiceSwitchesAreSavedAndAppliedAtTheNextStart()
+    {
+        string save = Player.NewSave();
+        Assert.Equal(new[] { "TransmitButton <Microphone>", "MuteButton <Speaker>", "TransmitButton <Microphone> dimmed", "MuteButton <Speaker>" },
+            Voice(Player.Play(save, Play + "show; call PhotonVoiceManager Microphone_Transmit_Switch; show")));
+        Assert.Contains("Microphone_Transmit\t0", File.ReadAllText(save));
+        Assert.Equal(new[] { "TransmitButton <Microphone> dimmed", "MuteButton <Speaker>" }, Voice(Player.Play(save, Play + "show")));
+    }
+
+    [Fact]
+    public void TransmittingNeedsListeningAndNotListeningStopsTransmitting()
+    {
+        Assert.Equal(new[] { "TransmitButton <Microphone> dimmed", "MuteButton <Speaker> dimmed", "TransmitButton <Microphone>", "MuteButton <Speaker>" },
+            Voice(Player.Play(Player.NewSave(), Play + "call PhotonVoiceManager Microphone_Mute_Switch; show; call PhotonVoiceManager Microphone_Transmit_Switch; show")));
+    }
+}
