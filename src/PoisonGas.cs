@@ -354,6 +354,7 @@ public class PoisonGas : Photon.PunBehaviour
 			myTransform.localScale = new Vector3 (nowSize, 0.1f, nowSize);
 			//移動.
 			Move ();
+			SafePointFollowPoisonGas ();
 			//縮放貼圖.
 			MaterialScale ();
 			//Offset貼圖.
