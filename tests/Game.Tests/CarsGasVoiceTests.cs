@@ -1,11 +1,9 @@
 using System;
-using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Text;
 using System.Text.RegularExpressions;
-using System.Threading.Tasks;
+using UnityEngine;
 using Xunit;
 
 // J14 (cars), J15 (poison gas) and J18 (voice switches) from the start command; then the rules they rest on.
@@ -14,26 +12,15 @@ public class CarsGasVoiceTests
     const string Play = "wait 3; call GameMainMenu Connect; wait 3; ";
     static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
 
-    // Plays into the waiting room, looks where the avatar appeared, walks it with the stick to the car
-    // parked at (1970, 1975) facing +x (view 1001), then types the rest.
+    // Plays into the waiting room, walks the avatar with the stick to the car parked at (1970, 1975) facing +x (view 1001), then
+    // types the rest.
     static string PlayAtCar(string then)
     {
-        var psi = new ProcessStartInfo("dotnet", "\"" + Player.Host + "\" --fast") { RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false };
-        psi.Environment["UNITY_PLAYERPREFS"] = Player.NewSave();
-        using (Process p = Process.Start(psi))
+        using (var game = new Playing())
         {
-            Task.Delay(120000).ContinueWith(_ => { try { p.Kill(); } catch (Exception) { } });
-            p.StandardInput.Write(Play.Replace("; ", "\n")); p.StandardInput.Flush();
-            var seen = new StringBuilder(); Match at = Match.Empty; string line;
-            do seen.AppendLine(line = p.StandardOutput.ReadLine());
-            while (line != null && !(at = Regex.Match(line, "生成玩家\\s+\\(([-\\d.]+), [-\\d.]+, ([-\\d.]+)\\)")).Success);
-            double dx = 1970 - double.Parse(at.Groups[1].Value, Inv), dz = 1975 - double.Parse(at.Groups[2].Value, Inv), d = Math.Max(0.1, Math.Sqrt(dx * dx + dz * dz));
-            // The stick rests at (190, 160) on screen; its axes are the ground's turned by 45 degrees; the avatar walks 8 m/s.
-            string walk = string.Format(Inv, "touch 190 160 began; wait 0.1; touch {0:F0} {1:F0} moved; wait {2:F2}; touch 190 160 ended; wait 0.5; ",
-                190 + 70.7 * (dx - dz) / d, 160 + 70.7 * (dx + dz) / d, d / 8);
-            p.StandardInput.Write((walk + then).Replace("; ", "\n") + "\nquit\n");
-            p.StandardInput.Close();
-            return seen + p.StandardOutput.ReadToEnd();
+            string seen = game.Do(Play);
+            seen += game.Walk(Playing.Me(game.Do("ls")), new Vector3(1970, 0, 1975));
+            return seen + game.Do(then);
         }
     }
 
