@@ -99,8 +99,8 @@ namespace UnityEngine
         internal static object Call(Component target, string name, object arg, bool rethrow = false)
         {
             MethodInfo[] ms = Methods(target.GetType(), name);
-            MethodInfo m = ms.FirstOrDefault(x => x.GetParameters().Length == 1) ?? ms.FirstOrDefault(x => x.GetParameters().Length == 0);
-            if (arg == null && ms.Any(x => x.GetParameters().Length == 0)) m = ms.First(x => x.GetParameters().Length == 0);
+            int wanted = arg == null ? 0 : 1;
+            MethodInfo m = ms.FirstOrDefault(x => x.GetParameters().Length == wanted) ?? ms.FirstOrDefault(x => x.GetParameters().Length == 1 - wanted);
             if (m == null) return null;
             try { return m.Invoke(target, m.GetParameters().Length == 1 ? new[] { arg } : null); }
             catch (TargetInvocationException e) { if (rethrow) throw e.InnerException; Debug.LogException(e.InnerException); return null; }
