@@ -7,6 +7,9 @@ using System.Text;
 using System.Text.RegularExpressions;
 using UnityEngine;
 
+// The games the tests play share the machine's two cores; one at a time keeps their pace near the one they were written for.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 // Plays the game as the README starts it (host/, fast pace), typing commands; returns what it printed.
 static class Player
 {
