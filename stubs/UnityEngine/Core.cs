@@ -126,8 +126,6 @@ namespace UnityEngine
         {
             File.WriteAllLines(FilePath, Values.Select(p => Uri.EscapeDataString(p.Key) + "\t" + Uri.EscapeDataString(p.Value)));
         }
-        /// <summary>Forgets what is in memory, so the next read loads the file again (a restart of the game).</summary>
-        public static void Reload() { values = null; }
     }
 
     public static class Resources

@@ -66,7 +66,6 @@ namespace UnityEngine
 
         // Scenes: host/ registers a builder per name; its index is the order of registration.
         public static void RegisterScene(string name, Action build) { if (!scenes.ContainsKey(name)) sceneOrder.Add(name); scenes[name] = build; }
-        public static string loadedScene { get; private set; }
         internal static void RequestScene(string name)
         {
             if (!scenes.ContainsKey(name)) throw new ArgumentException("Scene '" + name + "' is not registered");
@@ -81,7 +80,6 @@ namespace UnityEngine
         }
         internal static void AddScene(string name)
         {
-            loadedScene = name;
             BuildScene(scenes[name]);
         }
 
