@@ -25,7 +25,7 @@ public static class MatchScenes
 
         Go("InstantiateScene_WaittingRoom", null).Add<InstantiateScene_WaittingRoom>("createManager", m.create,
             "playerCreater", m.playerCreater, "plantAndStoneCreater", m.plants, "gameManager", m.gm, "gameCamera", m.cam, "gameTutorial", m.tutorial,
-            "centerPosition", V(2000, 0, 2000), "mapSizeX", new Vector2(1950, 2050), "mapSizeZ", new Vector2(1950, 2050));
+            "simulationEventSystem", m.simulation, "centerPosition", V(2000, 0, 2000), "mapSizeX", new Vector2(1950, 2050), "mapSizeZ", new Vector2(1950, 2050));
     }
 
     public static void BuildBigWorld()
@@ -82,6 +82,7 @@ public static class MatchScenes
         public MapsManager maps;
         public PoisonGas gas;
         public GameTutorial tutorial;
+        public SimulationEventSystem simulation;
         public System.Collections.Generic.List<RandomItemsCreatePoint> itemPoints = new System.Collections.Generic.List<RandomItemsCreatePoint>();
         public System.Collections.Generic.List<RandomCarsCreatePoint> carPoints = new System.Collections.Generic.List<RandomCarsCreatePoint>();
     }
@@ -192,7 +193,7 @@ public static class MatchScenes
         GameObject gmObj = Go("GameManager", null, tag: "GameManager");
         gmObj.Add<PhotonView>().viewID = 1;
         m.gm = gmObj.Add<GameManager>();
-        SimulationEventSystem simulation = Go("SimulationEventSystem", null).Add<SimulationEventSystem>("gameManager", m.gm, "broadcastSystem", hud.broadcast,
+        SimulationEventSystem simulation = m.simulation = Go("SimulationEventSystem", null).Add<SimulationEventSystem>("gameManager", m.gm, "broadcastSystem", hud.broadcast,
             "carCreater", carCreater, "itemCreater", itemCreater, "safePoint", safePoint);
         GameResetSystem reset = Go("GameResetSystem", null).Add<GameResetSystem>("poisonGas", m.gas, "itemCreater", itemCreater, "carCreater", carCreater,
             "simulationEventSystem", simulation, "gameCamera", m.cam, "broadcastSystem", hud.broadcast, "turboButton", hud.turbo, "helicopter", helicopter);

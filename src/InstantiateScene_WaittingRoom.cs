@@ -23,6 +23,8 @@ public class InstantiateScene_WaittingRoom : PunBehaviour
 	PoisonGas poisonGas;
 	[SerializeField]
 	GameTutorial gameTutorial;
+	[SerializeField]
+	SimulationEventSystem simulationEventSystem;
 
 	[SerializeField]
 	Vector3 centerPosition;
@@ -86,6 +88,7 @@ public class InstantiateScene_WaittingRoom : PunBehaviour
 
 		// The tutorial check runs only after the player exists.
 		gameTutorial.CheckTutorialWasFinished();
+		simulationEventSystem.Active();
 	}
 
 	void CloseLogo()

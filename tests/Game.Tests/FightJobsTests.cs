@@ -108,6 +108,17 @@ public class FightJobsTests
         Assert.Matches("BroadcastMessage\\(Clone\\): 一名幸存者被\\S+了，剩余2名", played);
         Assert.Matches("BroadcastMessage\\(Clone\\): 一名幸存者被\\S+了，剩余1名", played);
     }
+
+    // While players wait, the first simulated death and supply drop come at times drawn from the room's seed: 65 s and 68 s in room 7.
+    [Fact]
+    public void J17_InTheWaittingRoomSimulatedEventsAreBroadcastAndASupplyDropLandsNearTheSafePoint()
+    {
+        string played = Player.Play(Player.NewSave(), "peer open bob bobRoom/7; " + InRoom + "wait 1; peer leave bob; wait 70; show; ls");
+        Assert.Matches("BroadcastMessage\\(Clone\\): 一名幸存者被\\S+了，剩余\\d+名", played);
+        Assert.Contains("BroadcastMessage(Clone): 补给品已投放", played);
+        Match drop = Regex.Match(played, "GameItem\\] \\+1 at \\((\\S+), 1\\.5, (\\S+)\\)");
+        Assert.InRange((new Vector3(float.Parse(drop.Groups[1].Value, CultureInfo.InvariantCulture), 0, float.Parse(drop.Groups[2].Value, CultureInfo.InvariantCulture)) - new Vector3(2000, 0, 2000)).magnitude, 0, 50);
+    }
 }
 
 // The rules the fight and the match end rest on, played the same way (they run beside the job tests).
