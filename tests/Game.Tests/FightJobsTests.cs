@@ -15,16 +15,10 @@ public class FightJobsTests
     internal const string Start = "call GameStartCountdown ForceStart; wait 32; ";
     internal static string Use(int i) { return "call GameButtonCenter PressButton " + i + "; call GameButtonCenter ReleaseButton " + i + "; "; }
 
-    internal static Vector3 Me(Playing game)
-    {
-        Match m = Regex.Match(game.Do("ls"), "  Human\\(Clone\\) \\[.*HumanPlayerControl.* at \\((\\S+), \\S+, (\\S+)\\)");
-        return new Vector3(float.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture), 0, float.Parse(m.Groups[2].Value, CultureInfo.InvariantCulture));
-    }
-
     // bob (view 200001) and carl (300001) stand east and west of the player, each of his own team, each with an RPG in slot 1.
     internal static Vector3 Enemies(Playing game, float bobEast, float carlWest)
     {
-        Vector3 me = Me(game);
+        Vector3 me = Playing.Me(game.Do("ls"));
         game.Do(string.Format(CultureInfo.InvariantCulture, "peer spawn bob Human {0:F1} 0 {2:F1}; peer spawn carl Human {1:F1} 0 {2:F1}; ", me.x + bobEast, me.x - carlWest, me.z)
             + "peer rpc bob 200001 SetIDAndName OthersBuffered bob bobTeam Bob; peer rpc carl 300001 SetIDAndName OthersBuffered carl carlTeam Carl; "
             + "peer rpc bob 200001 SetGameBackpackItemInfos OthersBuffered 1 5 9 False; peer rpc carl 300001 SetGameBackpackItemInfos OthersBuffered 1 5 9 False; wait 0.5");
@@ -65,8 +59,8 @@ public class FightJobsTests
             Assert.Contains("你死了，游戏结束", dead[0]);
             Assert.Contains("Die(\"carl\")", dead[1]);
             Assert.Matches("InstantiateItem_Clinet\\(\\d+, 2, 19, ", dead[1]);
-            Assert.Contains(Regex.Matches(dead[1], "^  Shotgun\\(Clone\\) \\[.* at \\((\\S+), \\S+, (\\S+)\\)", RegexOptions.Multiline).Cast<Match>(),
-                l => new Vector2(float.Parse(l.Groups[1].Value, CultureInfo.InvariantCulture) - me.x, float.Parse(l.Groups[2].Value, CultureInfo.InvariantCulture) - me.z).magnitude < 8);
+            Assert.Contains(Regex.Matches(dead[1], "^  Shotgun\\(Clone\\) \\[.* at \\(.*", RegexOptions.Multiline).Select(l => Playing.At(l.Value)),
+                p => new Vector2(p.x - me.x, p.z - me.z).magnitude < 8);
             Assert.Contains("SurvivorTitle/Survivor: 3", dead[1]);
         }
     }
@@ -116,8 +110,8 @@ public class FightJobsTests
         string played = Player.Play(Player.NewSave(), "peer open bob bobRoom/7; " + InRoom + "wait 1; peer leave bob; wait 70; show; ls");
         Assert.Matches("BroadcastMessage\\(Clone\\): 一名幸存者被\\S+了，剩余\\d+名", played);
         Assert.Contains("BroadcastMessage(Clone): 补给品已投放", played);
-        Match drop = Regex.Match(played, "GameItem\\] \\+1 at \\((\\S+), 1\\.5, (\\S+)\\)");
-        Assert.InRange((new Vector3(float.Parse(drop.Groups[1].Value, CultureInfo.InvariantCulture), 0, float.Parse(drop.Groups[2].Value, CultureInfo.InvariantCulture)) - new Vector3(2000, 0, 2000)).magnitude, 0, 50);
+        Vector3 drop = Playing.At(Regex.Match(played, "GameItem\\] \\+1 at \\(\\S+, 1\\.5, \\S+\\)").Value);
+        Assert.InRange(new Vector2(drop.x - 2000, drop.z - 2000).magnitude, 0, 50);
     }
 }
 
@@ -148,7 +142,7 @@ public class FightRulesTests
         using (var game = new Playing())
         {
             game.Do(InRoom + "peer join bob; " + Start);
-            Vector3 me = Me(game);
+            Vector3 me = Playing.Me(game.Do("ls"));
             game.Do(string.Format(CultureInfo.InvariantCulture, "peer spawn bob Human {0:F1} 0 {1:F1}; wait 0.5", me.x + 300, me.z));
             string magazine = game.Do("peer sent; " + string.Concat(Enumerable.Repeat(Use(0) + "wait 0.35; ", 12)) + "peer sent; mark; " + Use(0) + "peer sent; mark; wait 1.2; " + Use(0) + "peer sent; show");
             string[] part = Marked(magazine);

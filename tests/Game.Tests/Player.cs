@@ -67,7 +67,7 @@ sealed class Playing : IDisposable
         return line.Result;
     }
 
-    static Vector3 At(string listed)
+    public static Vector3 At(string listed)
     {
         float[] v = Regex.Match(listed, "at \\((\\S+), (\\S+), (\\S+)\\)").Groups.Cast<Group>().Skip(1).Select(g => float.Parse(g.Value, CultureInfo.InvariantCulture)).ToArray();
         return new Vector3(v[0], v[1], v[2]);
