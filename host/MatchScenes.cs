@@ -135,9 +135,9 @@ public static class MatchScenes
         }
         AmbientSystem ambientSystem = ambient.Add<AmbientSystem>("ambientlLights", lights);
 
-        GameObject ngui = Go("NGUICamera", null, 0, -10000, -10, UI, "NGUICamera");
+        GameObject ngui = Go("NGUICamera", null, 0, 1000, -10, UI, "NGUICamera");
         m.ngui = ngui.Add<Camera>("orthographic", true, "orthographicSize", 1f);
-        m.ui = Go("UI Root", null, 0, -10000, 0, UI);
+        m.ui = Go("UI Root", null, 0, 1000, 0, UI);
         m.ui.transform.localScale = Vector3.one * (2f / 720);
 
         Go("GameCommonProperties", null).Add<GameCommonProperties>("_maxPlayersOfTeam", 2, "_startGamePlayerCount", 2);

@@ -412,6 +412,7 @@ public class Car : Photon.PunBehaviour
         {
             Destroy(carPlayerControl);
         }
+        gameObject.tag = "Untagged";
         simpleCarController.Drive(0, 0);
     }
 

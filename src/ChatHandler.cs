@@ -403,6 +403,11 @@ public class ChatHandler : MonoBehaviour, IChatClientListener
 					gameTeamMatchSystem.GetPartyNeedPlayerMessage(messageType[1]);
 				}
 			}
+			else if (senders[i] != PlayerInformation.GetPlayerNetworkID() && GameManager.gameState == GameState.OnWaittingRoom &&
+				 channelName == PlayerInformation.MyTeamChannel && messages[i].ToString().StartsWith("#SyncTeamPlayerList/"))
+			{
+				TeamInfosManager.MyTeamInfo_SyncTeamPlayerList(messages[i].ToString().Substring("#SyncTeamPlayerList/".Length));
+			}
 
 			Debug.Log("收到公频[" + channelName + "]信息，发送人：" + senders[i] + " ，信息为：" + messages[i].ToString());
 		}

@@ -46,7 +46,7 @@ public class InstantiateScene : PunBehaviour
 	public void RandomMapAndShow()
 	{
 		// Seeding from team and room means teammates in the same room pick the same map tile.
-		Random.InitState(PlayerInformation.MyTeamID.GetHashCode() + PhotonNetwork.room.Name.GetHashCode());
+		Random.InitState(FixedHash(PlayerInformation.MyTeamID) + FixedHash(PhotonNetwork.room.Name));
 		Debug.Log("随机地图板块");
 		
 		// The spot is snapped to the centre of its 1000-unit tile, e.g. x 2340 becomes 2500.
@@ -63,6 +63,14 @@ public class InstantiateScene : PunBehaviour
 		gameCamera.SetPosition(randomPosition);
 		// The player is spawned only after the tile finishes showing, through the callback chain.
 		mapsManager.ShowMap((int)mapPoint.x, (int)mapPoint.y, FindInstantiatePoint);
+	}
+
+	// The same value for the same characters in every process, as the engine's string hash gives.
+	static int FixedHash(string text)
+	{
+		int hash = 0;
+		foreach (char c in text) hash = hash * 31 + c;
+		return hash;
 	}
 
 	///<summary>

@@ -147,6 +147,7 @@ public class TeamInfosManager
     public static void MyTeamInfo_SyncTeamPlayerList(string playerIDList)
     {
         //同步队伍数据
+        myTeamInfo = new TeamInfo(string.Empty, PlayerInformation.MyTeamID, PlayerInformation.MyTeamChannel);
         myTeamInfo.SyncTeamPlayerList(playerIDList);
     }
 

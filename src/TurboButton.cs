@@ -20,13 +20,12 @@ public class TurboButton : MonoBehaviour
 
     void FindPlayer()
     {
-        if (!mySimpleCarController)
+        GameObject player = GameObject.FindWithTag("Player");
+        SimpleCarController playerCar = player ? player.GetComponent<SimpleCarController>() : null;
+        if (playerCar != mySimpleCarController)
         {
-            GameObject player = GameObject.FindWithTag("Player");
-            if (player)
-            {
-                mySimpleCarController = player.GetComponent<SimpleCarController>();
-            }
+            StopTurbo();
+            mySimpleCarController = playerCar;
         }
     }
 

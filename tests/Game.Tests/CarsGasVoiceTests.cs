@@ -13,14 +13,15 @@ public class CarsGasVoiceTests
     static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
 
     // Plays into the waiting room, walks the avatar with the stick to the car parked at (1970, 1975) facing +x (view 1001), then
-    // types the rest.
-    static string PlayAtCar(string then)
+    // types the rest; then, if given, walks to the car parked at (2030, 2025) and types that.
+    static string PlayAtCar(string then, string atSecondCar = null)
     {
         using (var game = new Playing())
         {
             string seen = game.Do(Play);
             seen += game.Walk(Playing.Me(game.Do("ls")), new Vector3(1970, 0, 1975));
-            return seen + game.Do(then);
+            seen += game.Do(then);
+            return atSecondCar == null ? seen : seen + "SECOND CAR\n" + game.Walk(Playing.Me(game.Do("ls")), new Vector3(2030, 0, 2025)) + game.Do(atSecondCar);
         }
     }
 
@@ -33,7 +34,8 @@ public class CarsGasVoiceTests
     public void J14_TheDriverDrivesTurbosAndGetsOffBesideTheCar()
     {
         string played = PlayAtCar("call GameButtonCenter GetOnCar; wait 1; show; ls Human(Clone); ls; key W down; wait 2; key W up; ls; wait 4; ls; "
-            + "call TurboButton StartTurbo; key W down; wait 2; key W up; ls; show; call GameButtonCenter GetOffCar; wait 1; show; ls");
+            + "call TurboButton StartTurbo; key W down; wait 2; key W up; ls; show; call GameButtonCenter GetOffCar; wait 1; show; ls",
+            "call GameButtonCenter GetOnCar; wait 1; ls; key W down; wait 2; key W up; ls; wait 4; ls; key Q down; key W down; wait 2; key Q up; key W up; ls");
         Assert.Contains("Car_Buggy(Clone)/Seat0/Human(Clone)", played);
         Assert.Contains("One shot audio plays engine", played);
         Assert.Contains("TurboEffect/One shot audio plays turboLoop", played);
@@ -41,11 +43,17 @@ public class CarsGasVoiceTests
         Assert.True(car[1] - car[0] > 5, "the motor moves the car");
         Assert.True(car[3] - car[2] > 2 * (car[1] - car[0]), "turbo boosts");
 
-        int on = played.IndexOf("允许上车"), off = played.LastIndexOf("GetOffCarButton: Get off");
+        string first = played.Substring(0, played.IndexOf("SECOND CAR")), second = played.Substring(first.Length);
+        int on = first.IndexOf("允许上车"), off = first.LastIndexOf("GetOffCarButton: Get off");
         Assert.True(on > 0 && off > on);
-        Assert.DoesNotContain("ItemButton0 <Pistol>", played.Substring(on, off - on));
-        Assert.Contains("ItemButton0 <Pistol>", played.Substring(off));
-        Assert.InRange(X(played, "Human\\(Clone\\) \\[[^\\]]*\\]").Last() - car[3], -5, 5);
+        Assert.DoesNotContain("ItemButton0 <Pistol>", first.Substring(on, off - on));
+        Assert.Contains("ItemButton0 <Pistol>", first.Substring(off));
+        Assert.InRange(X(first, "Human\\(Clone\\) \\[[^\\]]*\\]").Last() - car[3], -5, 5);
+
+        // The second car gets the turbo (Q), and the parked first car stays where it was left.
+        Vector3[] driven = Regex.Matches(second, ".*CarPlayerControl\\].*").Select(m => Playing.At(m.Value)).ToArray();
+        Assert.True((driven[3] - driven[2]).magnitude > 2 * (driven[1] - driven[0]).magnitude, "turbo boosts the second car");
+        Assert.Single(Regex.Matches(second, "  Car_Buggy\\(Clone\\) \\[.*").Select(m => m.Value).Where(l => !l.Contains("CarPlayerControl")).Distinct(), l => Playing.At(l).z < 1990);
     }
 
     [Fact]
@@ -76,7 +84,21 @@ public class CarsGasVoiceTests
     [Fact]
     public void J15_OutsideTheShrunkenGasTheWarningShowsAndTheSafePointGetsItsFlag()
     {
-        string played = Player.Play(Player.NewSave(), Play + Gas + "show; ls; " + LongAgo + "wait 3.5; show; ls; ls FlagUIManager");
+        string played;
+        var arrow = new Vector3[2];
+        using (var game = new Playing(MatchStartTests.TeamSave()))
+        {
+            // The gas shows its safe area (its clock started long enough ago); the player walks to 100 m from the safe point with it
+            // to the screen's left, then to its right (the camera looks from the south-west).
+            played = game.Do(MatchStartTests.InZiasRoom + "wait 36; show; ls; peer rpc bob 3 RPCInitializedPoisonGas All 0; wait 1");
+            for (int i = 0; i < 2; i++)
+            {
+                string seen = game.Do("ls");
+                played += game.Walk(Playing.Me(seen), Playing.At(Regex.Match(seen, "SafePoint \\[.*").Value) + new Vector3(70, 0, -70) * (1 - 2 * i));
+                arrow[i] = Playing.At(Regex.Match(game.Do("ls FlagUIManager"), "  UI Root/FlagUIManager/FlagUI.*").Value);
+            }
+            played += game.Do(LongAgo + "wait 3.5; show; ls; ls FlagUIManager");
+        }
         int left = played.IndexOf("进入毒雾");
         Assert.True(left > 0);
         string inside = played.Substring(0, left), outside = played.Substring(left);
@@ -88,6 +110,7 @@ public class CarsGasVoiceTests
         Assert.Contains("  PoisonGas_SafeTexture [] +1 at", outside);
         Assert.Contains("SafePoint [SafePoint, Flag] at", outside);
         Assert.Contains("UI Root/FlagUIManager/FlagUI(Clone) [TweenScale, FlagUI]", outside);
+        Assert.True(arrow[0].x < -0.5f && arrow[1].x > 0.5f, "the arrow moves to the side where the safe point is: " + arrow[0] + " " + arrow[1]);
     }
 
     [Fact]

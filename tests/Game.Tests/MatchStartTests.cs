@@ -7,24 +7,26 @@ public class MatchStartTests
 {
     const string Play = "wait 3; call GameMainMenu Connect; wait 3; ";
 
+    // A player of team 19667628Team joins zia's room ziaRoom/27 with bob; zia leaves, so the player is the master.
+    public static string TeamSave() { string save = Player.NewSave(); System.IO.File.WriteAllText(save, "NetworkID\t19667628\n"); return save; }
+    public const string InZiasRoom = "peer open zia ziaRoom/27; " + Play + "peer join bob; peer leave zia; ";
+
     [Fact]
     public void J8_J9_TheWaitingRoomFormsATeamCountsDownAndTheMatchStartsOnATileCentre()
     {
-        string save = Player.NewSave();
-        string played = Player.Play(save, Play + "show; peer join bob; chat bob connect; chat bob sub room; wait 12; chat bob log; "
+        string played = Player.Play(TeamSave(), InZiasRoom + "show; chat bob connect; chat bob sub room; wait 12; chat bob log; "
             + "chat bob tell me #JoinParty_Request/bob; wait 1; chat bob log; wait 32; show; ls");
-        string room = played.Substring(0, played.IndexOf("房间关闭"));
+        string room = played.Substring(0, played.LastIndexOf("随机地图板块"));
         Assert.Contains("生成玩家", room);
         Assert.Contains("Tutorial_cn_1/Text", room);
         Assert.Contains("创建新队伍", room);
-        Assert.Matches("bob got OnGetMessages \\[\\d+Room/\\d+\\] \\d+: #Party_NeedPlayer/", room);
+        Assert.Contains("bob got OnGetMessages [ziaRoom/27] 19667628: #Party_NeedPlayer/", room);
         Assert.Contains("允许玩家bob加入队伍", room);
         Assert.Matches("bob got OnPrivateMessage \\d+: #JoinParty_Reply/\\d+Team/", room);
 
-        string world = played.Substring(played.IndexOf("房间关闭"));
-        Match centre = Regex.Match(world, "找出可玩家可生成点\\s+\\((\\d+)\\.0, 0\\.0, (\\d+)\\.0\\)");
-        Assert.Equal(500, int.Parse(centre.Groups[1].Value) % 1000);
-        Assert.Equal(500, int.Parse(centre.Groups[2].Value) % 1000);
+        string world = played.Substring(room.Length);
+        // The tile comes from team and room alone, so it is the same in every process.
+        Assert.Matches("找出可玩家可生成点\\s+\\(2500\\.0, 0\\.0, 1500\\.0\\)", world);
         Assert.Contains("生成玩家", world);
         Assert.Contains("SurvivorCount", world);
         Assert.Matches("GameItem", world);
@@ -42,12 +44,17 @@ public class MatchStartTests
     [Fact]
     public void AnotherLeadersTeamIsJoinedWhenItReplies()
     {
-        string played = Player.Play(Player.NewSave(), Play + "peer join bob; chat bob connect; chat bob sub room; wait 1; chat bob say room #Party_NeedPlayer/bob; wait 1; chat bob log; "
-            + "chat bob tell me #JoinParty_Reply/bobTeam/bobTeam; wait 1");
+        string played = Player.Play(TeamSave(), Play + "peer join bob; chat bob connect; chat bob sub room; wait 1; chat bob say room #Party_NeedPlayer/bob; wait 1; chat bob log; "
+            + "chat bob tell me #JoinParty_Reply/bobTeam/bobTeam; wait 1; chat bob sub bobTeam; chat bob say bobTeam #SyncTeamPlayerList/bob/19667628; wait 1; "
+            + "chat carl connect; chat carl tell me #JoinParty_Request/carl; wait 1");
         Assert.Contains("bob got OnPrivateMessage", played);
         Assert.Contains("#JoinParty_Request/", played);
         Assert.Contains("已加入到队伍:bobTeam", played);
         Assert.DoesNotContain("创建新队伍", played);
+        // The leader's list makes the team full for its member too, so carl's request gets no place.
+        Assert.Contains("收到加入队伍请求信息，发送人：carl", played);
+        Assert.DoesNotContain("允许玩家carl加入队伍", played);
+        Assert.DoesNotContain("Exception", played);
     }
 
     [Fact]

@@ -42,10 +42,10 @@ sealed class Playing : IDisposable
     readonly Process host;
     int steps;
 
-    public Playing()
+    public Playing(string save = null)
     {
         var psi = new ProcessStartInfo("dotnet", "\"" + Player.Host + "\" --fast") { RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false };
-        psi.Environment["UNITY_PLAYERPREFS"] = Player.NewSave();
+        psi.Environment["UNITY_PLAYERPREFS"] = save ?? Player.NewSave();
         host = Process.Start(psi);
     }
 
