@@ -522,10 +522,13 @@ public class Backpack : Photon.PunBehaviour
     /// </summary>
     public void UnloadItem(int buttonIndex, bool unloadAll)
     {
-        if (gameBackpackItemInfos_Weapon[buttonIndex].gameItemName != GameItemName.None)
+        // Buttons 0 to 3 are the weapon slots, 4 to 6 the heal slots.
+        GameBackpackItemInfo[] infos = buttonIndex <= 3 ? gameBackpackItemInfos_Weapon : gameBackpackItemInfos_Heal;
+        int index = buttonIndex <= 3 ? buttonIndex : buttonIndex - 4;
+        if (infos[index].gameItemName != GameItemName.None)
         {
             GameBackpackItemInfo gameBackpackItemInfo = new GameBackpackItemInfo();
-            gameBackpackItemInfo.gameItemName = gameBackpackItemInfos_Weapon[buttonIndex].gameItemName;
+            gameBackpackItemInfo.gameItemName = infos[index].gameItemName;
             int itemCountOrAmmo = 0;
             switch (gameBackpackItemInfo.gameItemName)
             {
@@ -545,21 +548,23 @@ public class Backpack : Photon.PunBehaviour
                     itemCountOrAmmo = 1;
                     break;
                 case GameItemName.Medkit:
+                case GameItemName.Bandage:
+                case GameItemName.EnergyDrink:
                     itemCountOrAmmo = 1;
                     break;
             }
 
             if (unloadAll)
             {
-                gameBackpackItemInfo.itemCountOrAmmo = gameBackpackItemInfos_Weapon[buttonIndex].itemCountOrAmmo;
+                gameBackpackItemInfo.itemCountOrAmmo = infos[index].itemCountOrAmmo;
             }
             else
             {
-                gameBackpackItemInfo.itemCountOrAmmo = (gameBackpackItemInfos_Weapon[buttonIndex].itemCountOrAmmo - itemCountOrAmmo < 0 ?
-                    gameBackpackItemInfos_Weapon[buttonIndex].itemCountOrAmmo : itemCountOrAmmo);
+                gameBackpackItemInfo.itemCountOrAmmo = (infos[index].itemCountOrAmmo - itemCountOrAmmo < 0 ?
+                    infos[index].itemCountOrAmmo : itemCountOrAmmo);
             }
 
-            switch (gameBackpackItemInfos_Weapon[buttonIndex].gameItemName)
+            switch (infos[index].gameItemName)
             {
                 case GameItemName.Shotgun:
                 case GameItemName.AK47:
@@ -569,9 +574,15 @@ public class Backpack : Photon.PunBehaviour
                     gameBackpackItemInfos_Weapon[buttonIndex].weapon.ownAmmunitionQuantity -= gameBackpackItemInfo.itemCountOrAmmo;
                     gameBackpackItemInfos_Weapon[buttonIndex].itemCountOrAmmo = gameBackpackItemInfos_Weapon[buttonIndex].weapon.ownAmmunitionQuantity;
                     break;
+                case GameItemName.Medkit:
+                case GameItemName.Bandage:
+                case GameItemName.EnergyDrink:
+                    infos[index].itemCountOrAmmo -= gameBackpackItemInfo.itemCountOrAmmo;
+                    humanPlayerControl.gameItemButtonCenter.UpdateItemButtonCount(buttonIndex, infos[index].itemCountOrAmmo);
+                    break;
             }
              
-            if (gameBackpackItemInfos_Weapon[buttonIndex].itemCountOrAmmo == 0)
+            if (infos[index].itemCountOrAmmo == 0)
             {
                 ClearItemInfo(buttonIndex);
             }

@@ -82,6 +82,16 @@ public class CreateManager : MonoBehaviour
     }
 
     /// <summary>
+    /// 空投的物品: 初始化并登记
+    /// </summary>
+    public void AddGameItem(GameItem gameItem)
+    {
+        gameItem.Initialized((RandomItemsCreatePoint)null, gameCamera);
+        gameItemList.Add(gameItem);
+        gameItem.id = itemsID++;
+    }
+
+    /// <summary>
     /// 查找地上物品
     /// </summary>
     /// <param name="id"></param>

@@ -84,6 +84,7 @@ public class ItemCreater : MonoBehaviour {
 		position.z = position.z < instantiateRangeZ.x ? instantiateRangeZ.x : position.z > instantiateRangeZ.y ? instantiateRangeZ.y : position.z;
 
 		items.transform.position =  position;
+		GameObject.FindWithTag("CreateManager").GetComponent<CreateManager>().AddGameItem(items.GetComponent<GameItem>());
 		// Rescheduling only after placement keeps one timed drop in flight at a time.
 		Invoke("InstantiateItem", Random.Range(5, 31));
 	}
@@ -114,6 +115,7 @@ public class ItemCreater : MonoBehaviour {
 		GameObject items = weaponsAndItemsDepot.GetRandomVirtualItems(instantiatePosition, Quaternion.identity);
 		position.y += 1.5f;
 		items.transform.position =  position;
+		GameObject.FindWithTag("CreateManager").GetComponent<CreateManager>().AddGameItem(items.GetComponent<GameItem>());
 	}
 
 	IEnumerator FindInstantiatePoint(Vector3 originPosition, int minRange, int maxRange)

@@ -43,7 +43,7 @@ public class BackpackJobsTests
         {
             game.Do(Play + "peer join bob; peer spawn bob Human 1900 0 1900");
             game.PickUpWhatBobThrows(GameItemName.Lv3_Clothing, 1);
-            game.PickUpWhatBobThrows(GameItemName.EnergyDrink, 2);
+            game.PickUpWhatBobThrows(GameItemName.EnergyDrink, 3);
             game.PickUpWhatBobThrows(GameItemName.Shotgun, 20);
             game.PickUpWhatBobThrows(GameItemName.RPG, 1);
             // Hit for 100 of 160 HP (100 + the clothing's 60); a sip heals 3% at once and every 3 s.
@@ -58,6 +58,10 @@ public class BackpackJobsTests
             Assert.Contains("ItemButton1/Count: 13", game.Do(string.Format(Trash, 1) + "wait 0.5; show"));
             game.WalkTo("^  Shotgun\\(");
             Assert.Contains("ItemButton1/Count: 20", game.Do("call GameButtonCenter PickItem; wait 0.5; show"));
+            // A heal item goes to the trash one at a time.
+            Assert.Contains("ItemButton6/Count: 1", game.Do(string.Format(Trash, 6) + "wait 0.5; show"));
+            game.WalkTo("^  EnergyDrink\\(");
+            Assert.Contains("ItemButton6/Count: 2", game.Do("call GameButtonCenter PickItem; wait 0.5; show"));
 
             string off = game.Do("call EquipmentBackpackMenu OpenMenu; call EquipmentBackpackMenu CloseEquipmentBackpackUI 0; wait 0.5; show; " + string.Format(Use, 6) + "wait 0.5; peer sent");
             Assert.DoesNotContain("EquipmentSlot0/Root", off);

@@ -107,11 +107,23 @@ public class FightJobsTests
     [Fact]
     public void J17_InTheWaittingRoomSimulatedEventsAreBroadcastAndASupplyDropLandsNearTheSafePoint()
     {
-        string played = Player.Play(Player.NewSave(), "peer open bob bobRoom/7; " + InRoom + "wait 1; peer leave bob; wait 70; show; ls");
-        Assert.Matches("BroadcastMessage\\(Clone\\): 一名幸存者被\\S+了，剩余\\d+名", played);
-        Assert.Contains("BroadcastMessage(Clone): 补给品已投放", played);
-        Vector3 drop = Playing.At(Regex.Match(played, "GameItem\\] \\+1 at \\(\\S+, 1\\.5, \\S+\\)").Value);
-        Assert.InRange(new Vector2(drop.x - 2000, drop.z - 2000).magnitude, 0, 50);
+        using (var game = new Playing())
+        {
+            string played = game.Do("peer open bob bobRoom/7; " + InRoom + "wait 1; peer leave bob; wait 70; show; ls");
+            Assert.Matches("BroadcastMessage\\(Clone\\): 一名幸存者被\\S+了，剩余\\d+名", played);
+            Assert.Contains("BroadcastMessage(Clone): 补给品已投放", played);
+            string dropped = Regex.Match(played, "  \\S+ \\[[^\\n]*GameItem\\] \\+1 at \\(\\S+, 1\\.5, \\S+\\)").Value;
+            Vector3 drop = Playing.At(dropped);
+            Assert.InRange(new Vector2(drop.x - 2000, drop.z - 2000).magnitude, 0, 50);
+
+            // The dropped item is set up and listed like the others: near it, its pick button and description show; picking takes it.
+            string near = game.Walk(Playing.Me(played), drop);
+            Assert.Contains("PickItemButton: Pick up", near);
+            Assert.Contains("ItemDescriptionUI(Clone)/Label: [b]", near);
+            string picked = game.Do("call GameButtonCenter PickItem; wait 0.5; ls");
+            Assert.DoesNotContain(dropped, picked);
+            Assert.DoesNotContain("Exception", near + picked);
+        }
     }
 }
 
