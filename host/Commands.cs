@@ -48,7 +48,7 @@ public class Commands
     {
         switch (w[1])
         {
-            case "open": peers[w[2]] = SimulatedPlayer.OpenRoom(w[2], w.Length > 3 ? w[3] : w[2] + "Room"); break;
+            case "open": peers[w[2]] = SimulatedPlayer.OpenRoom(w[2], w.Length > 3 ? w[3] : w[2] + "Room/" + System.DateTime.Now.Second); break;
             case "join": peers[w[2]] = SimulatedPlayer.Join(w[2], w.Length > 3 ? w[3] : null); break;
             case "spawn":
                 output.WriteLine(w[2] + " spawned " + w[3] + " view " + peers[w[2]].Spawn(w[3], new Vector3(F(w[4]), F(w[5]), F(w[6]))));

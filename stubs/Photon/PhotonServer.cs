@@ -387,12 +387,16 @@ public static class PhotonServer
         return call;
     }
 
-    // PhotonNetwork.Destroy: the views' buffered instantiation and RPCs are dropped; the other players destroy their copies.
-    internal static void Remove(Room room, PhotonView[] views)
+    // PhotonNetwork.Destroy: the views' buffered instantiation and RPCs are dropped; the other players destroy their copies. When a
+    // simulated owner removes them, the local copy (ownersObject) is destroyed as their event arrives.
+    internal static void Remove(Room room, PhotonView[] views, GameObject ownersObject = null)
     {
         List<int> ids = views.Select(v => v.viewID).ToList();
         room.buffer.RemoveAll(e => e.viewIDs.Any(ids.Contains));
-        Record("Others", "Destroy views " + string.Join(", ", ids));
+        if (ownersObject != null)
+            ToLocal(room, () => UnityEngine.Object.Destroy(ownersObject));
+        else
+            Record("Others", "Destroy views " + string.Join(", ", ids));
     }
 
     // The owner changes at once; OnOwnershipTransfered(view, new owner, old owner) comes when the event returns from the server.

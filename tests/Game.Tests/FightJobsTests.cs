@@ -98,9 +98,13 @@ public class FightJobsTests
             + "peer spawn bob Human 500 0 500; peer spawn carl Human 520 0 500; peer rpc bob 200001 SetIDAndName OthersBuffered bob bobTeam Bob; "
             + "peer rpc carl 300001 SetIDAndName OthersBuffered carl carlTeam Carl; wait 0.5; "
             + "peer rpc bob 200001 RPCHit Others 100 10001 False 0 0; peer rpc bob 200001 Die All 10001; wait 0.5; "
-            + "peer rpc carl 300001 RPCHit Others 99 -1 False 0 0; peer rpc carl 300001 RPCHit Others 1 -1 False 0 0; wait 0.5; show");
+            + "peer rpc carl 300001 RPCHit Others 99 -1 False 0 0; peer rpc carl 300001 RPCHit Others 1 -1 False 0 0; wait 0.5; show; ls");
         Assert.Matches("BroadcastMessage\\(Clone\\): 一名幸存者被\\S+了，剩余2名", played);
         Assert.Matches("BroadcastMessage\\(Clone\\): 一名幸存者被\\S+了，剩余1名", played);
+        // bob's own client removes his avatar from every scene.
+        Assert.DoesNotMatch("Human\\(Clone\\) \\[[^\\n]* at \\(500\\.0, 0\\.0, 500\\.0\\)", played);
+        Assert.DoesNotContain("network-remove", played);
+        Assert.DoesNotContain("Exception", played);
     }
 
     // While players wait, the first simulated death and supply drop come at times drawn from the room's seed: 65 s and 68 s in room 7.
