@@ -180,15 +180,15 @@ public static class PhotonNetwork
         PhotonView[] views = targetGo.GetComponentsInChildren<PhotonView>(true);
         if (currentRoom != null && views.Length > 0)
         {
-            // Every other player is simulated and runs no game code: when the game network-removes their object on every
-            // client (as Human.Die does), the owner's own call is the one that removes it, and that reaches this client next frame.
-            if (!views[0].isMine && views[0].owner != null)
-            {
-                PhotonServer.Remove(currentRoom, views, targetGo);
-                return;
-            }
             if (!views[0].isMine)
             {
+                // Every other player is simulated and runs no game code: when the game network-removes their object on every
+                // client (as Human.Die does), the owner's own call is the one that removes it, and that reaches this client next frame.
+                if (views[0].owner != null)
+                {
+                    PhotonServer.Remove(currentRoom, views, targetGo);
+                    return;
+                }
                 Debug.LogError("Failed to 'network-remove' GameObject. Client is neither owner nor masterClient taking over for owner who left: " + targetGo.name);
                 return;
             }

@@ -25,10 +25,11 @@ public class FightJobsTests
         return me;
     }
 
-    internal static string Seeded()
+    // A new save that already holds the player's network ID.
+    internal static string Seeded(string networkId = "10001")
     {
         string save = Player.NewSave();
-        File.WriteAllText(save, "NetworkID\t10001\n");
+        File.WriteAllText(save, "NetworkID\t" + networkId + "\n");
         return save;
     }
 

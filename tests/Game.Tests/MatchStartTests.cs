@@ -8,7 +8,7 @@ public class MatchStartTests
     const string Play = "wait 3; call GameMainMenu Connect; wait 3; ";
 
     // A player of team 19667628Team joins zia's room ziaRoom/27 with bob; zia leaves, so the player is the master.
-    public static string TeamSave() { string save = Player.NewSave(); System.IO.File.WriteAllText(save, "NetworkID\t19667628\n"); return save; }
+    public static string TeamSave() { return FightJobsTests.Seeded("19667628"); }
     public const string InZiasRoom = "peer open zia ziaRoom/27; " + Play + "peer join bob; peer leave zia; ";
 
     [Fact]
@@ -60,9 +60,7 @@ public class MatchStartTests
     [Fact]
     public void ATeammateWhoLeavesIsTakenOutOfTheTeam()
     {
-        string save = Player.NewSave();
-        System.IO.File.WriteAllText(save, "NetworkID\t10001\n");
-        string played = Player.Play(save, Play + "peer join bob; chat bob connect; chat bob sub room; wait 12; chat bob tell me #JoinParty_Request/bob; wait 1; "
+        string played = Player.Play(FightJobsTests.Seeded(), Play + "peer join bob; chat bob connect; chat bob sub room; wait 12; chat bob tell me #JoinParty_Request/bob; wait 1; "
             + "peer spawn bob Human 2000 0 2000; peer rpc bob 200001 SetIDAndName OthersBuffered bob 10001Team Bob; wait 6; peer leave bob; wait 6");
         int joined = played.IndexOf("允许玩家bob加入队伍"), left = played.IndexOf("发送到所有客户端，玩家已死亡");
         Assert.True(joined > 0 && left > joined);
