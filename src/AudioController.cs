@@ -7,6 +7,7 @@ public class AudioController : MonoBehaviour {
 
 	bool isVolumeUping;//音量上升中
 	bool isVolumeDowning;//音量下降中
+	Coroutine volumeUp, volumeDown;
 
 	void Awake(){
 		// Requires an AudioSource on the same object.
@@ -20,13 +21,13 @@ public class AudioController : MonoBehaviour {
     /// </summary>
     public void VolumeUpToMax(float maxVolume) {
 		if (!isVolumeUping) {
-			StartCoroutine (VolumeUpToMax2 (maxVolume));
+			volumeUp = StartCoroutine (VolumeUpToMax2 (maxVolume));
 		}
 	}
 
 	public void VolumeDownToMin(float minVolume,bool finishedToDestroy){
 		if (!isVolumeDowning) {
-			StartCoroutine (VolumeDownToMin2 (minVolume, finishedToDestroy));
+			volumeDown = StartCoroutine (VolumeDownToMin2 (minVolume, finishedToDestroy));
 		}
 
 	}
@@ -35,7 +36,7 @@ public class AudioController : MonoBehaviour {
 
         if (isVolumeDowning)
         {
-            StopCoroutine("VolumeDownToMin2");
+            StopCoroutine(volumeDown);
             isVolumeDowning = false;
         }
 
@@ -58,7 +59,7 @@ public class AudioController : MonoBehaviour {
 
         if (isVolumeUping)
         {
-            StopCoroutine("VolumeUpToMax2");
+            StopCoroutine(volumeUp);
             isVolumeUping = false;
         }
         float volume = myAudioSource.volume;

@@ -164,7 +164,7 @@ public class BroadcastSystem : MonoBehaviour {
                 if (Localization.language == "简体中文")
                     return "毒雾开始转移，请移动到地图白圈安全区域内";
                 else
-                    return "毒雾开始转移，请移动到地图白圈安全区域内";
+                    return "Poison gas is moving, get into the white circle on the map";
 
             default:
                 return string.Empty;

@@ -37,6 +37,10 @@ public class CarAudio : MonoBehaviour
 			brake_AudioSource.volume = 0.2f;
 			brake_AudioSource.Play();
 		}
+		else if (!brake_AudioSource.isPlaying)
+		{
+			brake_AudioSource.Play();
+		}
 	}
 
 	public void PlayEngineSound()
@@ -51,7 +55,7 @@ public class CarAudio : MonoBehaviour
 
 	public void PlayBrakeStop()
 	{
-		// This only stops playback; the source is kept, so PlayBrake will not restart it.
+		// This only stops playback; the source is kept, and PlayBrake plays it again.
 		brake_AudioSource.Stop();
 	}
 

@@ -74,7 +74,7 @@ public class CreateManager : MonoBehaviour
     {
         itemsID = gameItemId;
         gameItemList.Add(GameObject.FindWithTag("WeaponsAndItemsDepot").GetComponent<WeaponsAndItemsDepot>().GetVirtualItems(gameItemName, position, Quaternion.identity).GetComponent<GameItem>());
-        gameItemList[gameItemList.Count - 1].id = itemsID;
+        gameItemList[gameItemList.Count - 1].id = itemsID++;
 
 
 
@@ -119,7 +119,7 @@ public class CreateManager : MonoBehaviour
         {
             if (gameItemList[i].id == id)
             {
-                gameItemList.RemoveAt(i);
+                gameItemList.RemoveAt(i--);
             }
         }
     }

@@ -274,7 +274,7 @@ public class Flag : MonoBehaviour
         //Left
         else if (nowAngle > 90 && nowAngle < 90 + halfHorizontalAngle)
         {
-            x = Screen.width * 0.5f * Mathf.Tan((90 + halfHorizontalAngle - nowAngle) * Mathf.Deg2Rad);
+            x = Screen.height * 0.5f - Screen.width * 0.5f * Mathf.Tan((nowAngle - 90) * Mathf.Deg2Rad);
 
             pos = new Vector3(0, Screen.height * 0.5f - (Screen.height * 0.5f - x), 0);
         }

@@ -101,6 +101,7 @@ public class FormatConvetor : MonoBehaviour
     /// <param name="num">Number.</param>
     public static string CurrencyFormat(int num)
     {
+        if (num < 0 && num != int.MinValue) return "-" + CurrencyFormat(-num);
         //數字轉成字串
         figureInsertCommaIndex = 0;
         str = num.ToString();

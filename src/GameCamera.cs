@@ -48,7 +48,7 @@ public class GameCamera : MonoBehaviour
         if (!oldEffect)
         {
             // Leads ahead of the player by 0.31 units per km/h, for example 10 units at 32 km/h.
-            // kmh only updates while getOnCar is true.
+            // kmh only updates while getOnCar is true and is 0 on foot.
             targetPosition = player.position + player.forward * kmh * 0.31f;
             // Y is clamped at 0 so the camera never follows below ground level.
             targetPosition.y = (targetPosition.y < 0f ? 0f : targetPosition.y);
@@ -68,6 +68,7 @@ public class GameCamera : MonoBehaviour
         else
         {
             oldPosition = player.position;
+            kmh = 0;
             // viewPercent is a percentage, for example 150 gives 27, then clamped to the range 18
             // to 36.
             float tmpSize = minSize * (humanProperty.viewPercent * 0.01f);

@@ -9,6 +9,7 @@ using Photon;
 public class GameManager : Photon.PunBehaviour
 {
 	public static GameState gameState;
+	GameState gameStateBeforePause;
 
 
 
@@ -287,6 +288,7 @@ public class GameManager : Photon.PunBehaviour
 	public void GamePause ()
 	{
 		Time.timeScale = 0;
+		gameStateBeforePause = gameState;
 		gameState = GameState.Pause;
 		gameCamera.OpenBlur ();
 		gamePlayingMenu.CloseMenu ();
@@ -296,7 +298,7 @@ public class GameManager : Photon.PunBehaviour
 	public void GameResume ()
 	{
 		Time.timeScale = 1;
-		gameState = GameState.OnWaittingRoom;
+		gameState = gameStateBeforePause;
 		gameCamera.CloseBlur ();
 		gameResumeMenu.SetActive (false);
 		gamePlayingMenu.OpenMenu ();

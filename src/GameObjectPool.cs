@@ -69,7 +69,7 @@ public class GameObjectPool : MonoBehaviour {
     }
 
     public void Recycle(GameObject obj) {
-        if (index < gameObjects.Length - 1) {
+        if (index < gameObjects.Length) {
             gameObjects[index++] = obj;
             obj.SetActive(false);
         } else {

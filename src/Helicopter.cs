@@ -48,7 +48,7 @@ public class Helicopter : MonoBehaviour {
 	private void UpDown(){
 		float h = heightScale * Mathf.PerlinNoise(Time.time * xScale, 0);
 		if(reverse){
-			h = 1 - h;
+			h = heightScale - h;
 		}
 		Vector3 p = transform.position;
 		p.y = flyHeight + h;

@@ -15,15 +15,15 @@ public class MyRandom : MonoBehaviour {
 		int side = 0;
 		if(sortRandom==0) {
 			side = Random.Range(0,2);
-			// float Random.Range has an inclusive max, so the +1 lets values go up to one unit
-			// past maxHalfOfCubeSide.
-			randomPoint.x += (side==0?Random.Range(minHalfOfCubeSide,maxHalfOfCubeSide+1.0f):Random.Range(-minHalfOfCubeSide,-maxHalfOfCubeSide-1.0f));
-			randomPoint.z += Random.Range(-maxHalfOfCubeSide,maxHalfOfCubeSide+1.0f);
+			// float Random.Range has an inclusive max, so values reach maxHalfOfCubeSide and no
+			// further.
+			randomPoint.x += (side==0?Random.Range(minHalfOfCubeSide,maxHalfOfCubeSide):Random.Range(-minHalfOfCubeSide,-maxHalfOfCubeSide));
+			randomPoint.z += Random.Range(-maxHalfOfCubeSide,maxHalfOfCubeSide);
 		}
 		else {
-			randomPoint.x += Random.Range(-maxHalfOfCubeSide,maxHalfOfCubeSide+1.0f);
+			randomPoint.x += Random.Range(-maxHalfOfCubeSide,maxHalfOfCubeSide);
 			side = Random.Range(0,2);
-			randomPoint.z += (side==0?Random.Range(minHalfOfCubeSide,maxHalfOfCubeSide+1.0f):Random.Range(-minHalfOfCubeSide,-maxHalfOfCubeSide-1.0f));
+			randomPoint.z += (side==0?Random.Range(minHalfOfCubeSide,maxHalfOfCubeSide):Random.Range(-minHalfOfCubeSide,-maxHalfOfCubeSide));
 		}
 
 		return randomPoint;
@@ -36,7 +36,7 @@ public class MyRandom : MonoBehaviour {
 	public static Vector3 BetweenTwoSpheresRandomPoint2D(float minSphereRadius, float maxSphereRadius) {
 		Vector3 randomDirection = new Vector3 (Random.Range (-1.0f, 1.1f), 0.0f, Random.Range (-1.0f, 1.1f));
 
-		Vector3 randomPoint = randomDirection.normalized * Random.Range (minSphereRadius, maxSphereRadius + 1.0f);
+		Vector3 randomPoint = randomDirection.normalized * Random.Range (minSphereRadius, maxSphereRadius);
 
 		return randomPoint;
 	}

@@ -15,7 +15,7 @@ public class PerlinNoise : MonoBehaviour {
 		// flyHeight + heightScale; reverse flips that range.
 		float y = heightScale * Mathf.PerlinNoise(Time.time * xScale, 0f);
 		if (reverse) {
-			y = 1f - y;
+			y = heightScale - y;
 		}
 		Vector3 pos = transform.position;
 		pos.y = flyHeight + y;

@@ -30,6 +30,7 @@ public class PersonSpeak : MonoBehaviour
         // Only the pending play is cancelled; a clip already started keeps playing, but the next
         // request is accepted at once.
         CancelInvoke("DelayPlay");
+        CancelInvoke("SpeakEnd");
     }
 
     public void PlayEatSomething()
@@ -76,7 +77,7 @@ public class PersonSpeak : MonoBehaviour
 
     private void DelayPlay()
     {
-        AudioSource.PlayClipAtPoint(nowAudioClip, Vector3.zero);
+        AudioSource.PlayClipAtPoint(nowAudioClip, transform.position);
         // The busy flag clears after the clip's own length, e.g. a 2.3 s clip blocks new lines for
         // 0.5 + 2.3 = 2.8 s after the request.
         Invoke("SpeakEnd", nowAudioClip.length);

@@ -32,6 +32,7 @@ public class PoisonGasTextures : MonoBehaviour {
 				break;
 			case 2:
 				enabled = true;
+				sprite_512.gameObject.SetActive (false);
 				sprite_128.gameObject.SetActive (true);
 				break;
 			}

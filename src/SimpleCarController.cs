@@ -183,7 +183,7 @@ public class SimpleCarController : MonoBehaviour
         }
         // Reversing direction, or starting from zero, steers four times faster; both boosts stack,
         // so releasing the stick from a non-zero angle gives eight times.
-        if (Mathf.Sign(steerInput) != Mathf.Sign(CurrentSteerAngle))
+        if (System.Math.Sign(steerInput) != System.Math.Sign(CurrentSteerAngle))
         {
             currentSteerSpeed *= 4;
         }

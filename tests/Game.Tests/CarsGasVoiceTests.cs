@@ -49,6 +49,9 @@ public class CarsGasVoiceTests
         Assert.DoesNotContain("ItemButton0 <Pistol>", first.Substring(on, off - on));
         Assert.Contains("ItemButton0 <Pistol>", first.Substring(off));
         Assert.InRange(X(first, "Human\\(Clone\\) \\[[^\\]]*\\]").Last() - car[3], -5, 5);
+        // On foot the camera leads no more: it stands over the player.
+        Vector3 camera = Playing.At(Regex.Matches(first, "  GameCamera \\[.*").Last().Value);
+        Assert.InRange((camera - Playing.At(Regex.Matches(first, "  Human\\(Clone\\) \\[.*HumanPlayerControl.*").Last().Value)).magnitude, 0, 2);
 
         // The second car gets the turbo (Q), and the parked first car stays where it was left.
         Vector3[] driven = Regex.Matches(second, ".*CarPlayerControl\\].*").Select(m => Playing.At(m.Value)).ToArray();

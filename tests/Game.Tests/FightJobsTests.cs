@@ -180,14 +180,14 @@ public class FightRulesTests
         }
     }
 
-    // tom is the player's teammate; bob and carl each a team of his own.
+    // tom is the player's teammate; bob and carl each a team of his own. A pause on the way changes nothing.
     [Fact]
     public void TheMatchIsWonOnlyWhenEveryOtherTeamIsOut()
     {
         string[] part = Marked(Player.Play(Seeded(), InRoom + "peer join tom; peer join bob; peer join carl; " + Start
             + "peer spawn tom Human 500 0 500; peer spawn bob Human 520 0 500; peer spawn carl Human 540 0 500; peer rpc tom 200001 SetIDAndName OthersBuffered tom 10001Team Tom; "
             + "peer rpc bob 300001 SetIDAndName OthersBuffered bob bobTeam Bob; peer rpc carl 400001 SetIDAndName OthersBuffered carl carlTeam Carl; wait 0.5; mark; "
-            + "peer rpc carl 400001 Die All -1; wait 0.5; show; mark; peer rpc tom 200001 Die All -1; wait 0.5; show; mark; peer rpc bob 300001 Die All -1; wait 0.5; show"));
+            + "peer rpc carl 400001 Die All -1; wait 0.5; show; mark; call GameManager GamePause; call GameManager GameResume; peer rpc tom 200001 Die All -1; wait 0.5; show; mark; peer rpc bob 300001 Die All -1; wait 0.5; show"));
         Assert.Contains("SurvivorCount: 3", part[1]);
         Assert.Contains("SurvivorCount: 2", part[2]);
         Assert.DoesNotContain("你获得胜利", part[1] + part[2]);
@@ -220,6 +220,25 @@ public class KillCoinsTests
         Assert.Equal(new[] { 1, 1, 1, 1, 1, 1, 1, 2, 1, 1, 1, 3, 3 }, paid);
         Assert.Equal(PlayerInformation.Money.ToString(), money.text);
         foreach (Component part in new Component[] { encryption, menu, gameManager })
+            Object.Destroy(part.gameObject);
+    }
+}
+
+public class GroundItemsTests
+{
+    // A client lays the master's item under the master's id; an item it lays itself afterwards (a supply drop, or one thrown down
+    // once it is the master) takes the next id, so each id finds its own item.
+    [Fact]
+    public void AnItemLaidUnderAGivenIdIsFollowedByTheNextId()
+    {
+        var depot = SceneKit.Make<WeaponsAndItemsDepot>("Depot");
+        depot.tag = "WeaponsAndItemsDepot";
+        depot.virtualGameItems = new[] { SceneKit.Make<GameItem>("Medkit").Set("gameItemName", GameItemName.Medkit) };
+        var manager = SceneKit.Make<CreateManager>("CreateManager");
+        GameItem given = manager.InstantiateItem(5, GameItemName.Medkit, Vector3.zero), next = manager.InstantiateItem(GameItemName.Medkit, Vector3.one);
+        Assert.Same(given, manager.FindGameItem(5));
+        Assert.Same(next, manager.FindGameItem(next.id));
+        foreach (Component part in new Component[] { depot, depot.virtualGameItems[0], manager, given, next })
             Object.Destroy(part.gameObject);
     }
 }
