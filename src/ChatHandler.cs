@@ -107,7 +107,7 @@ public class ChatHandler : MonoBehaviour, IChatClientListener
 	//开始连接
 	public void Connect()
 	{
-		m_ChatClient.Connect("YOUR_CHAT_APP_ID", "1.0", new AuthenticationValues(PlayerInformation.GetPlayerNetworkID()));
+		m_ChatClient.Connect(ChatAppId, "1.0", new AuthenticationValues(PlayerInformation.GetPlayerNetworkID()));
 	}
 	//加入房间频道
 	public void JoinRoomChannel(string channelName)
