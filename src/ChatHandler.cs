@@ -400,7 +400,8 @@ public class ChatHandler : MonoBehaviour, IChatClientListener
 					Debug.Log("收到队伍缺人信息，发送人：" + senders[i] + " ，信息为：" + messages[i].ToString());
 					string[] messageType = messages[i].ToString().Split('/');
 
-					gameTeamMatchSystem.GetPartyNeedPlayerMessage(messageType[1]);
+					if (messageType.Length > 1)
+						gameTeamMatchSystem.GetPartyNeedPlayerMessage(messageType[1]);
 				}
 			}
 			else if (senders[i] != PlayerInformation.GetPlayerNetworkID() && GameManager.gameState == GameState.OnWaittingRoom &&
@@ -426,7 +427,8 @@ public class ChatHandler : MonoBehaviour, IChatClientListener
 					{
 						Debug.Log("收到好友申请信息，发送人：" + sender + " ，信息为：" + message.ToString());
 						string[] messageType = message.ToString().Split('/');
-						friendRequestsWindowsManager.AddFriendRequestsWindow(messageType[1], messageType[2]);
+						if (messageType.Length > 2)
+							friendRequestsWindowsManager.AddFriendRequestsWindow(messageType[1], messageType[2]);
 					}
 
 					return;
@@ -439,7 +441,7 @@ public class ChatHandler : MonoBehaviour, IChatClientListener
 						Debug.Log("收到好友申请回复信息，发送人：" + sender + " ，信息为：" + message.ToString());
 						string[] messageType = message.ToString().Split('/');
 
-						if (messageType[1] == "True" && messageType[2] == sender && m_PendingFriendRequests.Remove(sender))
+						if (messageType.Length > 3 && messageType[1] == "True" && messageType[2] == sender && m_PendingFriendRequests.Remove(sender))
 						{
                             if (Localization.language == "English")
                             {
@@ -468,7 +470,8 @@ public class ChatHandler : MonoBehaviour, IChatClientListener
 					{
 						Debug.Log("收到加入队伍请求信息，发送人：" + sender + " ，信息为：" + message.ToString());
 						string[] messageType = message.ToString().Split('/');
-						gameTeamMatchSystem.GetJoinPartyRequestMessage(messageType[1]);
+						if (messageType.Length > 1)
+							gameTeamMatchSystem.GetJoinPartyRequestMessage(messageType[1]);
 					}
 
 					return;
@@ -482,7 +485,8 @@ public class ChatHandler : MonoBehaviour, IChatClientListener
 						Debug.Log("收到允许加入队伍信息，发送人：" + sender + " ，信息为：" + message.ToString());
 						string[] messageType = message.ToString().Split('/');
 
-						gameTeamMatchSystem.GetJoinPartyReplyMessage(messageType[1], messageType[2]);
+						if (messageType.Length > 2)
+							gameTeamMatchSystem.GetJoinPartyReplyMessage(messageType[1], messageType[2]);
 					}
 
 					return;
