@@ -232,7 +232,7 @@ public class ChatHandler : MonoBehaviour, IChatClientListener
             if (friendInfo[i]!=string.Empty)
             {
 				string[] friendInfo1 = friendInfo[i].Split('/');
-				AddFriend(friendInfo1[0], friendInfo1[1]);
+				AddFriend(Uri.UnescapeDataString(friendInfo1[0]), Uri.UnescapeDataString(friendInfo1[1]));
 			}
         }
 
@@ -327,7 +327,7 @@ public class ChatHandler : MonoBehaviour, IChatClientListener
 
 		for (int i = 0; i < m_FriendList.Count; i++)
 		{
-			stringList += m_FriendList[i].Id + "/" + m_FriendList[i].Name;
+			stringList += Uri.EscapeDataString(m_FriendList[i].Id) + "/" + Uri.EscapeDataString(m_FriendList[i].Name);
 			
 			if (i != m_FriendList.Count - 1)
 			{

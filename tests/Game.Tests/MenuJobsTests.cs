@@ -89,15 +89,18 @@ public class MenuJobsTests
         string save = Player.NewSave();
         string played = Player.Play(save, "wait 3; chat bob connect; chat carol connect; call AddFriendMenu OpenMenu; call AddFriendMenu FriendRequests \"\"; wait 3.1; call AddFriendMenu FriendRequests bob; wait 0.5; chat bob log; "
             + "chat bob tell me #FriendRequests/bob/Bob; wait 0.5; show; call FriendRequestsWindow(Clone) Accept; wait 0.5; chat bob log; "
-            + "chat carol tell me #FriendRequests/carol/Carol; wait 0.5; call FriendRequestsWindow(Clone) Decline; wait 0.5; chat carol log; wait 2.5; call AddFriendMenu FriendRequests bob; wait 0.5");
+            + "chat carol tell me #FriendRequests/carol/Carol; wait 0.5; call FriendRequestsWindow(Clone) Decline; wait 0.5; chat carol log; wait 2.5; call AddFriendMenu FriendRequests bob; wait 0.5; "
+            + "chat carol tell me #FriendRequests/carol/Carol; wait 0.5; show; call FriendRequestsWindow(Clone) Decline; chat dan connect; chat dan tell me #FriendRequests/dan/Dan;D; wait 0.5; call FriendRequestsWindow(Clone) Accept; wait 0.5");
         Assert.Contains("ID不能为空", played);
         Assert.Matches("bob got OnPrivateMessage \\d+: #FriendRequests/", played);
         Assert.Contains("RequestName: Bob", played);
         Assert.Matches("bob got OnPrivateMessage \\d+: #FriendReply/True/", played);
         Assert.Matches("carol got OnPrivateMessage \\d+: #FriendReply/False/", played);
         Assert.Contains("该ID已经是你的好友了", played);
+        Assert.Contains("RequestName: Carol", played);
         string list = Player.Play(save, "wait 3; call FriendsListMenu OpenMenu; wait 0.5; show");
         Assert.Contains("FriendName: Bob", list);
+        Assert.Contains("FriendName: Dan;D", list);
         Assert.DoesNotContain("Carol", list);
     }
 
