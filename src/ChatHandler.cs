@@ -350,6 +350,7 @@ public class ChatHandler : MonoBehaviour, IChatClientListener
 	public void OnDisconnected()
 	{
 		Debug.Log("与Chat服务器断开: " + m_ChatClient.DisconnectedCause);
+		m_Connected = false;
 		Connect();
 	}
 	//与聊天服务器连接回调
