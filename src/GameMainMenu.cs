@@ -131,6 +131,9 @@ public class GameMainMenu : Photon.PunBehaviour
 	public override void OnConnectedToMaster ()
 	{
 		Debug.Log ("OnConnectedToMaster-----------------------------------------");
+		if (messages.activeSelf) {
+			PhotonNetwork.JoinRandomRoom ();
+		}
 	}
 
 	public override void OnDisconnectedFromPhoton ()

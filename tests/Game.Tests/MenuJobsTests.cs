@@ -111,6 +111,8 @@ public class MenuJobsTests
         Assert.Contains("OnPhotonRandomJoinFailed", played);
         Assert.Contains("OnJoinedRoom", played);
         Assert.DoesNotContain("UIRoot/GameMainMenu", played.Substring(played.IndexOf("OnJoinedRoom")));
+        string again = Player.Play(Player.NewSave(), "wait 3; call GameMainMenu LeaveRoom; wait 1; call GameMainMenu Connect; wait 2; ls");
+        Assert.Contains("OnJoinedRoom", again.Substring(again.IndexOf("OnDisconnectedFromPhoton")));
     }
 
     [Fact]
