@@ -1,4 +1,7 @@
 using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -61,5 +64,22 @@ public class LeaderboardTests
         Assert.Equal("--", Text(mine, "num_UILabel"));
         Assert.Equal("2", Text(mine, "count_UILabel"));
         Assert.Equal("Unranked", Text(mine, "label_UILabel"));
+    }
+
+    // A player with no network ID who opens a board gets one from the game server (the stand-in servers, loaded from the host's folder).
+    [Fact]
+    public void ABoardOpenedWithoutAnIdFetchesAndKeepsOne()
+    {
+        dynamic servers = System.Activator.CreateInstance(Assembly.LoadFrom(Path.Combine(Path.GetDirectoryName(Player.Host), "Servers.dll")).GetType("StandInServers"));
+        HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + servers.Start(0, "1"));
+        PlayerInformation.SetPlayerNetworkID(string.Empty);
+        var (menu, board, rows, mine) = Menu();
+        var network = SceneKit.Make<GameNetwork>("GameNetwork");
+        network.gameObject.tag = "GameNetwork";
+        board.Open();
+        for (int i = 0; i < 500 && PlayerInformation.GetPlayerNetworkID() == string.Empty; i++) { Engine.Step(0.02f); System.Threading.Thread.Sleep(10); }
+        servers.Stop();
+        Object.Destroy(network.gameObject);
+        Assert.Matches("^\\d+$", PlayerInformation.GetPlayerNetworkID());
     }
 }

@@ -77,10 +77,12 @@ public class MenuJobsTests
     [Fact]
     public void J5_BoardsShowThePlayersRowAndThePersonalPage()
     {
-        string shown = Player.Play(Player.NewSave(), "wait 3; call GameLeaderboardMenu OpenMenu; wait 1; show; call GameLeaderboardMenu OpenTotalKilled; wait 1; show; call GameLeaderboardMenu OpenPerson; show");
+        string save = Player.NewSave();
+        File.WriteAllText(save, "TotalKillsQuantity\t3\n");
+        string shown = Player.Play(save, "wait 3; call GameLeaderboardMenu OpenMenu; wait 1; show; call GameLeaderboardMenu OpenTotalKilled; wait 1; show; call GameLeaderboardMenu OpenPerson; show");
         Assert.Contains("TotalSurviveBoard_MyRow_Label: You rank", shown);
         Assert.Contains("TotalKilledBoard_MyRow_Label: You rank", shown);
-        Assert.Contains("PersonKills: 0", shown);
+        Assert.Contains("PersonKills: 3", shown);
     }
 
     [Fact]
