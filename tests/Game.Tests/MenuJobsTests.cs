@@ -72,6 +72,12 @@ public class MenuJobsTests
         Assert.InRange(coins, 150, 399);
         Assert.Contains("GiftPlayerMoney: " + coins, got);
         Assert.Matches("GiftLeftTime: 2:5\\d:\\d\\d", Player.Play(save, "wait 6; show"));
+        // A gift that falls due while the game runs is stored as claimed when it is claimed.
+        string due = Player.NewSave();
+        File.WriteAllText(due, "TheLastGotFreeGiftDateTime\t" + System.Uri.EscapeDataString(System.DateTime.Now.AddSeconds(12 - 10800).ToString()) + "\n");
+        Assert.Contains("GiftGetButtonLabel: Free gift!", Player.Play(due, "wait 50; show; call FreeGiftPanel GetFreeGift"));
+        System.DateTime end = System.DateTime.Now;
+        Assert.InRange(System.DateTime.Parse(System.Uri.UnescapeDataString(PlayerPrefsValue(due, "TheLastGotFreeGiftDateTime").Split('\t')[1])), end.AddSeconds(-6), end);
     }
 
     [Fact]
