@@ -74,7 +74,7 @@ public class TimeTools
         request.ContentType = "application/x-www-form-urlencoded";
         request.CachePolicy = new System.Net.Cache.RequestCachePolicy(System.Net.Cache.RequestCacheLevel.NoCacheNoStore);
         // This is a blocking network call, so calling it on the main thread stalls the frame.
-        System.Net.HttpWebResponse response = (System.Net.HttpWebResponse)request.GetResponse();
+        using (System.Net.HttpWebResponse response = (System.Net.HttpWebResponse)request.GetResponse())
         if (response.StatusCode == HttpStatusCode.OK)
         {
             System.IO.StreamReader stream = new System.IO.StreamReader(response.GetResponseStream());
