@@ -26,9 +26,7 @@ public class LoginMenu : Photon.PunBehaviour {
 	}
 
 	public void SetPlayerName(string value) {
-		// A trailing space is appended to the network name but not to the saved name, so the two
-		// differ by one character.
-		PhotonNetwork.playerName = value + " ";
+		PhotonNetwork.playerName = value;
 		PlayerPrefs.SetString("PlayerName", value);
 		
 		gameMainMenu.OpenMenu ();
