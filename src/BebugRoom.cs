@@ -8,7 +8,7 @@ public class BebugRoom : MonoBehaviour {
 
     private void RoomStatus()
     {
-        if (PhotonNetwork.connected)
+        if (PhotonNetwork.connected && PhotonNetwork.room != null)
         {
             Debug.Log("房间可视：" + PhotonNetwork.room.IsVisible + "  房间打开：" + PhotonNetwork.room.IsOpen);
         }
