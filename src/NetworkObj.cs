@@ -14,12 +14,12 @@ public class NetworkObj : Photon.PunBehaviour {
 
 	void Awake () {
 		rb = GetComponent<Rigidbody>();
+		correctPlayerPos = transform.position;
+		correctPlayerRot = transform.rotation;
 	}
 
 	public void FixedUpdate() {
 		if (!photonView.isMine) {
-			// Until the first state arrives, the fields are zero, so a remote object drifts toward
-			// the origin.
 			Vector3 position = correctPlayerPos + currentVelocity * (Time.time - updateTime);
 			transform.position = Vector3.Lerp (transform.position, position, Time.deltaTime * 10f);
 			transform.rotation = Quaternion.Lerp (transform.rotation, correctPlayerRot, Time.deltaTime * 10f);
