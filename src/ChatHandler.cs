@@ -107,7 +107,7 @@ public class ChatHandler : MonoBehaviour, IChatClientListener
 	//开始连接
 	public void Connect()
 	{
-		m_ChatClient.Connect("YOUR_CHAT_APP_ID", "1.0", new AuthenticationValues(PlayerInformation.GetPlayerNetworkID()));
+		m_ChatClient.Connect(ChatAppId, "1.0", new AuthenticationValues(PlayerInformation.GetPlayerNetworkID()));
 	}
 	//加入房间频道
 	public void JoinRoomChannel(string channelName)
@@ -232,7 +232,7 @@ public class ChatHandler : MonoBehaviour, IChatClientListener
             if (friendInfo[i]!=string.Empty)
             {
 				string[] friendInfo1 = friendInfo[i].Split('/');
-				AddFriend(friendInfo1[0], friendInfo1[1]);
+				AddFriend(Uri.UnescapeDataString(friendInfo1[0]), Uri.UnescapeDataString(friendInfo1[1]));
 			}
         }
 
@@ -327,7 +327,7 @@ public class ChatHandler : MonoBehaviour, IChatClientListener
 
 		for (int i = 0; i < m_FriendList.Count; i++)
 		{
-			stringList += m_FriendList[i].Id + "/" + m_FriendList[i].Name;
+			stringList += Uri.EscapeDataString(m_FriendList[i].Id) + "/" + Uri.EscapeDataString(m_FriendList[i].Name);
 			
 			if (i != m_FriendList.Count - 1)
 			{
@@ -350,6 +350,7 @@ public class ChatHandler : MonoBehaviour, IChatClientListener
 	public void OnDisconnected()
 	{
 		Debug.Log("与Chat服务器断开: " + m_ChatClient.DisconnectedCause);
+		m_Connected = false;
 		Connect();
 	}
 	//与聊天服务器连接回调
@@ -400,7 +401,8 @@ public class ChatHandler : MonoBehaviour, IChatClientListener
 					Debug.Log("收到队伍缺人信息，发送人：" + senders[i] + " ，信息为：" + messages[i].ToString());
 					string[] messageType = messages[i].ToString().Split('/');
 
-					gameTeamMatchSystem.GetPartyNeedPlayerMessage(messageType[1]);
+					if (messageType.Length > 1)
+						gameTeamMatchSystem.GetPartyNeedPlayerMessage(messageType[1]);
 				}
 			}
 			else if (senders[i] != PlayerInformation.GetPlayerNetworkID() && GameManager.gameState == GameState.OnWaittingRoom &&
@@ -426,7 +428,8 @@ public class ChatHandler : MonoBehaviour, IChatClientListener
 					{
 						Debug.Log("收到好友申请信息，发送人：" + sender + " ，信息为：" + message.ToString());
 						string[] messageType = message.ToString().Split('/');
-						friendRequestsWindowsManager.AddFriendRequestsWindow(messageType[1], messageType[2]);
+						if (messageType.Length > 2)
+							friendRequestsWindowsManager.AddFriendRequestsWindow(messageType[1], messageType[2]);
 					}
 
 					return;
@@ -439,7 +442,7 @@ public class ChatHandler : MonoBehaviour, IChatClientListener
 						Debug.Log("收到好友申请回复信息，发送人：" + sender + " ，信息为：" + message.ToString());
 						string[] messageType = message.ToString().Split('/');
 
-						if (messageType[1] == "True" && messageType[2] == sender && m_PendingFriendRequests.Remove(sender))
+						if (messageType.Length > 3 && messageType[1] == "True" && messageType[2] == sender && m_PendingFriendRequests.Remove(sender))
 						{
                             if (Localization.language == "English")
                             {
@@ -468,7 +471,8 @@ public class ChatHandler : MonoBehaviour, IChatClientListener
 					{
 						Debug.Log("收到加入队伍请求信息，发送人：" + sender + " ，信息为：" + message.ToString());
 						string[] messageType = message.ToString().Split('/');
-						gameTeamMatchSystem.GetJoinPartyRequestMessage(messageType[1]);
+						if (messageType.Length > 1)
+							gameTeamMatchSystem.GetJoinPartyRequestMessage(messageType[1]);
 					}
 
 					return;
@@ -482,7 +486,8 @@ public class ChatHandler : MonoBehaviour, IChatClientListener
 						Debug.Log("收到允许加入队伍信息，发送人：" + sender + " ，信息为：" + message.ToString());
 						string[] messageType = message.ToString().Split('/');
 
-						gameTeamMatchSystem.GetJoinPartyReplyMessage(messageType[1], messageType[2]);
+						if (messageType.Length > 2)
+							gameTeamMatchSystem.GetJoinPartyReplyMessage(messageType[1], messageType[2]);
 					}
 
 					return;

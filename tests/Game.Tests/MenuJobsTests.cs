@@ -72,15 +72,23 @@ public class MenuJobsTests
         Assert.InRange(coins, 150, 399);
         Assert.Contains("GiftPlayerMoney: " + coins, got);
         Assert.Matches("GiftLeftTime: 2:5\\d:\\d\\d", Player.Play(save, "wait 6; show"));
+        // A gift that falls due while the game runs is stored as claimed when it is claimed.
+        string due = Player.NewSave();
+        File.WriteAllText(due, "TheLastGotFreeGiftDateTime\t" + System.Uri.EscapeDataString(System.DateTime.Now.AddSeconds(12 - 10800).ToString()) + "\n");
+        Assert.Contains("GiftGetButtonLabel: Free gift!", Player.Play(due, "wait 50; show; call FreeGiftPanel GetFreeGift"));
+        System.DateTime end = System.DateTime.Now;
+        Assert.InRange(System.DateTime.Parse(System.Uri.UnescapeDataString(PlayerPrefsValue(due, "TheLastGotFreeGiftDateTime").Split('\t')[1])), end.AddSeconds(-6), end);
     }
 
     [Fact]
     public void J5_BoardsShowThePlayersRowAndThePersonalPage()
     {
-        string shown = Player.Play(Player.NewSave(), "wait 3; call GameLeaderboardMenu OpenMenu; wait 1; show; call GameLeaderboardMenu OpenTotalKilled; wait 1; show; call GameLeaderboardMenu OpenPerson; show");
+        string save = Player.NewSave();
+        File.WriteAllText(save, "TotalKillsQuantity\t3\n");
+        string shown = Player.Play(save, "wait 3; call GameLeaderboardMenu OpenMenu; wait 1; show; call GameLeaderboardMenu OpenTotalKilled; wait 1; show; call GameLeaderboardMenu OpenPerson; show");
         Assert.Contains("TotalSurviveBoard_MyRow_Label: You rank", shown);
         Assert.Contains("TotalKilledBoard_MyRow_Label: You rank", shown);
-        Assert.Contains("PersonKills: 0", shown);
+        Assert.Contains("PersonKills: 3", shown);
     }
 
     [Fact]
@@ -89,15 +97,18 @@ public class MenuJobsTests
         string save = Player.NewSave();
         string played = Player.Play(save, "wait 3; chat bob connect; chat carol connect; call AddFriendMenu OpenMenu; call AddFriendMenu FriendRequests \"\"; wait 3.1; call AddFriendMenu FriendRequests bob; wait 0.5; chat bob log; "
             + "chat bob tell me #FriendRequests/bob/Bob; wait 0.5; show; call FriendRequestsWindow(Clone) Accept; wait 0.5; chat bob log; "
-            + "chat carol tell me #FriendRequests/carol/Carol; wait 0.5; call FriendRequestsWindow(Clone) Decline; wait 0.5; chat carol log; wait 2.5; call AddFriendMenu FriendRequests bob; wait 0.5");
+            + "chat carol tell me #FriendRequests/carol/Carol; wait 0.5; call FriendRequestsWindow(Clone) Decline; wait 0.5; chat carol log; wait 2.5; call AddFriendMenu FriendRequests bob; wait 0.5; "
+            + "chat carol tell me #FriendRequests/carol/Carol; wait 0.5; show; call FriendRequestsWindow(Clone) Decline; chat dan connect; chat dan tell me #FriendRequests/dan/Dan;D; wait 0.5; call FriendRequestsWindow(Clone) Accept; wait 0.5");
         Assert.Contains("ID不能为空", played);
         Assert.Matches("bob got OnPrivateMessage \\d+: #FriendRequests/", played);
         Assert.Contains("RequestName: Bob", played);
         Assert.Matches("bob got OnPrivateMessage \\d+: #FriendReply/True/", played);
         Assert.Matches("carol got OnPrivateMessage \\d+: #FriendReply/False/", played);
         Assert.Contains("该ID已经是你的好友了", played);
+        Assert.Contains("RequestName: Carol", played);
         string list = Player.Play(save, "wait 3; call FriendsListMenu OpenMenu; wait 0.5; show");
         Assert.Contains("FriendName: Bob", list);
+        Assert.Contains("FriendName: Dan;D", list);
         Assert.DoesNotContain("Carol", list);
     }
 
@@ -108,6 +119,8 @@ public class MenuJobsTests
         Assert.Contains("OnPhotonRandomJoinFailed", played);
         Assert.Contains("OnJoinedRoom", played);
         Assert.DoesNotContain("UIRoot/GameMainMenu", played.Substring(played.IndexOf("OnJoinedRoom")));
+        string again = Player.Play(Player.NewSave(), "wait 3; call GameMainMenu LeaveRoom; wait 1; call GameMainMenu Connect; wait 2; ls");
+        Assert.Contains("OnJoinedRoom", again.Substring(again.IndexOf("OnDisconnectedFromPhoton")));
     }
 
     [Fact]
