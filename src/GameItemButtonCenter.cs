@@ -179,6 +179,8 @@ public class GameItemButtonCenter : MonoBehaviour
 		} else {
 			humanPlayerControl.backpack.UseItem (buttonIndex);
 		}
+		// The trash button is hidden now, so no drag-out will clear the flag.
+		isDragOverOnTrash = false;
 
 
 
@@ -286,7 +288,7 @@ public class GameItemButtonCenter : MonoBehaviour
 					}
 					
 				}
-				if (Input.touches [i].phase == TouchPhase.Ended) {
+				if (Input.touches [i].phase == TouchPhase.Ended || Input.touches [i].phase == TouchPhase.Canceled) {
 					if (Input.touches [i].fingerId == touchingJoystickID) {
 						
 						// Releasing the id lets the next right-side touch take the joystick.
