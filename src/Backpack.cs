@@ -501,7 +501,9 @@ public class Backpack : Photon.PunBehaviour
         {
             humanProperty.RemoveSkill(equipments[equipmentBackpackIndex].skillProprety);
         }
-        equipments[equipmentBackpackIndex].GetComponent<GameItem>().SetPositionAndActive(position);
+        // Equipment that came by RPCGetEquipment is a component on this character, with no item to lay down.
+        if (equipments[equipmentBackpackIndex].GetComponent<GameItem>())
+            equipments[equipmentBackpackIndex].GetComponent<GameItem>().SetPositionAndActive(position);
         equipments[equipmentBackpackIndex] = null;
 
         int _base_moveSpeedPercent = 0;

@@ -63,6 +63,7 @@ public class Equipment : MonoBehaviour
 
 		skillProprety = new SkillProprety();
 		this.skillProprety.skillType = (SkillType)_skillType;
+		this.skillProprety.isActiveSkill = _isActiveSkill;
 		this.skillProprety.damage = _damage;
 		this.skillProprety.slowDonwPercent = _slowDonwPercent;
 	}

@@ -120,7 +120,7 @@ public class Weapon : Photon.PunBehaviour
                     else
                     {
                         float newAccuracy = accuracy * ((100 - (human.humanProperty.weaponAccuracyPercent > 100 ? 100 : human.humanProperty.weaponAccuracyPercent)) * 0.01f);
-                        direction.y += Random.Range(-accuracy, newAccuracy + 0.1f);
+                        direction.y += Random.Range(-newAccuracy, newAccuracy + 0.1f);
                     }
                     switch (gameItemName)
                     {
@@ -167,7 +167,7 @@ public class Weapon : Photon.PunBehaviour
                 {
                     Invoke("Reloaded", reloadingTime * ((200 - human.humanProperty.weaponReloadSpeedPercent) * 0.01f));
                     PlayReloadSound();
-                    human.GetComponent<HumanPlayerControl>().gameItemButtonCenter.UpdateItemButtonReloading(buttonNum, reloadingTime);
+                    human.GetComponent<HumanPlayerControl>().gameItemButtonCenter.UpdateItemButtonReloading(buttonNum, reloadingTime * ((200 - human.humanProperty.weaponReloadSpeedPercent) * 0.01f));
                 }
             }
         }
@@ -196,7 +196,7 @@ public class Weapon : Photon.PunBehaviour
                 else
                 {
                     float newAccuracy = accuracy * ((100 - (human.humanProperty.weaponAccuracyPercent > 100 ? 100 : human.humanProperty.weaponAccuracyPercent)) * 0.01f);
-                    direction.y += Random.Range(-accuracy, newAccuracy + 0.1f);
+                    direction.y += Random.Range(-newAccuracy, newAccuracy + 0.1f);
                 }
                 switch (gameItemName)
                 {
@@ -237,7 +237,7 @@ public class Weapon : Photon.PunBehaviour
             else
             {
                 float newAccuracy = accuracy * ((100 - (human.humanProperty.weaponAccuracyPercent > 100 ? 100 : human.humanProperty.weaponAccuracyPercent)) * 0.01f);
-                direction.y += Random.Range(-accuracy, newAccuracy + 0.1f);
+                direction.y += Random.Range(-newAccuracy, newAccuracy + 0.1f);
             }
 
             SpawnBullet(firePoint.position, direction, (int)(damage * human.humanProperty.weaponAtkPercent * 0.01f), human.humanProperty.critPercent
@@ -257,7 +257,7 @@ public class Weapon : Photon.PunBehaviour
         else
         {
             float newAccuracy = accuracy * ((100 - (human.humanProperty.weaponAccuracyPercent > 100 ? 100 : human.humanProperty.weaponAccuracyPercent)) * 0.01f);
-            direction.y += Random.Range(-accuracy, newAccuracy + 0.1f);
+            direction.y += Random.Range(-newAccuracy, newAccuracy + 0.1f);
         }
         SpawnBullet(firePoint.position, direction, (int)(damage * human.humanProperty.weaponAtkPercent * 0.01f), human.humanProperty.critPercent
             , human.humanProperty.critDamagePercent, human.humanProperty.GetSkillTypeValue(SkillType.Poison), human.humanProperty.GetSkillTypeValue(SkillType.Ice));
@@ -266,7 +266,7 @@ public class Weapon : Photon.PunBehaviour
         bandolierAmmunitionQuantity--;
         ownAmmunitionQuantity--;
         ak47ShotCount--;
-        if (ak47ShotCount > 0)
+        if (ak47ShotCount > 0 && bandolierAmmunitionQuantity > 0)
         {
             Invoke("AK47Shot", 0.1f);
         }
