@@ -90,8 +90,8 @@ public class GameItem : MonoBehaviour
             {
                 for (int i = 0; i < rayHits.Length; i++)
                 {
-                    // Only the first hit is added to uniqueHits, so any later hit that differs
-                    // from it is counted, duplicates of the first are skipped.
+                    // Each object hit is added to uniqueHits once, so further hits on an object
+                    // already counted are skipped.
                     if (uniqueHits.Count > 0)
                     {
                         bool includeThis = false;
@@ -105,6 +105,7 @@ public class GameItem : MonoBehaviour
                         }
                         if (!includeThis)
                         {
+                            uniqueHits.Add(rayHits[i].collider.gameObject);
                             _nowFloorNum++;
                         }
                     }

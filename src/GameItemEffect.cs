@@ -69,8 +69,7 @@ public class GameItemEffect : MonoBehaviour
 	{
 
 		
-		// visible is never set true in this class, so Update rotates nothing unless something sets
-		// it.
+		// Play and Stop switch Update on and off.
 		if (visible) {
 			switch (effect) {
 			case Effect.Rotate:
@@ -88,7 +87,7 @@ public class GameItemEffect : MonoBehaviour
 		}
 	}
 
-	bool visible = false;
+	bool visible = true;
 
 	/// <summary>
 	/// Play the animation.

@@ -48,8 +48,8 @@ public class HumanRoofTrigger : MonoBehaviour {
 			{
 				for (int i = 0; i < rayHits.Length; i++)
 				{
-					// Only the first collider hit is recorded; later hits that are the same object
-					// are not counted again.
+					// Each object hit is recorded once; later hits on a recorded object are not
+					// counted again.
 					if(hitHouseObjs.Count > 0)
 					{
 						bool solid = false;
@@ -63,6 +63,7 @@ public class HumanRoofTrigger : MonoBehaviour {
 						}
 						if(!solid)
 						{
+							hitHouseObjs.Add(rayHits[i].collider.gameObject);
 							floor++;
 						 }
 					}
