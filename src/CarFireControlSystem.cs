@@ -178,10 +178,10 @@ public class CarFireControlSystem : MonoBehaviour
 						}
 					}
 				}
-				if(isPreciseShot)
+				if(isPreciseShot&&targetSimpleCarController.CurrentSpeed!=0)
 				{
 					// Leading the target needs targetSimpleCarController, which GetEnemy sets
-					// whenever the target changes.
+					// whenever the target changes; a car standing still is aimed at directly.
 					weapon.LookAtPosition(TrajectoryComputation(target,weapon.firePoint,targetSimpleCarController.CurrentSpeed,weapon.bulletSpeed));
 				}
 				else

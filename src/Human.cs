@@ -781,6 +781,7 @@ public class Human : Photon.PunBehaviour {
             HumanPlayerControl humanPlayerControl = GetComponent<HumanPlayerControl>();
             humanPlayerControl.gameItemButtonCenter.HideGetOffCarButton();
             humanPlayerControl.gameItemButtonCenter.HumanMode();
+            GameObject.FindWithTag("GameCamera").GetComponent<GameCamera>().getOnCar = false;
         }
         nowCarSeatAndTurret.turret.gameObject.SetActive(true);
 

@@ -39,8 +39,10 @@ public class HumanActionTrigger : MonoBehaviour {
 		if(human.isMine) {
 			switch(other.tag) {
 				case "CarBody":
-					// Leaving any car body clears the car even if it was not the stored one.
-					nearestCar = null;
+					// Exiting another car must not clear the stored one.
+					if(other.attachedRigidbody.transform == nearestCar) {
+						nearestCar = null;
+					}
 					break;
 				case "Item":
 					// Exiting an older item must not clear a newer one entered since.

@@ -39,8 +39,8 @@ public class HumanControl : MonoBehaviour {
 
 	private void FixedUpdate() {
 		if(myPhotonView.isMine) {
-			// Force grows with Time.fixedTime, so it gets stronger the longer the scene runs.
-			myRigidbody.AddForce(Vector3.down * 10 * Time.fixedTime);
+			// A steady downward push, the same every physics step.
+			myRigidbody.AddForce(Vector3.down * 10 * Time.fixedDeltaTime);
 
 			if(isMove) {
 				// Speed is a percentage of moveSpeed, e.g. 100 minus 25 slow gives 0.75 × 8 = 6

@@ -492,9 +492,8 @@ public class HumanFireControlSystem : Photon.PunBehaviour {
 				i --;
 			}
 			else {
-				// Stops at the first valid entry, so only the front of the list is trimmed each
-				// frame.
-				break;
+				// A valid entry stays; the rest of the list is still checked.
+				continue;
 			}
 		}
 	}
