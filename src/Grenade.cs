@@ -77,6 +77,7 @@ public class Grenade : MonoBehaviour {
 			GameObject areaDamageInstance = GameObject.Instantiate(areaDamage, transform.position, areaDamage.transform.rotation) as GameObject;
 			areaDamageInstance.GetComponent<AreaDamage>().Active(attacker_ID, attacker_TeamID, attacker_CarID, damage, crit, critDamage, poison, slowDownPercent);
 			Destroy(gameObject);
+			Destroy(self_Illumin_Diffus_Material);
 		}
 	}
 

@@ -7,11 +7,11 @@ public class TestEquipment : MonoBehaviour
     public Renderer go;
 
     /// <summary>
-    /// Runs once before the first frame, replacing any Inspector-assigned test.
+    /// Runs once before the first frame, taking the Test and the Renderer on this object.
     /// </summary>
     private void Start()
     {
-        test = new Test();
-        go = new Renderer();
+        test = GetComponent<Test>();
+        go = GetComponent<Renderer>();
     }
 }

@@ -130,6 +130,7 @@ namespace UnityEngine
                 comp.gameObject.components.Remove(comp);
                 return;
             }
+            if (!(obj is GameObject) && !(obj is Component)) { obj.destroyed = true; return; }
             GameObject go = obj as GameObject ?? ((Component)obj).gameObject;
             foreach (GameObject g in go.ActiveTree()) foreach (Component c in g.components.ToList()) if (c is Behaviour b) b.Deactivated();
             DestroyTree(go);
