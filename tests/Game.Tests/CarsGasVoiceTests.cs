@@ -80,6 +80,21 @@ public class CarsGasVoiceTests
         Assert.DoesNotContain("ItemButton0 <Pistol>", played.Substring(passenger, driver - passenger));
     }
 
+    // bob, 20 m east, fires his RPG at the player's car until it blows up and puts the player on foot; walking on, the camera follows
+    // the player, not a car's lead.
+    [Fact]
+    public void ACarBlownUpPutsItsDriverOnFootAndTheCameraFollowsOnFoot()
+    {
+        string played = PlayAtCar("call GameButtonCenter GetOnCar; wait 1; peer join bob; peer spawn bob Human 1990 0 1975; "
+            + "peer rpc bob 200001 SetGameBackpackItemInfos OthersBuffered 1 5 20 False; wait 0.5; "
+            + string.Concat(Enumerable.Repeat("peer rpc bob 200001 RPCOpenFire Others 1 1001 Car -1,0,0; wait 3.05; ", 7))
+            + "show; touch 190 160 began; wait 0.1; touch 490 160 moved; wait 1.5; ls; touch 190 160 ended");
+        string walking = played.Substring(played.LastIndexOf("ItemButton0 <Pistol>"));
+        Assert.DoesNotContain("GetOffCarButton", walking);
+        Vector3 camera = Playing.At(Regex.Match(walking, "  GameCamera \\[.*").Value);
+        Assert.InRange((camera - Playing.Me(walking)).magnitude, 0, 3);
+    }
+
     // bob, a second player in the room, sends the gas clock's start as the master would: long ago, then the real start.
     const string Gas = "peer join bob; wait 36; ";
     const string LongAgo = "peer rpc bob 3 RPCInitializedPoisonGas All -600; ";
