@@ -14,6 +14,22 @@ public class PlayerRulesTests
 
     static float Spread(Vector3[] at) { return at.SelectMany(a => at.Select(b => (a - b).magnitude)).Max(); }
 
+    // In the waiting room bob stands 10 m west of the player, carl 6 m east, and carl gets into the car there: the shot goes to bob.
+    [Fact]
+    public void AnEnemyWhoGetsIntoACarIsAimedAtNoMore()
+    {
+        using (var game = new Playing())
+        {
+            game.Do(InRoom);
+            game.Walk(Playing.Me(game.Do("ls")), new Vector3(1964, 0, 1975));
+            string shot = game.Do("peer join bob; peer join carl; peer spawn bob Human 1954 0 1975; peer rpc bob 200001 SetIDAndName OthersBuffered bob bobTeam Bob; wait 0.5; "
+                + "peer spawn carl Human 1970 0 1975; peer rpc carl 300001 SetIDAndName OthersBuffered carl carlTeam Carl; wait 0.5; "
+                + "peer rpc carl 1001 GetOnCar_RequestToMasterClient MasterClient 300001; wait 0.5; peer sent; mark; " + Use(0) + "wait 0.3; peer sent");
+            Assert.Contains("GetOnCar(0, 1001) on view 300001", shot);
+            Assert.Contains("RPCOpenFire(0, 200001, \"Human\"", Marked(shot)[1]);
+        }
+    }
+
     // A pickup's model turns by its rotation (1 degree a second about y) while it is shown.
     [Fact]
     public void APickupModelTurns()
