@@ -165,9 +165,10 @@ public class Weapon : Photon.PunBehaviour
                 reloading = true;
                 if (ownAmmunitionQuantity > 0)
                 {
-                    Invoke("Reloaded", reloadingTime * ((200 - human.humanProperty.weaponReloadSpeedPercent) * 0.01f));
+                    float reloadTime = reloadingTime * ((200 - human.humanProperty.weaponReloadSpeedPercent) * 0.01f);
+                    Invoke("Reloaded", reloadTime);
                     PlayReloadSound();
-                    human.GetComponent<HumanPlayerControl>().gameItemButtonCenter.UpdateItemButtonReloading(buttonNum, reloadingTime * ((200 - human.humanProperty.weaponReloadSpeedPercent) * 0.01f));
+                    human.GetComponent<HumanPlayerControl>().gameItemButtonCenter.UpdateItemButtonReloading(buttonNum, reloadTime);
                 }
             }
         }
