@@ -5,11 +5,11 @@ public class Water : MonoBehaviour
     void OnTriggerEnter(Collider other)
     {
         // The collider needs an attached Rigidbody carrying a Car, or this throws.
-        Car _Cat = other.attachedRigidbody.GetComponent<Car>();
+        Car car = other.attachedRigidbody.GetComponent<Car>();
         // The beDestroy flag keeps a car already destroyed from drowning again.
-        if (!_Cat.beDestroy)
+        if (!car.beDestroy)
         {
-            _Cat.Drowned();
+            car.Drowned();
         }
     }
 }
