@@ -9,7 +9,7 @@ public class CarCreater : MonoBehaviour {
 	[SerializeField] private Vector2 instantiateRangeX = new Vector2(100, 2900);
 	[SerializeField] private Vector2 instantiateRangeZ = new Vector2(100, 2900);
 	private Vector3 instantiatePoint;
-	private bool isFrist = true;
+	private bool isFirst = true;
 
 	/// <summary>
 	/// Polls every second, starting after 1 second, until an object tagged GameCamera is found.
@@ -22,7 +22,7 @@ public class CarCreater : MonoBehaviour {
 	public void Reset()
     {
 		CancelInvoke("InstantiateCar");
-		isFrist = true;
+		isFirst = true;
 	}
 
 	private void FindPlayer()
