@@ -3,7 +3,7 @@ using UnityEngine;
 public class RandomCarsCreatePoint : Photon.PunBehaviour
 {
 	public bool hasItem;
-	private float lastInstantaiteTime;
+	private float lastInstantiateTime;
 	private bool wasInitialized;
 
 	public void InstantiateItem (int photonViewID)
