@@ -58,7 +58,7 @@ public class PlantAndStoneCreater : MonoBehaviour
         while (transforms.Count < 10)
         {
             bool canInstantiate = true;
-            bool succee = false;
+            bool succeeded = false;
 
             Vector3 v3 = position;
             // Integer offsets from -75 to 75 inclusive, since the int overload of Random.Range
@@ -106,7 +106,7 @@ public class PlantAndStoneCreater : MonoBehaviour
                             }
                             RandomAngle(go);
                             transforms.Add(go.transform);
-                            succee = true;
+                            succeeded = true;
                             break;
                         case "Desert":
                             randomNum = UnityEngine.Random.Range(1, 101);
@@ -126,7 +126,7 @@ public class PlantAndStoneCreater : MonoBehaviour
                             }
                             RandomAngle(go);
                             transforms.Add(go.transform);
-                            succee = true;
+                            succeeded = true;
                             break;
                         case "Mountain":
                             go = Instantiate(tree_Prefabs[UnityEngine.Random.Range(0, tree_Prefabs.Length)], hit.point, Quaternion.identity);
@@ -141,14 +141,14 @@ public class PlantAndStoneCreater : MonoBehaviour
                             RandomScale(1f, 1.4f, go);
                             RandomAngle(go);
                             transforms.Add(go.transform);
-                            succee = true;
+                            succeeded = true;
                             break;
                         default:
                             break;
                     }
                 }
             }
-            if (!succee)
+            if (!succeeded)
             {
                 nowFailureLoopCount++;
                 if(nowFailureLoopCount == maxFailureLoopCount)
