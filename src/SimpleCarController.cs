@@ -22,7 +22,7 @@ public class SimpleCarController : MonoBehaviour
 
     private float currentSteerSpeed;
     private float minSteerAngleDifference;
-    private float steerAngleRadio;
+    private float steerAngleRatio;
     private float currentMaxAngle;
     private float curvedSpeedFactor;
     private bool reversing;
@@ -167,8 +167,8 @@ public class SimpleCarController : MonoBehaviour
         // speed rises, reaching it at 11.11 speed units; with maxSteerAngle 20 the gap is 8, so at
         // a speed of 5.55 the lock is 24.
         minSteerAngleDifference = 28 - maxSteerAngle;
-        steerAngleRadio = minSteerAngleDifference / 11.11f;
-        float currentSteerAngle = steerAngleRadio * CurrentSpeed;
+        steerAngleRatio = minSteerAngleDifference / 11.11f;
+        float currentSteerAngle = steerAngleRatio * CurrentSpeed;
         // Clamped to the range [0, gap], so reversing keeps the full 28 and speeds past 11.11 stay
         // at maxSteerAngle.
         currentSteerAngle = currentSteerAngle > minSteerAngleDifference ? minSteerAngleDifference : (currentSteerAngle < 0 ? 0 : currentSteerAngle);
@@ -365,10 +365,10 @@ public class SimpleCarController : MonoBehaviour
         beDestroy = true;
         // This stops the wheel effects; after it Update skips the effects and flip recovery, and
         // motor axles only brake.
-        foreach(AxleInfo aixles in axleInfos)
+        foreach(AxleInfo axleInfo in axleInfos)
         {
-            aixles.leftWheel.BeDestroy();
-            aixles.rightWheel.BeDestroy();
+            axleInfo.leftWheel.BeDestroy();
+            axleInfo.rightWheel.BeDestroy();
         }
     }
 
