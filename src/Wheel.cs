@@ -188,12 +188,12 @@ public class Wheel : MonoBehaviour
 		if(isSkid && isGrounded)
 		{
             ShowWheelTrail();
-			PlayBreakSound();
+			PlayBrakeSound();
 		}
 		else
 		{
             BreakWheelTrail();
-			StopBreakSound();
+			StopBrakeSound();
 		}
     }
 
@@ -217,7 +217,7 @@ public class Wheel : MonoBehaviour
 		}
     }
 
-	private void PlayBreakSound()
+	private void PlayBrakeSound()
 	{
 		if(brakeSound && !brake_AudioSource)
 		{
@@ -225,7 +225,7 @@ public class Wheel : MonoBehaviour
 		}
 	}
 
-	private void StopBreakSound()
+	private void StopBrakeSound()
 	{
 		if(brake_AudioSource)
 		{
@@ -237,6 +237,6 @@ public class Wheel : MonoBehaviour
 	public void BeDestroy()
 	{
 		BreakWheelTrail();
-		StopBreakSound();
+		StopBrakeSound();
 	}
 }
