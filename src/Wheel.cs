@@ -155,8 +155,8 @@ public class Wheel : MonoBehaviour
 		var steer = currentSteerAngle != 0 ? true : false;
 		// Skids start only above 50 speed while steering, and only 0.25 seconds after the last
 		// straight frame; they end below 30, when going straight, or when airborne.
-		var brkTorque = Mathf.Abs(currentVelocity) > 50 ? true : false;
-		if (brkTorque)
+		var isFast = Mathf.Abs(currentVelocity) > 50 ? true : false;
+		if (isFast)
 			if (steer)
 			{
 				if (isGrounded && !isSkid && Time.time - skidActiveTime > 0.25f)
