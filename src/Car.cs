@@ -274,7 +274,7 @@ public class Car : Photon.PunBehaviour
     {
         GetComponent<Rigidbody>().AddExplosionForce(30 * GetComponent<Rigidbody>().mass, transform.position, 1, 1, ForceMode.Impulse);
         GamePool.explosionPool.Spawn(transform.position, new Vector3(270, 0, 0)).GetComponent<ParticleControl>().Active();
-        GameObject igniPoint = (GameObject)Instantiate(ignitionPoint_Prefab, ignitionPoint.position, Quaternion.identity);
+        GameObject igniPoint = Instantiate(ignitionPoint_Prefab, ignitionPoint.position, Quaternion.identity);
         igniPoint.transform.parent = ignitionPoint;
         carAudio.PlayExplosion();
     }

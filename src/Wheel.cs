@@ -201,7 +201,7 @@ public class Wheel : MonoBehaviour
 	{
 		if(wheelTrail_Prefab != null && wheelTrail == null)
 		{
-			wheelTrail = Instantiate(wheelTrail_Prefab, transform.position, transform.rotation) as GameObject;
+			wheelTrail = Instantiate(wheelTrail_Prefab, transform.position, transform.rotation);
 			wheelTrail.transform.parent = transform;
 		}
 	}
