@@ -347,7 +347,7 @@ public class Car : Photon.PunBehaviour
     }
 
     // ============================================================================GetEmptySeat
-    public int HasEnptySeat()
+    public int HasEmptySeat()
     {
         for (int i = 0; i < carSeatAndTurrets.Length; i++)
         {
@@ -438,7 +438,7 @@ public class Car : Photon.PunBehaviour
     [PunRPC]
     public void GetOnCar_RequestToMasterClient(int senderHumanViewID)
     {
-        int hasEmptySeat = HasEnptySeat();
+        int hasEmptySeat = HasEmptySeat();
         if (hasEmptySeat != -1)
         {
             Human senderHuman = FindHuman(senderHumanViewID);
