@@ -34,8 +34,7 @@ public class CarsManager : MonoBehaviour
     }
     public GameObject InstantiateCar(int carNum,Vector3 position,Quaternion rotation)
     {
-        GameObject carObj=Instantiate(SelectCar(carNum).gameObject,position,rotation);
-        return carObj;
+        return Instantiate(SelectCar(carNum).gameObject,position,rotation);
     }
     private CarInfo SelectCar(int carNum)
     {
