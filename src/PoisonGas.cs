@@ -119,7 +119,7 @@ public class PoisonGas : Photon.PunBehaviour
 		Invoke ("ShowRenderer", 1f);
 
 		//計算從最大到最小之圓滿縮到最小要降低的速度.
-		reduceSpeedPerSecond = (float)(maxSize - minSize) / (toMinimumSizeUsedTime_Minute * 60);
+		reduceSpeedPerSecond = (maxSize - minSize) / (toMinimumSizeUsedTime_Minute * 60);
 
 		// reduceSpeedPerSecond must be set before InitializedData, which divides by it. For
 		// example, maxSize 25, minSize 1 and 4 minutes give 24 / 240 = 0.1 per second. Seeding
@@ -209,9 +209,9 @@ public class PoisonGas : Photon.PunBehaviour
 				// A step's start is the previous start, plus the time to shrink to the previous
 				// size, plus one pause. With maxSize 25, sizeOfStep[0] 15, speed 0.1 and pause 45,
 				// this gives 100 + 30 + 45 = 175 s.
-				startTimeOfStep [i] = ((float)(maxSize - sizeOfStep [0]) / reduceSpeedPerSecond + startTimeOfStep [i - 1] + pauseTimeOfStep);
+				startTimeOfStep [i] = ((maxSize - sizeOfStep [0]) / reduceSpeedPerSecond + startTimeOfStep [i - 1] + pauseTimeOfStep);
 			} else {
-				startTimeOfStep [i] = ((float)(sizeOfStep [i - 2] - sizeOfStep [i - 1]) / reduceSpeedPerSecond + startTimeOfStep [i - 1] + pauseTimeOfStep);
+				startTimeOfStep [i] = ((sizeOfStep [i - 2] - sizeOfStep [i - 1]) / reduceSpeedPerSecond + startTimeOfStep [i - 1] + pauseTimeOfStep);
 			}
 		}
 	}
@@ -281,10 +281,10 @@ public class PoisonGas : Photon.PunBehaviour
 		// units. Later steps chain from the previous target.
 		if (_step == 0) {
 			//第一步驟是與目前的位置.
-			return myTransform.position + MyRandom.SpheresSideRandomPoint2D ((float)(maxSize - sizeOfStep [0]) / reduceSpeedPerSecond * moveSpeed);
+			return myTransform.position + MyRandom.SpheresSideRandomPoint2D ((maxSize - sizeOfStep [0]) / reduceSpeedPerSecond * moveSpeed);
 		} else {
 			//接下來是與上一次目標的位置.
-			return (targetPositionOfStep [_step - 1] + MyRandom.SpheresSideRandomPoint2D ((float)(sizeOfStep [_step - 1] - sizeOfStep [_step]) / reduceSpeedPerSecond * moveSpeed));
+			return (targetPositionOfStep [_step - 1] + MyRandom.SpheresSideRandomPoint2D ((sizeOfStep [_step - 1] - sizeOfStep [_step]) / reduceSpeedPerSecond * moveSpeed));
 		}
 	}
 
