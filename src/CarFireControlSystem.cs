@@ -290,7 +290,7 @@ public class CarFireControlSystem : MonoBehaviour
 		float angleFromTarget=Vector3.Angle(directionOfTargetAndFirePoint,forward);
 		float firePointDistance=directionOfTargetAndFirePoint.magnitude;
 		float _a=1-(Mathf.Pow((bulletVelocity/targetVelocity),2));
-		float _b=-(2*firePointDistance*Mathf.Cos(angleFromTarget*0.017453292f));
+		float _b=-(2*firePointDistance*Mathf.Cos(angleFromTarget*Mathf.Deg2Rad));
 		float _c=(firePointDistance*firePointDistance);
 		float delta=_b*_b-4*_a*_c;
 		if(delta>=0)
