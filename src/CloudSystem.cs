@@ -18,16 +18,16 @@ public class CloudSystem : MonoBehaviour
 		InvokeRepeating("CheckDistance",1,1);
 	}
 
-	public void PersetCloud()
+	public void PresetCloud()
     {
 		int count = Random.Range(1, 4);
 		for (int i = 0; i < count; i++)
 		{
-			PersetInstantiateCloud();
+			PresetInstantiateCloud();
 		}
 	}
 
-	public void PersetInstantiateCloud()
+	public void PresetInstantiateCloud()
     {
 		Vector3 pos = new Vector3(Random.Range(-90, 91), 40, Random.Range(-90, 91))+gameCamera.position;
 		pos.y = 40;

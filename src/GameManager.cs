@@ -144,7 +144,7 @@ public class GameManager : Photon.PunBehaviour
 
 	private void RandomBornPoint ()
 	{
-		cloudSystem.PersetCloud ();
+		cloudSystem.PresetCloud ();
 	}
 
 
@@ -435,7 +435,7 @@ public class GameManager : Photon.PunBehaviour
 			gameCamera.CloseBlur ();
 
 			ambientSystem.RandomAmbientlLight ();
-			cloudSystem.PersetCloud ();
+			cloudSystem.PresetCloud ();
 			RandomBornPoint ();
 
 			gameState = GameState.OnMenu;
