@@ -7,7 +7,7 @@ public class AmbientSystem : MonoBehaviour {
 
 
 	//随机显示一个
-	public void RandomAmbientlLight(){
+	public void RandomAmbientLight(){
 		int index;
 
 

@@ -434,7 +434,7 @@ public class GameManager : Photon.PunBehaviour
 			gameOverMenu.CloseMenu ();
 			gameCamera.CloseBlur ();
 
-			ambientSystem.RandomAmbientlLight ();
+			ambientSystem.RandomAmbientLight ();
 			cloudSystem.PresetCloud ();
 			RandomBornPoint ();
 
