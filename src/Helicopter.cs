@@ -57,13 +57,13 @@ public class Helicopter : MonoBehaviour {
 	/*移动到 target 位置 速度随距离变化*/
 	public void MoveToTarget(){
 		if(target){
-			Vector3 imaginaryTargetPosition = myTransform.position;
+			Vector3 flatPosition = myTransform.position;
 			// Heights are zeroed so only horizontal distance sets speed.
-			imaginaryTargetPosition.y = 0;
-			Vector3 imaginaryTargetToTargetPosition = target.position;
-			imaginaryTargetToTargetPosition.y = 0;
-			direction = (imaginaryTargetToTargetPosition - imaginaryTargetPosition).normalized;
-			distance = (imaginaryTargetToTargetPosition - imaginaryTargetPosition).magnitude;
+			flatPosition.y = 0;
+			Vector3 flatTargetPosition = target.position;
+			flatTargetPosition.y = 0;
+			direction = (flatTargetPosition - flatPosition).normalized;
+			distance = (flatTargetPosition - flatPosition).magnitude;
 			// Speed is zero within stopMoveMinDistance and rises linearly to max at twice it, e.g.
 			// max 30, stop 10: 15 units away gives 15.
 			targetSpeed = (maxSpeed / stopMoveMinDistance) * (distance - stopMoveMinDistance < 0 ? 0 : distance - stopMoveMinDistance);
