@@ -25,10 +25,10 @@ public class SimulationEventSystem : MonoBehaviour
     /// </summary>
     public void Active()
     {
-        Invoke("SurvivorDie", (float)Random.Range((int)15, (int)300));
-        Invoke("Event1", (float)Random.Range((int)60, (int)180));
-        Invoke("Event2", (float)Random.Range((int)120, (int)600));
-        Invoke("Event3", (float)Random.Range((int)120, (int)600));
+        Invoke("SurvivorDie", Random.Range(15, 300));
+        Invoke("Event1", Random.Range(60, 180));
+        Invoke("Event2", Random.Range(120, 600));
+        Invoke("Event3", Random.Range(120, 600));
     }
 
 
@@ -52,7 +52,7 @@ public class SimulationEventSystem : MonoBehaviour
             // Starts at 1 so the first DistrictName value is never picked; the upper bound is the
             // member count and is exclusive, so this picks values 1 to count-1 when the values are
             // sequential.
-            DistrictName _districtName = (DistrictName)Random.Range((int)1, System.Enum.GetNames(typeof(DistrictName)).Length);
+            DistrictName _districtName = (DistrictName)Random.Range(1, System.Enum.GetNames(typeof(DistrictName)).Length);
             broadcastSystem.AddNewBroadcastMessage(GameBroadcastEventType.SuppliesHaveBeenPutToTheSafetyPoint, "第" + _districtName + "区");
 
             //从天而降
@@ -61,7 +61,7 @@ public class SimulationEventSystem : MonoBehaviour
 
         // This reschedules even when the state check fails, so the chain keeps running until Reset
         // cancels it.
-        Invoke("Event1", (float)Random.Range((int)60, (int)180));
+        Invoke("Event1", Random.Range(60, 180));
     }
 
 
@@ -69,11 +69,11 @@ public class SimulationEventSystem : MonoBehaviour
     {
         if (GameManager.gameState == GameState.OnWaittingRoom)
         {
-            DistrictName _districtName = (DistrictName)Random.Range((int)1, System.Enum.GetNames(typeof(DistrictName)).Length);
+            DistrictName _districtName = (DistrictName)Random.Range(1, System.Enum.GetNames(typeof(DistrictName)).Length);
             broadcastSystem.AddNewBroadcastMessage(GameBroadcastEventType.SupplyPlaneCrashedInACertainAreaALargeNumberOfScatteredSupplies, "第" + _districtName + "区");
 
             //撞机 奖品 安全点附近大量散落
-            int _instantiateCount = Random.Range((int)3, (int)5);
+            int _instantiateCount = Random.Range(3, 5);
             // _instantiateCount is 3 or 4 because the upper bound 5 is excluded.
             for (int i = 0; i < _instantiateCount; i++)
             {
@@ -81,7 +81,7 @@ public class SimulationEventSystem : MonoBehaviour
             }
         }
 
-        Invoke("Event2", (float)Random.Range((int)120, (int)600));
+        Invoke("Event2", Random.Range(120, 600));
     }
 
 
@@ -89,7 +89,7 @@ public class SimulationEventSystem : MonoBehaviour
     {
         if (GameManager.gameState == GameState.OnWaittingRoom)
         {
-            DistrictName _districtName = (DistrictName)Random.Range((int)1, System.Enum.GetNames(typeof(DistrictName)).Length);
+            DistrictName _districtName = (DistrictName)Random.Range(1, System.Enum.GetNames(typeof(DistrictName)).Length);
             broadcastSystem.AddNewBroadcastMessage(GameBroadcastEventType.ACertainAreaIsFierceFighting, "第" + _districtName + "区");
         }
 
@@ -106,7 +106,7 @@ public class SimulationEventSystem : MonoBehaviour
         // 20 or below, no new fights are scheduled.
         if (GameManager.leftSurvivorCount > 20)
         {
-            Invoke("Event3", Random.Range((int)120, (int)600));
+            Invoke("Event3", Random.Range(120, 600));
         }
     }
 
@@ -137,7 +137,7 @@ public class SimulationEventSystem : MonoBehaviour
         if (GameManager.leftSurvivorCount > 20)
         {
             // Repeats every 15 to 29 s, much faster than the first delay set in Active.
-            Invoke("SurvivorDie", Random.Range((int)15, (int)30));
+            Invoke("SurvivorDie", Random.Range(15, 30));
         }
     }
 
