@@ -90,7 +90,7 @@ public class InstantiateScene : PunBehaviour
 	{
 		Debug.Log("生成玩家   " + randomPosition);
 		// Spawned over the network so other clients see the player; Initialized marks it as local.
-		GameObject player = PhotonNetwork.Instantiate("Human", (Vector3)_randomPosition, Quaternion.identity, 0);
+		GameObject player = PhotonNetwork.Instantiate("Human", _randomPosition, Quaternion.identity, 0);
 		player.GetComponent<Human>().Initialized(true, false);
 
 		gameCamera.SetPosition(randomPosition);

@@ -80,7 +80,7 @@ public class InstantiateScene_WaittingRoom : PunBehaviour
 	void MoveCameraAndInstantiatePlayer(Vector3 _randomPosition)
 	{
 		Debug.Log("生成玩家   " + _randomPosition);
-		GameObject player = PhotonNetwork.Instantiate("Human", (Vector3)_randomPosition, Quaternion.identity, 0);
+		GameObject player = PhotonNetwork.Instantiate("Human", _randomPosition, Quaternion.identity, 0);
 		player.GetComponent<Human>().Initialized(true, false);
 
 		gameCamera.SetPosition(randomPosition);
