@@ -14,8 +14,8 @@ public class NetworkCar : Photon.PunBehaviour {
 	private float updateTime;
 
 	private Transform gameCamera;
-	private float sycRate;
-	private float lastSycTime;
+	private float syncRate;
+	private float lastSyncTime;
 
 	void Awake () {
 		rb = GetComponent<Rigidbody>();
@@ -33,11 +33,11 @@ public class NetworkCar : Photon.PunBehaviour {
 	private void CheckDistance() {
 		// The result is 0 under 110 units and 1 beyond, so it doubles as the re-check delay in
 		// seconds.
-		sycRate = Mathf.Clamp (Mathf.FloorToInt(((gameCamera.position - transform.position)).magnitude / 110.0f), 0, 1);
+		syncRate = Mathf.Clamp (Mathf.FloorToInt(((gameCamera.position - transform.position)).magnitude / 110.0f), 0, 1);
 		
 		// The component is disabled when far away, which stops FixedUpdate; Invoke and network
 		// serialization still run.
-		if (sycRate == 0) {
+		if (syncRate == 0) {
 			if(enabled==false) {
 				enabled = true;
 			}
@@ -48,12 +48,12 @@ public class NetworkCar : Photon.PunBehaviour {
 			}
 		}
 		
-		Invoke ("CheckDistance", sycRate);
+		Invoke ("CheckDistance", syncRate);
 	}
 
 	public void FixedUpdate() {
 		if (!photonView.isMine) {
-			if(sycRate==0) {
+			if(syncRate==0) {
 				// The position is extrapolated along the last received velocity by the time since
 				// the last update, then lerped toward it to hide jitter.
 				Vector3 position = correctPlayerPos + currentVelocity * (Time.time - updateTime);
@@ -64,8 +64,8 @@ public class NetworkCar : Photon.PunBehaviour {
 	}
 
 	private void OnPhotonSerializeView(PhotonStream stream, PhotonMessageInfo info) {
-		// With sycRate 1, updates are dropped in both directions unless a second has passed.
-		if (Time.time - lastSycTime >= sycRate) {
+		// With syncRate 1, updates are dropped in both directions unless a second has passed.
+		if (Time.time - lastSyncTime >= syncRate) {
 			if (stream.isWriting) {
 				stream.SendNext (transform.position);
 				stream.SendNext (transform.rotation);
@@ -76,7 +76,7 @@ public class NetworkCar : Photon.PunBehaviour {
 				currentVelocity = rb.velocity;
 				updateTime = Time.time;
 
-				lastSycTime = Time.time;
+				lastSyncTime = Time.time;
 			}
 			else {
 				correctPlayerPos = (Vector3) stream.ReceiveNext();
@@ -84,10 +84,10 @@ public class NetworkCar : Photon.PunBehaviour {
 				currentVelocity = (Vector3) stream.ReceiveNext();
 				updateTime = Time.time;
 
-				lastSycTime = Time.time;
+				lastSyncTime = Time.time;
 
 				// Far cars are not interpolated, so their received state is applied directly.
-				if(sycRate != 0.0f) {
+				if(syncRate != 0.0f) {
 					rb.position = correctPlayerPos;
 					rb.rotation = correctPlayerRot;
 				}

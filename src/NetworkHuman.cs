@@ -16,8 +16,8 @@ public class NetworkHuman : Photon.PunBehaviour {
 	private float updateTime;
 	
 	private Transform gameCamera;
-	private float sycRate;
-	private float lastSycTime;
+	private float syncRate;
+	private float lastSyncTime;
 
 	void Awake () {
 		bodys = GetComponent<Human>().bodys.transform;
@@ -37,14 +37,14 @@ public class NetworkHuman : Photon.PunBehaviour {
 	/// The result is 0 under 110 units and 1 beyond; this component is never disabled.
 	/// </summary>
 	private void CheckDistance() {
-		sycRate = Mathf.Clamp (Mathf.FloorToInt(((gameCamera.position - transform.position)).magnitude / 110.0f), 0, 1);
+		syncRate = Mathf.Clamp (Mathf.FloorToInt(((gameCamera.position - transform.position)).magnitude / 110.0f), 0, 1);
 
-		Invoke ("CheckDistance", sycRate);
+		Invoke ("CheckDistance", syncRate);
 	}
 
 	public void FixedUpdate() {
 		if (!photonView.isMine) {
-			if(sycRate==0) {
+			if(syncRate==0) {
 				transform.position = Vector3.Lerp (transform.position, correctPlayerPos, Time.deltaTime * 10f);
 				humanControl.Look (lookDirection);
 			}
@@ -56,12 +56,12 @@ public class NetworkHuman : Photon.PunBehaviour {
 	}
 
 	private void OnPhotonSerializeView(PhotonStream stream, PhotonMessageInfo info) {
-		if (Time.time - lastSycTime >= sycRate) {
+		if (Time.time - lastSyncTime >= syncRate) {
 			if (stream.isWriting) {
 				stream.SendNext (transform.position);
 				stream.SendNext (humanControl.lookDirection);
 				
-				lastSycTime = Time.time;
+				lastSyncTime = Time.time;
 				
 				correctPlayerPos = transform.position;
 			}
@@ -72,7 +72,7 @@ public class NetworkHuman : Photon.PunBehaviour {
 				lookDirection = (Vector3)stream.ReceiveNext();
 				updateTime = Time.time;
 				
-				lastSycTime = Time.time;
+				lastSyncTime = Time.time;
 			}
 		}
 	}
