@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 
 public class GameOverMenu : MonoBehaviour {
-    private int survicorCount;
+    private int survivorCount;
     private int killCount;
     private int getMoneyCount;
     private bool isNewScore = false;
@@ -95,15 +95,15 @@ public class GameOverMenu : MonoBehaviour {
         survivor_UILabel.text = "100";
         yield return new WaitForSeconds(0.25f);
         float nowCount = 100;
-        float speed = (100 - survicorCount) / 1f;
+        float speed = (100 - survivorCount) / 1f;
         int oldNum = (int)nowCount;
         TweenScale ts = survivor_UILabel.GetComponent<TweenScale>();
 
 
-        while (nowCount > survicorCount) {
+        while (nowCount > survivorCount) {
             nowCount -= Time.deltaTime * speed;
-            if (nowCount < survicorCount) {
-                nowCount = survicorCount;
+            if (nowCount < survivorCount) {
+                nowCount = survivorCount;
             }
             if (oldNum != Mathf.CeilToInt(nowCount)) {
                 AudioSource.PlayClipAtPoint(di_AudioClip, Vector3.zero, 0.5f);
@@ -187,7 +187,7 @@ public class GameOverMenu : MonoBehaviour {
     }
 
     public void SetSurvivor(int survivor) {
-        survicorCount = survivor;
+        survivorCount = survivor;
     }
     public void SetKill(int kill) {
         killCount = kill;
