@@ -12,7 +12,7 @@ public class GameTeamMatchSystem : MonoBehaviour {
 			ChatHandler.Instance.JoinTeamChannel(PlayerInformation.MyTeamChannel);
 			// A player who already has a team rejoins its channel and advertises every five
 			// seconds instead of waiting.
-			InvokeRepeating("PartyNeedlayer", 0, 5);
+			InvokeRepeating("PartyNeedPlayer", 0, 5);
 		}else{
 			Invoke("CreateNewTeam", 10f);
 		}
@@ -28,10 +28,10 @@ public class GameTeamMatchSystem : MonoBehaviour {
 		TeamInfosManager.MyTeamInfo_Create();
 		ChatHandler.Instance.JoinTeamChannel(PlayerInformation.MyTeamChannel);
 		myHuman.FindMyTeam(PlayerInformation.MyTeamID);
-		InvokeRepeating("PartyNeedlayer", 0, 5);
+		InvokeRepeating("PartyNeedPlayer", 0, 5);
 	}
 	//发送队伍需要玩家信息
-	private void PartyNeedlayer(){
+	private void PartyNeedPlayer(){
 		// Only a leader of a team that is not full advertises; members and full teams stay silent.
 		if(TeamInfosManager.IsLeader() && !TeamInfosManager.TeamIsFull()){
             Debug.Log("发送队伍需要玩家信息");
