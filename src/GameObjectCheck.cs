@@ -15,7 +15,7 @@ public class GameObjectCheck : MonoBehaviour {
 
     public void CheckDistance() {
         float preDelay = 1f;
-        float nextDalay = 2.1f;
+        float nextDelay = 2.1f;
         int temp = 1;
 
         float magnitude = 0f;
@@ -36,11 +36,11 @@ public class GameObjectCheck : MonoBehaviour {
         }
 
         temp = Mathf.CeilToInt(magnitude / 300);
-        nextDalay = ((temp - 1) * 1.5f) + 1.01f;
-        preDelay = nextDalay - 1.5f;
+        nextDelay = ((temp - 1) * 1.5f) + 1.01f;
+        preDelay = nextDelay - 1.5f;
         preDelay = preDelay < 1 ? 1 : preDelay;
 
-        Invoke("CheckDistance", Random.Range(preDelay, nextDalay));
+        Invoke("CheckDistance", Random.Range(preDelay, nextDelay));
     }
 
     public void Show() {
