@@ -70,12 +70,12 @@ public class FormatConvetor : MonoBehaviour
         return min + ":" + str;
     }
 
-    //===sceond換算成 hh:min:ss===
-    public static string TimeFormatTo_hh_mm_ss(int sceond)
+    //===second換算成 hh:min:ss===
+    public static string TimeFormatTo_hh_mm_ss(int second)
     {
-        int h = Mathf.FloorToInt(sceond / 60f / 60f);
-        int min = Mathf.FloorToInt(sceond / 60f) % 60;
-        int s = sceond % 60;
+        int h = Mathf.FloorToInt(second / 60f / 60f);
+        int min = Mathf.FloorToInt(second / 60f) % 60;
+        int s = second % 60;
 
         string strH = h.ToString();
         string strMin = min.ToString();

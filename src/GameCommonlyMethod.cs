@@ -50,12 +50,12 @@ public class GameCommonlyMethod : MonoBehaviour
 
         return minute + ":" + tMinute;
     }
-    public static string Format_Time_hh_mm_ss(int sceond)
+    public static string Format_Time_hh_mm_ss(int second)
     {
         // For example 3725 becomes "1:02:05". Hours are not padded.
-        int hh = Mathf.FloorToInt(sceond / 60f / 60f);
-        int mm = Mathf.FloorToInt(sceond / 60f) % 60;
-        int ss = sceond % 60;
+        int hh = Mathf.FloorToInt(second / 60f / 60f);
+        int mm = Mathf.FloorToInt(second / 60f) % 60;
+        int ss = second % 60;
 
         string hh_S = hh.ToString();
         string mm_S = mm.ToString();
