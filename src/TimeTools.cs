@@ -49,13 +49,13 @@ public class TimeTools
     /// 得到两个时间相差的秒数
     /// </summary>
     /// <param name="targetDateTime"></param>
-    /// <param name="thsLastDateTime"></param>
+    /// <param name="theLastDateTime"></param>
     /// <returns></returns>
-    public static int GetTheLastDateTimeToTargetDateTimePassedSecond(DateTime targetDateTime, DateTime thsLastDateTime)
+    public static int GetTheLastDateTimeToTargetDateTimePassedSecond(DateTime targetDateTime, DateTime theLastDateTime)
     {
         // The result is truncated toward zero and is negative when targetDateTime is earlier. For
         // example, 90.9 s becomes 90.
-        return (int)(targetDateTime - thsLastDateTime).TotalSeconds;
+        return (int)(targetDateTime - theLastDateTime).TotalSeconds;
     }
 
 
