@@ -16,19 +16,19 @@ public class GameCommonlyMethod : MonoBehaviour
         // The last two characters are the hundredths.
         string ms = number.Remove(0, number.Length - 2);
         // Drops the separator and hundredths, leaving whole seconds.
-        string tMinute = number.Remove(number.Length - 3);
+        string tSecond = number.Remove(number.Length - 3);
 
-        int tMinuteInt = int.Parse(tMinute);
+        int tSecondInt = int.Parse(tSecond);
         // Minutes are not wrapped at 60, so 3700 s gives "61:40".
-        int minute = tMinuteInt / 60;
-        tMinuteInt = tMinuteInt % 60;
-        tMinute = tMinuteInt.ToString();
-        if (tMinute.Length == 1)
+        int minute = tSecondInt / 60;
+        tSecondInt = tSecondInt % 60;
+        tSecond = tSecondInt.ToString();
+        if (tSecond.Length == 1)
         {
-            tMinute = "0" + tMinute;
+            tSecond = "0" + tSecond;
         }
 
-        return minute + ":" + tMinute + "." + ms;
+        return minute + ":" + tSecond + "." + ms;
     }
     /// <summary>
     /// 時間格式化
@@ -37,18 +37,18 @@ public class GameCommonlyMethod : MonoBehaviour
     public static string Format_Time_mm_ss(float t)
     {
         string number = t.ToString("f2");
-        string tMinute = number.Remove(number.Length - 3);
+        string tSecond = number.Remove(number.Length - 3);
 
-        int tMinuteInt = int.Parse(tMinute);
-        int minute = tMinuteInt / 60;
-        tMinuteInt = tMinuteInt % 60;
-        tMinute = tMinuteInt.ToString();
-        if (tMinute.Length == 1)
+        int tSecondInt = int.Parse(tSecond);
+        int minute = tSecondInt / 60;
+        tSecondInt = tSecondInt % 60;
+        tSecond = tSecondInt.ToString();
+        if (tSecond.Length == 1)
         {
-            tMinute = "0" + tMinute;
+            tSecond = "0" + tSecond;
         }
 
-        return minute + ":" + tMinute;
+        return minute + ":" + tSecond;
     }
     public static string Format_Time_hh_mm_ss(int second)
     {
