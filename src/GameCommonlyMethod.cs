@@ -126,8 +126,7 @@ public class GameCommonlyMethod : MonoBehaviour
     public static string ReplaceIndex(string res, int index, string str)
     {
         // index must be inside res, and one character is replaced by str of any length.
-        string _str = res.Substring(0, index) + str + res.Substring(index + 1);
-        return _str;
+        return res.Substring(0, index) + str + res.Substring(index + 1);
     }
 
     public static bool CheckVisible(Transform _transform)
