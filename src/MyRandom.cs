@@ -36,16 +36,12 @@ public class MyRandom : MonoBehaviour {
 	public static Vector3 BetweenTwoSpheresRandomPoint2D(float minSphereRadius, float maxSphereRadius) {
 		Vector3 randomDirection = new Vector3 (Random.Range (-1.0f, 1.1f), 0.0f, Random.Range (-1.0f, 1.1f));
 
-		Vector3 randomPoint = randomDirection.normalized * Random.Range (minSphereRadius, maxSphereRadius);
-
-		return randomPoint;
+		return randomDirection.normalized * Random.Range (minSphereRadius, maxSphereRadius);
 	}
 
 	public static Vector3 SpheresSideRandomPoint2D(float radius) {
 		Vector3 randomDirection = new Vector3 (Random.Range (-1.0f, 1.1f), 0.0f, Random.Range (-1.0f, 1.1f));
 
-		Vector3 randomPoint = randomDirection.normalized * radius;
-
-		return randomPoint;
+		return randomDirection.normalized * radius;
 	}
 }
