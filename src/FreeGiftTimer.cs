@@ -161,6 +161,6 @@ public class FreeGiftTimer : MonoBehaviour
         PlayerInformation.SetFreeGiftTime(lastGotDateTime.AddSeconds(passedSecond).ToString());
 
         //重置倒數時間
-        leftSecond = 10800;
+        leftSecond = PlayerInformation.nextFreeGiftNeedSecond;
     }
 }
