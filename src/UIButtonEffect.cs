@@ -37,7 +37,7 @@ public class UIButtonEffect : MonoBehaviour
     private string uiSprite_OnTheButton_On_TextureName;
     [SerializeField]
     private string uiSprite_OnTheButton_Off_TextureName;
-    private Vector3 uiSprite_OnTheButton_originLocalPositionPosition;
+    private Vector3 uiSprite_OnTheButton_originLocalPosition;
 
     private bool wasInitialize;
 
@@ -70,7 +70,7 @@ public class UIButtonEffect : MonoBehaviour
             if (uiSprite_OnTheButton)
             {
                 // The origin is captured once; every press and release offset is measured from it.
-                uiSprite_OnTheButton_originLocalPositionPosition = uiSprite_OnTheButton.localPosition;
+                uiSprite_OnTheButton_originLocalPosition = uiSprite_OnTheButton.localPosition;
             }
         }
     }
@@ -92,9 +92,9 @@ public class UIButtonEffect : MonoBehaviour
         if (uiSprite_OnTheButton)
         {
             uiSprite_OnTheButton.localPosition = new Vector3(
-                uiSprite_OnTheButton_originLocalPositionPosition.x,
-                uiSprite_OnTheButton_originLocalPositionPosition.y + releaseY,
-                uiSprite_OnTheButton_originLocalPositionPosition.z);
+                uiSprite_OnTheButton_originLocalPosition.x,
+                uiSprite_OnTheButton_originLocalPosition.y + releaseY,
+                uiSprite_OnTheButton_originLocalPosition.z);
 
             uiSprite_OnTheButton.GetComponent<UISprite>().spriteName = uiSprite_OnTheButton_On_TextureName;
         }
@@ -115,9 +115,9 @@ public class UIButtonEffect : MonoBehaviour
         if (uiSprite_OnTheButton)
         {
             uiSprite_OnTheButton.localPosition = new Vector3(
-                uiSprite_OnTheButton_originLocalPositionPosition.x,
-                uiSprite_OnTheButton_originLocalPositionPosition.y,
-                uiSprite_OnTheButton_originLocalPositionPosition.z);
+                uiSprite_OnTheButton_originLocalPosition.x,
+                uiSprite_OnTheButton_originLocalPosition.y,
+                uiSprite_OnTheButton_originLocalPosition.z);
 
             uiSprite_OnTheButton.GetComponent<UISprite>().spriteName = uiSprite_OnTheButton_Off_TextureName;
         }
@@ -184,9 +184,9 @@ public class UIButtonEffect : MonoBehaviour
         if (uiSprite_OnTheButton)
         {
             uiSprite_OnTheButton.localPosition = new Vector3(
-                uiSprite_OnTheButton_originLocalPositionPosition.x,
-                uiSprite_OnTheButton_originLocalPositionPosition.y + pressY,
-                uiSprite_OnTheButton_originLocalPositionPosition.z);
+                uiSprite_OnTheButton_originLocalPosition.x,
+                uiSprite_OnTheButton_originLocalPosition.y + pressY,
+                uiSprite_OnTheButton_originLocalPosition.z);
         }
         // The press sprite stays until the alternate effect or a state change replaces it, since
         // Release does not restore it.
@@ -200,9 +200,9 @@ public class UIButtonEffect : MonoBehaviour
         if (uiSprite_OnTheButton)
         {
             uiSprite_OnTheButton.localPosition = new Vector3(
-                uiSprite_OnTheButton_originLocalPositionPosition.x,
-                uiSprite_OnTheButton_originLocalPositionPosition.y + releaseY,
-                uiSprite_OnTheButton_originLocalPositionPosition.z);
+                uiSprite_OnTheButton_originLocalPosition.x,
+                uiSprite_OnTheButton_originLocalPosition.y + releaseY,
+                uiSprite_OnTheButton_originLocalPosition.z);
         }
     }
 
