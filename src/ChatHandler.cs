@@ -231,8 +231,8 @@ public class ChatHandler : MonoBehaviour, IChatClientListener
         {
             if (friendInfo[i]!=string.Empty)
             {
-				string[] friendInfo1 = friendInfo[i].Split('/');
-				AddFriend(Uri.UnescapeDataString(friendInfo1[0]), Uri.UnescapeDataString(friendInfo1[1]));
+				string[] idAndName = friendInfo[i].Split('/');
+				AddFriend(Uri.UnescapeDataString(idAndName[0]), Uri.UnescapeDataString(idAndName[1]));
 			}
         }
 
