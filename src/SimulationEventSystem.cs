@@ -94,8 +94,8 @@ public class SimulationEventSystem : MonoBehaviour
         }
 
         //人死亡
-        int _numberOfBruttes = Random.Range(1, 4);
-        for (int i = 0; i < _numberOfBruttes; i++)
+        int _numberOfDeaths = Random.Range(1, 4);
+        for (int i = 0; i < _numberOfDeaths; i++)
         {
             // The delay windows widen with i: i=0 gives 5-9 s, i=1 gives 10-19 s and i=2 gives
             // 15-29 s, so the deaths tend to come in order.
