@@ -26,7 +26,7 @@ public class IxvatixInternalADAndNotice : MonoBehaviour {
     [SerializeField]
     private bool dontShowIxvatixADForTheFirstTime;
 
-    private string receiveUpdatePlayerThingsURL = "http://203.0.113.10/ads_and_notice.php";
+    private string adsAndNoticeURL = "http://203.0.113.10/ads_and_notice.php";
     private string hash = "hashcode";
 
     // Use this for initialization
@@ -47,10 +47,10 @@ public class IxvatixInternalADAndNotice : MonoBehaviour {
 
     bool IsShowIxvatixAD()
     {
-        bool temp = PlayerPrefs.GetInt("HDFCAD", 0) == 0 ? false : true;
+        bool firstTimePassed = PlayerPrefs.GetInt("HDFCAD", 0) == 0 ? false : true;
         if (dontShowIxvatixADForTheFirstTime == true)
         {
-            if (temp == false)
+            if (firstTimePassed == false)
             {
                 PlayerPrefs.SetInt("HDFCAD", 1);
                 PlayerPrefs.Save();
@@ -75,7 +75,7 @@ public class IxvatixInternalADAndNotice : MonoBehaviour {
         form.AddField("method", "GetAds_and_notice");
         form.AddField("myGameName", bundleIdentifier);
 
-        WWW w = new WWW(receiveUpdatePlayerThingsURL, form);
+        WWW w = new WWW(adsAndNoticeURL, form);
         yield return w;
         if (w.error == null)
         {
