@@ -16,7 +16,7 @@ public class GameObjectCheck : MonoBehaviour {
     public void CheckDistance() {
         float preDelay = 1f;
         float nextDelay = 2.1f;
-        int temp = 1;
+        int distanceSteps = 1;
 
         float magnitude = 0f;
         if (gameCamera.player != null) {
@@ -35,8 +35,8 @@ public class GameObjectCheck : MonoBehaviour {
             }
         }
 
-        temp = Mathf.CeilToInt(magnitude / 300);
-        nextDelay = ((temp - 1) * 1.5f) + 1.01f;
+        distanceSteps = Mathf.CeilToInt(magnitude / 300);
+        nextDelay = ((distanceSteps - 1) * 1.5f) + 1.01f;
         preDelay = nextDelay - 1.5f;
         preDelay = preDelay < 1 ? 1 : preDelay;
 
