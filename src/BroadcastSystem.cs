@@ -32,7 +32,7 @@ public class BroadcastSystem : MonoBehaviour {
     {
         ClearNull();
 
-        messageList.Add(InstanitateBroadcastMessage(CombineContent(gameBroadcastEventType, whoOrWhere)));
+        messageList.Add(InstantiateBroadcastMessage(CombineContent(gameBroadcastEventType, whoOrWhere)));
 
         SetBroadcastMessagePosition();
     }
@@ -41,12 +41,12 @@ public class BroadcastSystem : MonoBehaviour {
     {
         ClearNull();
 
-        messageList.Add(InstanitateBroadcastMessage(message));
+        messageList.Add(InstantiateBroadcastMessage(message));
 
         SetBroadcastMessagePosition();
     }
 
-    private Transform InstanitateBroadcastMessage(string message)
+    private Transform InstantiateBroadcastMessage(string message)
     {
         UILabel uiLabel = Instantiate(broadcastMessage_Prefab);
         uiLabel.text = message;
