@@ -158,7 +158,7 @@ public class Backpack : Photon.PunBehaviour
             case GameItemName.GatlingGun:
             case GameItemName.Grenade:
             case GameItemName.RPG:
-                return GetItem_Weapn(getGameBackpackItemInfo);
+                return GetItem_Weapon(getGameBackpackItemInfo);
             case GameItemName.Medkit:
             case GameItemName.Bandage:
             case GameItemName.EnergyDrink:
@@ -168,7 +168,7 @@ public class Backpack : Photon.PunBehaviour
         return false;
     }
 
-    private bool GetItem_Weapn(GameBackpackItemInfo getGameBackpackItemInfo)
+    private bool GetItem_Weapon(GameBackpackItemInfo getGameBackpackItemInfo)
     {
         for (int i = 0; i < gameBackpackItemInfos_Weapon.Length; i++)
         {
@@ -195,7 +195,7 @@ public class Backpack : Photon.PunBehaviour
         return false;
     }
 
-    public bool WeapnBackpackIsFull(GameBackpackItemInfo getGameBackpackItemInfo)
+    public bool WeaponBackpackIsFull(GameBackpackItemInfo getGameBackpackItemInfo)
     {
         for (int i = 0; i < gameBackpackItemInfos_Weapon.Length; i++)
         {

@@ -824,7 +824,7 @@ public class Human : Photon.PunBehaviour {
                     case GameItemName.GatlingGun:
                     case GameItemName.Grenade:
                     case GameItemName.RPG:
-                        if (!backpack.WeapnBackpackIsFull(gameItem.gameBackpackItemInfo)) {
+                        if (!backpack.WeaponBackpackIsFull(gameItem.gameBackpackItemInfo)) {
                             PickItem_Request(gameItem.id);
                         } else {
                             GameObject.FindWithTag("GamePlayingMenu").GetComponent<GamePlayingMenu>().ShowTipsWeaponWasFull();
