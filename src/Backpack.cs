@@ -108,14 +108,14 @@ public class Backpack : Photon.PunBehaviour
 
     [PunRPC]
     public void RPCGetEquipment(int index, int _gameItemName, int _base_hp, int _base_weaponAtkPercent, int _base_weaponReloadSpeedPercent, int _base_weaponAccuracyPercent,
-        int _base_crit, int _base_critDamage, int _base_defensePercent, int _base_moveSpeedPercent, int _base_viewPercent, int _skillType, bool _isActiveSkill, int _damage, int _slowDonwPercent)
+        int _base_crit, int _base_critDamage, int _base_defensePercent, int _base_moveSpeedPercent, int _base_viewPercent, int _skillType, bool _isActiveSkill, int _damage, int _slowDownPercent)
     {
         if (index < 0 || index >= equipments.Length)
             return;
 
         Equipment equipment = gameObject.AddComponent<Equipment>();
         equipment.SetEquipmentProperty(_gameItemName, _base_hp, _base_weaponAtkPercent, _base_weaponReloadSpeedPercent,
-        _base_weaponAccuracyPercent, _base_crit, _base_critDamage, _base_defensePercent, _base_moveSpeedPercent, _base_viewPercent, _skillType, _isActiveSkill, _damage, _slowDonwPercent);
+        _base_weaponAccuracyPercent, _base_crit, _base_critDamage, _base_defensePercent, _base_moveSpeedPercent, _base_viewPercent, _skillType, _isActiveSkill, _damage, _slowDownPercent);
         equipments[index] = equipment;
         int _base_hp_1 = equipment.base_hp;
         int _base_weaponAtkPercent_1 = equipment.base_weaponAtkPercent;

@@ -36,7 +36,7 @@ public class Equipment : MonoBehaviour
 	public void SetEquipmentProperty(int _gameItemName,
 		int _base_hp,
 		int _base_weaponAtkPercent,
-		int _base_weaponReloadSpeedPercentPercent,
+		int _base_weaponReloadSpeedPercent,
 		int _base_weaponAccuracyPercent,
 		int _base_crit,
 		int _base_critDamage,
@@ -47,12 +47,12 @@ public class Equipment : MonoBehaviour
 		int _skillType,
 		bool _isActiveSkill,
 		int _damage,
-		int _slowDonwPercent)
+		int _slowDownPercent)
     {
 		this.gameItemName = (GameItemName)_gameItemName;
 		this.base_hp = _base_hp;
 		this.base_weaponAtkPercent = _base_weaponAtkPercent;
-		this.base_weaponReloadSpeedPercent = _base_weaponReloadSpeedPercentPercent;
+		this.base_weaponReloadSpeedPercent = _base_weaponReloadSpeedPercent;
         this.base_weaponAccuracyPercent = _base_weaponAccuracyPercent;
 		this.base_crit = _base_crit;
 		this.base_critDamage = _base_critDamage;
@@ -65,6 +65,6 @@ public class Equipment : MonoBehaviour
 		this.skillProprety.skillType = (SkillType)_skillType;
 		this.skillProprety.isActiveSkill = _isActiveSkill;
 		this.skillProprety.damage = _damage;
-		this.skillProprety.slowDonwPercent = _slowDonwPercent;
+		this.skillProprety.slowDonwPercent = _slowDownPercent;
 	}
 }
