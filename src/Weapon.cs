@@ -275,17 +275,17 @@ public class Weapon : Photon.PunBehaviour
     }
 
     [PunRPC]
-    public void SpawnBullet(Vector3 position, Vector3 eulerAngles, int damge, int crit, int critDamage, int poison, int slowDownPercent)
+    public void SpawnBullet(Vector3 position, Vector3 eulerAngles, int damage, int crit, int critDamage, int poison, int slowDownPercent)
     {
         Bullet bullet = GamePool.bulletPool.Spawn(position, eulerAngles).GetComponent<Bullet>();
-        bullet.Active(human.id, human.teamID, human.GetCarID(), damge, crit, critDamage, poison, slowDownPercent);
+        bullet.Active(human.id, human.teamID, human.GetCarID(), damage, crit, critDamage, poison, slowDownPercent);
     }
 
     [PunRPC]
-    public void SpawnRPG(Vector3 position, Vector3 eulerAngles, int damge, int crit, int critDamage, int poison, int slowDownPercent)
+    public void SpawnRPG(Vector3 position, Vector3 eulerAngles, int damage, int crit, int critDamage, int poison, int slowDownPercent)
     {
         Rocket rocket = GamePool.rocketPool.Spawn(position, eulerAngles).GetComponent<Rocket>();
-        rocket.Active(human.id, human.teamID, human.GetCarID(), damge, crit, critDamage, poison, slowDownPercent);
+        rocket.Active(human.id, human.teamID, human.GetCarID(), damage, crit, critDamage, poison, slowDownPercent);
     }
 
     private void ReadyThrowGrenade()
@@ -296,11 +296,11 @@ public class Weapon : Photon.PunBehaviour
     }
 
     [PunRPC]
-    public void ThrowGrenade(Vector3 position, Vector3 eulerAngles, int damge, int crit, int critDamage, int poison, int slowDownPercent)
+    public void ThrowGrenade(Vector3 position, Vector3 eulerAngles, int damage, int crit, int critDamage, int poison, int slowDownPercent)
     {
         GameObject obj = Instantiate(grenadePrefab, position, Quaternion.Euler(eulerAngles));
         Grenade grenade = obj.GetComponent<Grenade>();
-        grenade.Active(human.id, human.teamID, human.GetCarID(), damge, crit, critDamage, poison, slowDownPercent);
+        grenade.Active(human.id, human.teamID, human.GetCarID(), damage, crit, critDamage, poison, slowDownPercent);
     }
 
     public void Reloaded()
