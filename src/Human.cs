@@ -50,7 +50,7 @@ public class Human : Photon.PunBehaviour {
 
     Car nowGetOnCar;
 
-    bool isEnterPoisionGas = true;
+    bool isEnterPoisonGas = true;
 
     [HideInInspector]
     public CreateManager createManager;
@@ -450,7 +450,7 @@ public class Human : Photon.PunBehaviour {
             return;
 
         if (photonView.isMine && !IsInvoking("PoisonGas")) {
-            isEnterPoisionGas = true;
+            isEnterPoisonGas = true;
             if (isMine) {
                 gameManager.ShowWarning_LeaveThePoisonGas();
             }
@@ -519,7 +519,7 @@ public class Human : Photon.PunBehaviour {
         Debug.Log("离开毒雾");
 
         if (photonView.isMine) {
-            isEnterPoisionGas = false;
+            isEnterPoisonGas = false;
             CancelInvoke("PoisonGas");
             if (isMine) {
                 gameManager.HideWarning_LeaveThePoisonGas();
@@ -529,7 +529,7 @@ public class Human : Photon.PunBehaviour {
 
     void CheckIsEnterPoisonGas() {
         if (photonView.isMine) {
-            if (isEnterPoisionGas) {
+            if (isEnterPoisonGas) {
                 EnterPoisonGas();
             }
             else {
@@ -724,7 +724,7 @@ public class Human : Photon.PunBehaviour {
 
         nowGetOnCar = null;
 
-        isEnterPoisionGas = true;
+        isEnterPoisonGas = true;
 
         Invoke("CheckIsEnterPoisonGas", 1f);
 
@@ -789,7 +789,7 @@ public class Human : Photon.PunBehaviour {
 
         nowGetOnCar = null;
 
-        isEnterPoisionGas = true;
+        isEnterPoisonGas = true;
 
         Invoke("CheckIsEnterPoisonGas", 1f);
 
