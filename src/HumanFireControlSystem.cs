@@ -88,11 +88,11 @@ public class HumanFireControlSystem : Photon.PunBehaviour {
 		}
 		else {
 			// Drops a target that goes out of sight every 0.1 s rather than every frame.
-			InvokeRepeating("CheckEnemyVisable", 0.1f, 0.1f);
+			InvokeRepeating("CheckEnemyVisible", 0.1f, 0.1f);
 		}
 	}
 
-	void CheckEnemyVisable() {
+	void CheckEnemyVisible() {
 		if(targetInfo.coreTrigger != null) {
 			if(!GameCommonlyMethod.CheckVisible(targetInfo.coreTrigger)) {
 				targetInfo.coreTrigger = null;
