@@ -387,7 +387,7 @@ public class HumanFireControlSystem : Photon.PunBehaviour {
 
 	bool isSearchEnemy = false;
 	Vector3 searchDirection = Vector3.zero;
-	Transform nowGetOn_CarCode = null;
+	Transform nowGetOn_CarCore = null;
 
 	public void SearchEnemy(Vector3 _searchDirection) {
 		isSearchEnemy = true;
@@ -422,7 +422,7 @@ public class HumanFireControlSystem : Photon.PunBehaviour {
 					}
 					else {
 						// The car being ridden is never a target.
-						if(enemyList[i] != nowGetOn_CarCode) {
+						if(enemyList[i] != nowGetOn_CarCore) {
 							float newDistance = (enemyList[i].position - myTransform.position).sqrMagnitude;
 							if(nowDistance == -1 || newDistance < nowDistance) {
 								nowDistance = newDistance;
@@ -543,9 +543,9 @@ public class HumanFireControlSystem : Photon.PunBehaviour {
 		return estimatedPosition;
 	}
 
-	public void GetOnCar(Transform _turret, Transform _carCode) {
+	public void GetOnCar(Transform _turret, Transform _carCore) {
 		isGetOnCar = true;
-		nowGetOn_CarCode = _carCode;
+		nowGetOn_CarCore = _carCore;
 		turret = _turret;
 		if(weapon) {
 			weapon.transform.parent = turret;
@@ -559,7 +559,7 @@ public class HumanFireControlSystem : Photon.PunBehaviour {
 	public void GetOffCar() {
 		isGetOnCar = false;
 		turret = null;
-		nowGetOn_CarCode = null;
+		nowGetOn_CarCore = null;
 		if(weapon) {
 			weapon.transform.parent = hand;
 			weapon.transform.localPosition = Vector3.zero;
