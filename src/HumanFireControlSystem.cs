@@ -524,8 +524,8 @@ public class HumanFireControlSystem : Photon.PunBehaviour {
 		float b = -(2 * sideC * Mathf.Cos(angleB * 0.01745329f));
 		float c = Mathf.Pow(sideC, 2);
 		// A negative discriminant has no meeting point and returns Vector3.zero.
-		bool isDissolve = (Mathf.Pow(b, 2) - 4 * a * c) >= 0;
-		if(isDissolve) {
+		bool hasSolution = (Mathf.Pow(b, 2) - 4 * a * c) >= 0;
+		if(hasSolution) {
 			float answer1 = (-b + Mathf.Sqrt(Mathf.Pow(b, 2) - 4 * a * c)) / (2 * a);
 			float answer2 = (-b - Mathf.Sqrt(Mathf.Pow(b, 2) - 4 * a * c)) / (2 * a);
 			float estimatedDistance;
