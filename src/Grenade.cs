@@ -32,7 +32,7 @@ public class Grenade : MonoBehaviour {
 	[SerializeField]
 	private MeshRenderer myMeshRenderer;
 	private Material originMaterial;
-	private Material self_Illumin_Diffus_Material;
+	private Material self_Illumin_Diffuse_Material;
 	[SerializeField]
 	private Texture2D whiteTexture1;
 	private int textureNum;
@@ -49,8 +49,8 @@ public class Grenade : MonoBehaviour {
 		beDestroy = false;
 		// Saves the current material so Flicker can swap back to it.
 		originMaterial = myMeshRenderer.material;
-		self_Illumin_Diffus_Material = new Material(Shader.Find("Self-Illumin/Diffuse"));
-		self_Illumin_Diffus_Material.mainTexture = whiteTexture1;
+		self_Illumin_Diffuse_Material = new Material(Shader.Find("Self-Illumin/Diffuse"));
+		self_Illumin_Diffuse_Material.mainTexture = whiteTexture1;
 		GetComponent<Rigidbody>().velocity = transform.forward * moveSpeed;
 		GetComponent<Rigidbody>().angularVelocity = transform.right * 360;
 		Flicker();
@@ -77,7 +77,7 @@ public class Grenade : MonoBehaviour {
 			GameObject areaDamageInstance = GameObject.Instantiate(areaDamage, transform.position, areaDamage.transform.rotation) as GameObject;
 			areaDamageInstance.GetComponent<AreaDamage>().Active(attacker_ID, attacker_TeamID, attacker_CarID, damage, crit, critDamage, poison, slowDownPercent);
 			Destroy(gameObject);
-			Destroy(self_Illumin_Diffus_Material);
+			Destroy(self_Illumin_Diffuse_Material);
 		}
 	}
 
@@ -91,7 +91,7 @@ public class Grenade : MonoBehaviour {
 	private void Flicker(){
 		if(textureNum == 0){
 			textureNum = 1;
-			myMeshRenderer.material = self_Illumin_Diffus_Material;
+			myMeshRenderer.material = self_Illumin_Diffuse_Material;
 			Invoke("Flicker", 0.1f);
 		}else{
 			textureNum = 0;
