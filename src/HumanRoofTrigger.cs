@@ -52,16 +52,16 @@ public class HumanRoofTrigger : MonoBehaviour {
 					// counted again.
 					if(hitHouseObjs.Count > 0)
 					{
-						bool solid = false;
+						bool recorded = false;
 						for (int j = 0; j < hitHouseObjs.Count; j++)
 						{							
 							if(rayHits[i].collider.gameObject == hitHouseObjs[j])
 							{
-								solid = true;
+								recorded = true;
 								break;
 							}
 						}
-						if(!solid)
+						if(!recorded)
 						{
 							hitHouseObjs.Add(rayHits[i].collider.gameObject);
 							floor++;
