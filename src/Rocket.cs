@@ -70,8 +70,8 @@ public class Rocket : MonoBehaviour
 
 			//Area Damage.
 			AudioManager.PlayAudioClip_OneShot (explisionSound, transform.position, 2, 500, 1, 1);
-			GameObject gameObject = (GameObject)Instantiate (areaDamage, transform.position, areaDamage.transform.rotation);
-			gameObject.GetComponent<AreaDamage> ().Active (attacker_ID, attacker_TeamID, attacker_CarID, damage, crit, critDamage, poison, slowDownPercent);
+			GameObject areaDamageInstance = (GameObject)Instantiate (areaDamage, transform.position, areaDamage.transform.rotation);
+			areaDamageInstance.GetComponent<AreaDamage> ().Active (attacker_ID, attacker_TeamID, attacker_CarID, damage, crit, critDamage, poison, slowDownPercent);
 
 
 			// Smoke is detached before recycling so it fades on its own instead of following the
