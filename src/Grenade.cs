@@ -74,7 +74,7 @@ public class Grenade : MonoBehaviour {
 			CancelInvoke("GrenadeDestroy");
 			beDestroy = true;
 			AudioManager.PlayAudioClip_OneShot(explisionSound, transform.position, 2);
-			GameObject areaDamageInstance = GameObject.Instantiate(areaDamage, transform.position, areaDamage.transform.rotation) as GameObject;
+			GameObject areaDamageInstance = GameObject.Instantiate(areaDamage, transform.position, areaDamage.transform.rotation);
 			areaDamageInstance.GetComponent<AreaDamage>().Active(attacker_ID, attacker_TeamID, attacker_CarID, damage, crit, critDamage, poison, slowDownPercent);
 			Destroy(gameObject);
 			Destroy(self_Illumin_Diffuse_Material);

@@ -26,7 +26,7 @@ public class InvAttachmentPoint : MonoBehaviour
 			if (mPrefab != null)
 			{
 				Transform place = transform;
-				mChild = GameObject.Instantiate(mPrefab, place.position, place.rotation) as GameObject;
+				mChild = GameObject.Instantiate(mPrefab, place.position, place.rotation);
 				Transform t = mChild.transform;
 				t.parent = place;
 				t.localPosition = Vector3.zero;

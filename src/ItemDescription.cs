@@ -14,7 +14,7 @@ public class ItemDescription : MonoBehaviour
     {
         // The label spawns two units above the item; UpdatePosition must use the same offset or
         // the label jumps on its first update.
-        nowItemDescriptionUI = Instantiate(itemDescriptionUI, transform.position + Vector3.up * 2, transform.rotation) as ItemDescriptionUI;
+        nowItemDescriptionUI = Instantiate(itemDescriptionUI, transform.position + Vector3.up * 2, transform.rotation);
         // Re-parenting keeps the world position but then the local scale and angles are
         // overwritten, so the label ends up with unit scale and a fixed 45/45 tilt under the root
         // whatever the item's own rotation was.
@@ -35,7 +35,7 @@ public class ItemDescription : MonoBehaviour
     /// </summary>
     public void Initialized(GameItemName gameItemName,Equipment equipment)
     {
-        nowItemDescriptionUI = Instantiate(itemDescriptionUI, transform.position + Vector3.up * 2, transform.rotation) as ItemDescriptionUI;
+        nowItemDescriptionUI = Instantiate(itemDescriptionUI, transform.position + Vector3.up * 2, transform.rotation);
         nowItemDescriptionUI.transform.parent = GameObject.FindWithTag("ItemDescriptionRoot").transform;
         nowItemDescriptionUI.transform.localScale = Vector3.one;
         nowItemDescriptionUI.transform.localEulerAngles = new Vector3(45, 45, 0);

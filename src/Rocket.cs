@@ -70,7 +70,7 @@ public class Rocket : MonoBehaviour
 
 			//Area Damage.
 			AudioManager.PlayAudioClip_OneShot (explisionSound, transform.position, 2, 500, 1, 1);
-			GameObject areaDamageInstance = (GameObject)Instantiate (areaDamage, transform.position, areaDamage.transform.rotation);
+			GameObject areaDamageInstance = Instantiate (areaDamage, transform.position, areaDamage.transform.rotation);
 			areaDamageInstance.GetComponent<AreaDamage> ().Active (attacker_ID, attacker_TeamID, attacker_CarID, damage, crit, critDamage, poison, slowDownPercent);
 
 

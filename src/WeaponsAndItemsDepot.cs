@@ -23,17 +23,17 @@ public class WeaponsAndItemsDepot : Photon.PunBehaviour {
         switch (gameBackpackItem)
         {
             case GameItemName.Pistol:
-                return Instantiate(pistolWeapon) as GameObject;
+                return Instantiate(pistolWeapon);
             case GameItemName.Shotgun:
-                return Instantiate(shotgunWeapon) as GameObject;
+                return Instantiate(shotgunWeapon);
             case GameItemName.GatlingGun:
-                return Instantiate(machineGunWeapon) as GameObject;
+                return Instantiate(machineGunWeapon);
             case GameItemName.RPG:
-                return Instantiate(rpgWeapon) as GameObject;
+                return Instantiate(rpgWeapon);
             case GameItemName.Grenade:
-                return Instantiate(grenadeWeapon) as GameObject;
+                return Instantiate(grenadeWeapon);
             case GameItemName.AK47:
-                return Instantiate(ak47Weapon) as GameObject;
+                return Instantiate(ak47Weapon);
         }
         return null;
     }
