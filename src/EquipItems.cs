@@ -26,7 +26,7 @@ public class EquipItems : MonoBehaviour
 				if (item != null)
 				{
 					InvGameItem gi = new InvGameItem(id, item);
-					gi.quality = (InvGameItem.Quality)Random.Range((int)0, (int)maxLevel);
+					gi.quality = (InvGameItem.Quality)Random.Range(0, maxLevel);
 					gi.itemLevel = NGUITools.RandomRange(item.minItemLevel, item.maxItemLevel);
 					eq.Equip(gi);
 				}

@@ -20,7 +20,7 @@ public class EquipRandomItem : MonoBehaviour
 		int index = Random.Range(0, items.Count);
 		InvBaseItem baseItem = items[index];
 		InvGameItem invItem = new InvGameItem(index, baseItem);
-		invItem.quality = (InvGameItem.Quality)Random.Range(0, (int)maxLevel);
+		invItem.quality = (InvGameItem.Quality)Random.Range(0, maxLevel);
 		invItem.itemLevel = NGUITools.RandomRange(baseItem.minItemLevel, baseItem.maxItemLevel);
 		equipment.Equip(invItem);
 	}

@@ -18,10 +18,9 @@ public class ThrowDownItemEffect : MonoBehaviour
         this.transform.parent = null;
         _MeshRenderers[0].transform.localScale = Vector3.one * 2;
         Rigidbody rigidbody = this.gameObject.AddComponent<Rigidbody>();
-        // The int Random.Range call gives -10 to 9 sideways and a fixed 10 upward; the casts add
-        // nothing.
-        rigidbody.AddForce(new Vector3((int)Random.Range(-10, 10), 10, (int)Random.Range(-10, 10)), ForceMode.Impulse);
-        rigidbody.AddTorque(new Vector3((int)Random.Range(-100, 100), (int)Random.Range(-100, 100), (int)Random.Range(-100, 100)), ForceMode.Impulse);
+        // The int Random.Range call gives -10 to 9 sideways and a fixed 10 upward.
+        rigidbody.AddForce(new Vector3(Random.Range(-10, 10), 10, Random.Range(-10, 10)), ForceMode.Impulse);
+        rigidbody.AddTorque(new Vector3(Random.Range(-100, 100), Random.Range(-100, 100), Random.Range(-100, 100)), ForceMode.Impulse);
         Flicker();
         DestroyObj();
     }
