@@ -78,12 +78,12 @@ public class HumanPlayerControl : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Standard 2D rotation on x and z; 0.017453292 turns degrees to radians. Input (1,0,0) at −45
+	/// Standard 2D rotation on x and z; Mathf.Deg2Rad turns degrees to radians. Input (1,0,0) at −45
 	/// gives about (0.707,0,−0.707).
 	/// </summary>
 	Vector3 DirectionRotate(Vector3 inputDirection, float rotateAngle) {
 		Vector3 outputDirection = Vector3.zero;
-		float radian = 0.017453292f * rotateAngle;
+		float radian = Mathf.Deg2Rad * rotateAngle;
 		outputDirection.x = inputDirection.x * Mathf.Cos(radian) - inputDirection.z * Mathf.Sin(radian);
 		outputDirection.z = inputDirection.x * Mathf.Sin(radian) + inputDirection.z * Mathf.Cos(radian);
 
