@@ -65,8 +65,7 @@ public class Joystick : MonoBehaviour
     /// <param name="screenToWorldPoint">当前触碰的位置</param>
     public Vector3 UpdateJoystick_Moved(Vector3 screenToWorldPoint)
     {
-        Vector3 nowPointPosition = screenToWorldPoint;
-        SetPosition(nowPointPosition);
+        SetPosition(screenToWorldPoint);
         // Drags past 0.05 units clear the lock; nothing shown ever sets lockDirection to true, so
         // the direction is always recomputed.
         if ((joystick_Texture2.position - joystick_Texture1.position).magnitude > 0.05f)
