@@ -53,9 +53,9 @@ public class HumanPlayerControl_Test : MonoBehaviour {
     private Vector3 DirectionRotate(Vector3 inputDirection, float rotateAngle)
     {
         Vector3 direction = Vector3.zero;
-        float rotateAngleW = Mathf.Deg2Rad * rotateAngle;
-        direction.x = inputDirection.x * Mathf.Cos(rotateAngleW) - inputDirection.z * Mathf.Sin(rotateAngleW);
-        direction.z = inputDirection.x * Mathf.Sin(rotateAngleW) + inputDirection.z * Mathf.Cos(rotateAngleW);
+        float radian = Mathf.Deg2Rad * rotateAngle;
+        direction.x = inputDirection.x * Mathf.Cos(radian) - inputDirection.z * Mathf.Sin(radian);
+        direction.z = inputDirection.x * Mathf.Sin(radian) + inputDirection.z * Mathf.Cos(radian);
         return direction;
     }
 }
