@@ -108,14 +108,14 @@ public class Backpack : Photon.PunBehaviour
 
     [PunRPC]
     public void RPCGetEquipment(int index, int _gameItemName, int _base_hp, int _base_weaponAtkPercent, int _base_weaponReloadSpeedPercent, int _base_weaponAccuracyPercent,
-        int _base_crit, int _base_critDamage, int _base_defensePercent, int _base_moveSpeedPercent, int _base_viewPercent, int _skillType, bool _isActiveSkill, int _damage, int _slowDonwPercent)
+        int _base_crit, int _base_critDamage, int _base_defensePercent, int _base_moveSpeedPercent, int _base_viewPercent, int _skillType, bool _isActiveSkill, int _damage, int _slowDownPercent)
     {
         if (index < 0 || index >= equipments.Length)
             return;
 
         Equipment equipment = gameObject.AddComponent<Equipment>();
         equipment.SetEquipmentProperty(_gameItemName, _base_hp, _base_weaponAtkPercent, _base_weaponReloadSpeedPercent,
-        _base_weaponAccuracyPercent, _base_crit, _base_critDamage, _base_defensePercent, _base_moveSpeedPercent, _base_viewPercent, _skillType, _isActiveSkill, _damage, _slowDonwPercent);
+        _base_weaponAccuracyPercent, _base_crit, _base_critDamage, _base_defensePercent, _base_moveSpeedPercent, _base_viewPercent, _skillType, _isActiveSkill, _damage, _slowDownPercent);
         equipments[index] = equipment;
         int _base_hp_1 = equipment.base_hp;
         int _base_weaponAtkPercent_1 = equipment.base_weaponAtkPercent;
@@ -158,7 +158,7 @@ public class Backpack : Photon.PunBehaviour
             case GameItemName.GatlingGun:
             case GameItemName.Grenade:
             case GameItemName.RPG:
-                return GetItem_Weapn(getGameBackpackItemInfo);
+                return GetItem_Weapon(getGameBackpackItemInfo);
             case GameItemName.Medkit:
             case GameItemName.Bandage:
             case GameItemName.EnergyDrink:
@@ -168,7 +168,7 @@ public class Backpack : Photon.PunBehaviour
         return false;
     }
 
-    private bool GetItem_Weapn(GameBackpackItemInfo getGameBackpackItemInfo)
+    private bool GetItem_Weapon(GameBackpackItemInfo getGameBackpackItemInfo)
     {
         for (int i = 0; i < gameBackpackItemInfos_Weapon.Length; i++)
         {
@@ -195,7 +195,7 @@ public class Backpack : Photon.PunBehaviour
         return false;
     }
 
-    public bool WeapnBackpackIsFull(GameBackpackItemInfo getGameBackpackItemInfo)
+    public bool WeaponBackpackIsFull(GameBackpackItemInfo getGameBackpackItemInfo)
     {
         for (int i = 0; i < gameBackpackItemInfos_Weapon.Length; i++)
         {

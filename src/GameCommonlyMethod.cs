@@ -16,19 +16,19 @@ public class GameCommonlyMethod : MonoBehaviour
         // The last two characters are the hundredths.
         string ms = number.Remove(0, number.Length - 2);
         // Drops the separator and hundredths, leaving whole seconds.
-        string tMinute = number.Remove(number.Length - 3);
+        string tSecond = number.Remove(number.Length - 3);
 
-        int tMinuteInt = int.Parse(tMinute);
+        int tSecondInt = int.Parse(tSecond);
         // Minutes are not wrapped at 60, so 3700 s gives "61:40".
-        int minute = tMinuteInt / 60;
-        tMinuteInt = tMinuteInt % 60;
-        tMinute = tMinuteInt.ToString();
-        if (tMinute.Length == 1)
+        int minute = tSecondInt / 60;
+        tSecondInt = tSecondInt % 60;
+        tSecond = tSecondInt.ToString();
+        if (tSecond.Length == 1)
         {
-            tMinute = "0" + tMinute;
+            tSecond = "0" + tSecond;
         }
 
-        return minute + ":" + tMinute + "." + ms;
+        return minute + ":" + tSecond + "." + ms;
     }
     /// <summary>
     /// 時間格式化
@@ -37,25 +37,25 @@ public class GameCommonlyMethod : MonoBehaviour
     public static string Format_Time_mm_ss(float t)
     {
         string number = t.ToString("f2");
-        string tMinute = number.Remove(number.Length - 3);
+        string tSecond = number.Remove(number.Length - 3);
 
-        int tMinuteInt = int.Parse(tMinute);
-        int minute = tMinuteInt / 60;
-        tMinuteInt = tMinuteInt % 60;
-        tMinute = tMinuteInt.ToString();
-        if (tMinute.Length == 1)
+        int tSecondInt = int.Parse(tSecond);
+        int minute = tSecondInt / 60;
+        tSecondInt = tSecondInt % 60;
+        tSecond = tSecondInt.ToString();
+        if (tSecond.Length == 1)
         {
-            tMinute = "0" + tMinute;
+            tSecond = "0" + tSecond;
         }
 
-        return minute + ":" + tMinute;
+        return minute + ":" + tSecond;
     }
-    public static string Format_Time_hh_mm_ss(int sceond)
+    public static string Format_Time_hh_mm_ss(int second)
     {
         // For example 3725 becomes "1:02:05". Hours are not padded.
-        int hh = Mathf.FloorToInt(sceond / 60f / 60f);
-        int mm = Mathf.FloorToInt(sceond / 60f) % 60;
-        int ss = sceond % 60;
+        int hh = Mathf.FloorToInt(second / 60f / 60f);
+        int mm = Mathf.FloorToInt(second / 60f) % 60;
+        int ss = second % 60;
 
         string hh_S = hh.ToString();
         string mm_S = mm.ToString();
@@ -126,8 +126,7 @@ public class GameCommonlyMethod : MonoBehaviour
     public static string ReplaceIndex(string res, int index, string str)
     {
         // index must be inside res, and one character is replaced by str of any length.
-        string _str = res.Substring(0, index) + str + res.Substring(index + 1);
-        return _str;
+        return res.Substring(0, index) + str + res.Substring(index + 1);
     }
 
     public static bool CheckVisible(Transform _transform)

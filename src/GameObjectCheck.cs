@@ -15,8 +15,8 @@ public class GameObjectCheck : MonoBehaviour {
 
     public void CheckDistance() {
         float preDelay = 1f;
-        float nextDalay = 2.1f;
-        int temp = 1;
+        float nextDelay = 2.1f;
+        int distanceSteps = 1;
 
         float magnitude = 0f;
         if (gameCamera.player != null) {
@@ -35,12 +35,12 @@ public class GameObjectCheck : MonoBehaviour {
             }
         }
 
-        temp = Mathf.CeilToInt(magnitude / 300);
-        nextDalay = ((temp - 1) * 1.5f) + 1.01f;
-        preDelay = nextDalay - 1.5f;
+        distanceSteps = Mathf.CeilToInt(magnitude / 300);
+        nextDelay = ((distanceSteps - 1) * 1.5f) + 1.01f;
+        preDelay = nextDelay - 1.5f;
         preDelay = preDelay < 1 ? 1 : preDelay;
 
-        Invoke("CheckDistance", Random.Range(preDelay, nextDalay));
+        Invoke("CheckDistance", Random.Range(preDelay, nextDelay));
     }
 
     public void Show() {
